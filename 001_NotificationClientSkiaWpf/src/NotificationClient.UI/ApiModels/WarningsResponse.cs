@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace NotificationClient.ApiModels
+{
+    public class WarningsResponse : List<Warning>
+    {
+    }
+}

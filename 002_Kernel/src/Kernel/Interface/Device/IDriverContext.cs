@@ -1,0 +1,8 @@
+namespace Kernel.Interface.Device
+{
+    public interface IDriverContext
+    {
+        uint MessageReceived(byte[] buffer);
+        void ClearBuffer();
+    }
+}

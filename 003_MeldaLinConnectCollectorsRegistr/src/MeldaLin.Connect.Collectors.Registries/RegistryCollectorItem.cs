@@ -1,0 +1,7 @@
+namespace MeldaLin.Connect.Collectors.Registries;
+
+public class RegistryCollectorItem
+{
+    public string Path { get; set; } = default!;
+    public string Name { get; set; } = default!;
+}

@@ -1,0 +1,8 @@
+using MeldaLin.Connect.Collectors.Common;
+
+namespace MeldaLin.Connect.Collectors.Registries;
+
+public interface IRegistryReporter : IInfoReporter
+{
+    void ReportValues(string name, string path, string values);
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace CommunicationAPI
+{
+    public class ClientInfo
+    {
+        public Guid GUID;
+
+        public string Name;
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace MeldaLin.Connect.Sync.Model
+{
+   class RequestTokenResponse
+    {
+        public int ErrorCode { get; set; }      
+    }
+}

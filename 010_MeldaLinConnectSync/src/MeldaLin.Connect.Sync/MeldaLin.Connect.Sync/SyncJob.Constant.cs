@@ -1,0 +1,7 @@
+namespace MeldaLin.Connect.Sync
+{
+    internal static class SyncJobConstants
+    {
+        public const int KnownErrorCode = 10001;
+    }
+}

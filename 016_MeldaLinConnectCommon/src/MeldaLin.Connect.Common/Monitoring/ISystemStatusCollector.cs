@@ -1,0 +1,6 @@
+namespace MeldaLin.Connect.Common.Monitoring;
+
+public interface ISystemStatusCollector
+{
+    MonitoringStatus CollectSystemStatus();
+}
