@@ -21,6 +21,16 @@ public static class StatusFileUtils
     }
 
     /// <summary>
+    /// Initialize the status file, without a logger.
+    /// </summary>
+    public static Task InitializeAsync() => InitializeAsync(null);
+
+    /// <summary>
+    /// Gets the instrument configuration file that the application reads.
+    /// </summary>
+    public static string GetConfigFilePath() => CommonUtils.InstrumentConfigFileFullPath;
+
+    /// <summary>
     /// Updates the LastActivityTime property to status file.
     /// </summary>
     /// <returns></returns>

@@ -4,7 +4,7 @@ namespace MeldaLin.Connect.Common.Utils;
 
 public static class DirectoryUtils
 {
-    public static long CalcDirectorySizeInBytes(string sourceDirectory, bool recurse = true) => CalcDirectorySizeImpl(new DirectoryInfo(sourceDirectory), recurse);
+    public static long CalcDirectorySizeInBytes(this string sourceDirectory, bool recurse = true) => CalcDirectorySizeImpl(new DirectoryInfo(sourceDirectory), recurse);
 
     private static long CalcDirectorySizeImpl(DirectoryInfo directoryInfo, bool recurse = true)
     {

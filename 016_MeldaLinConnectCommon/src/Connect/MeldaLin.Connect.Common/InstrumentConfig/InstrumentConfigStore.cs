@@ -26,8 +26,7 @@ public class InstrumentConfigStore : IInstrumentConfigStore
     {
         // AES 암호 디크립트
         var encTxt = configuration.GetValue("AesString", string.Empty);
-        var key = ProtectedData.Unprotect(Convert.FromBase64String(encTxt!), null, DataProtectionScope.LocalMachine);
-        encTxt = Encoding.UTF8.GetString(key);  // 사실상 AES 암호
+        encTxt = DecryptionUtils.DecryptString(encTxt!);  // 사실상 AES 암호
 
         PrimaryConnString = DecryptionUtils.DecryptStringWithAes(encTxt, configuration.GetValue("PrimaryConnString", string.Empty));
 

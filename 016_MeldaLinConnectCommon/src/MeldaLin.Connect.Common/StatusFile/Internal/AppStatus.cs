@@ -18,6 +18,20 @@ namespace MeldaLin.Connect.Common.StatusFile.Internal
         public List<AppError> Errors { get; set; } = [];
 
         /// <summary>
+        /// Adds <paramref name="error"/>, or replaces the error with the same code.
+        /// </summary>
+        public void AddOrUpdateError(AppError error)
+        {
+            RemoveError(error.ErrorCode);
+            Errors.Add(error);
+        }
+
+        /// <summary>
+        /// Removes the error with <paramref name="errorCode"/>; returns whether there was one.
+        /// </summary>
+        public bool RemoveError(int errorCode) => Errors.RemoveAll(e => e.ErrorCode == errorCode) > 0;
+
+        /// <summary>
         /// Represents an error that has occurred in the application.
         /// </summary>
         public class AppError

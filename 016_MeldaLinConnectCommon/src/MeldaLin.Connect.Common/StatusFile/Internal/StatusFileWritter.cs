@@ -88,7 +88,7 @@ public static class StatusFileWritter
     /// <returns></returns>
     public static async Task AddErrorAsync(int errorCode, string description)
     {
-        var error = new AppError
+        var error = new AppStatus.AppError
         { ErrorCode = errorCode, Description = description, Timestamp = DateTime.Now };
 
         lock (s_appStatusLocker)
