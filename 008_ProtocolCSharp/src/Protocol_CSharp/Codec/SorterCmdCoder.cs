@@ -61,7 +61,7 @@ namespace Protocol_CSharp
             return true;
         }
 
-        public bool Encode(List<byte> input, uint pkgContext, out byte[] output, Direct dDir = Direct.Send)
+        public bool Encode(List<byte> input, uint pkgContext, out byte[] output, Direct dDir = Direct.REQUEST)
         {
             if (input.Count < 5)
             {

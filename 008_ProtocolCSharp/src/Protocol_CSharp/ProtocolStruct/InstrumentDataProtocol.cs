@@ -11,8 +11,6 @@ using ULONG = System.UInt32;
 using BYTE = System.Byte;
 using WORD = System.UInt16;
 using QWORD = System.UInt64;
-using PongEnums;
-using static PongEnums.Enums;
 
 namespace Protocol_CSharp.ProtocolStruct
 {

@@ -1,6 +1,5 @@
 using Kernel.Interface.Protocol;
 using Protocol_CSharp.ProtocolStruct;
-using Protocol_CSharp.ProtocolEnum;
 
 namespace Protocol_CSharp {
     public partial class SorterCmdFactory : ICmdFactory {

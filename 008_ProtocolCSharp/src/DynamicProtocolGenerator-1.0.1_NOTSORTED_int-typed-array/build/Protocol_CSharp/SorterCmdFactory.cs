@@ -19,12 +19,12 @@ namespace Protocol_CSharp
             this.CreateResponseCmdMap();
         }
 
-        public ICmdWrapper BuildCmdWrapper(uint name, Direct dDir = Direct.Send)
+        public ICmdWrapper BuildCmdWrapper(uint name, Direct dDir = Direct.REQUEST)
         {
             ICmdWrapper cmdWrapper = null;
             IProtocol protocol = null;
 
-            if (dDir == Direct.Send)
+            if (dDir == Direct.REQUEST)
             {
                 if (this._requestCmdMap.ContainsKey(name))
                 {
@@ -66,7 +66,7 @@ namespace Protocol_CSharp
             return cmdWrapper;
         }
 
-        public ICmdWrapper BuildCmdWrapper(List<byte> buffer, Direct dDir = Direct.Receive)
+        public ICmdWrapper BuildCmdWrapper(List<byte> buffer, Direct dDir = Direct.RESPONSE)
         {
             MsgHeader header = ProtocolUtility.ByteToStructure<MsgHeader>(buffer);
             uint name = header.Name.CmdID;
@@ -83,7 +83,7 @@ namespace Protocol_CSharp
         }
 
         // 针对异常消息的名称修改问题
-        public ICmdWrapper BuildCmdWrapper(List<byte> buffer, uint name, Direct dDir = Direct.Receive)
+        public ICmdWrapper BuildCmdWrapper(List<byte> buffer, uint name, Direct dDir = Direct.RESPONSE)
         {
             MsgHeader header = ProtocolUtility.ByteToStructure<MsgHeader>(buffer);
             uint name_ = header.Name.CmdID;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 
-using Cyvivio.ProtocolBase.Utility;
 using Protocol_CSharp.ProtocolStruct.ErrorCode;
 
 namespace Protocol_CSharp.ProtocolStruct

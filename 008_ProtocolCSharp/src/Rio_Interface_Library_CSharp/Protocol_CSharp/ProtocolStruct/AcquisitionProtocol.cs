@@ -1,6 +1,5 @@
 using Kernel;
 using System;
-using static Kernel.ProtocolMacro;
 
 namespace Protocol_CSharp.ProtocolStruct
 {

@@ -3,7 +3,6 @@ namespace Protocol_CSharp
     using System;
     using System.Collections.Generic;
 
-    using Protocol_CSharp.ProtocolAttribute;
     
     namespace ProtocolStruct
     {
