@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Kernel;
 using Kernel.Interface.Protocol;
-using Protocol_CSharp.ProtocolStruct.IntellisortProtocol;
+using Protocol_CSharp.ProtocolStruct;
+using static Protocol_CSharp.ProtocolStruct.IntellisortProtocol;
 
 namespace CommunicationAPI
 {
@@ -15,10 +16,10 @@ namespace CommunicationAPI
         {
             resultValue = null;
             var p = 
-                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_GetT1SD, Direct.SToP);
+                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_GetT1SD, Direct.REQUEST);
             ICmdWrapper pResult;
             var ret = _commandSender.SyncSendCmd(p, out pResult);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
             var result = pResult.GetCmd() as IntelliSort_1_GetT1SD_Response;
             Debug.Assert(result != null);
@@ -33,10 +34,10 @@ namespace CommunicationAPI
             t1SD = default(uint?);
             t1Counter = default(uint?);
             var p =
-                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryT1Info, Direct.SToP);
+                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryT1Info, Direct.REQUEST);
             ICmdWrapper pResult;
             var ret = _commandSender.SyncSendCmd(p, out pResult);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
             var result = pResult.GetCmd() as IntelliSort_1_QueryT1Info_Response;
             Debug.Assert(result != null);
@@ -51,10 +52,10 @@ namespace CommunicationAPI
         {
             resultValue = null;
             var p =
-                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryT1, Direct.SToP);
+                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryT1, Direct.REQUEST);
             ICmdWrapper pResult;
             var ret = _commandSender.SyncSendCmd(p, out pResult);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
             var result = pResult.GetCmd() as IntelliSort_1_QueryT1_Response;
             Debug.Assert(result != null);
@@ -65,7 +66,7 @@ namespace CommunicationAPI
         public CmdResult SetT1(float fValue, float t1SD)
         {
             var p =
-                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetT1, Direct.SToP);
+                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetT1, Direct.REQUEST);
             var rawCmd = p.GetCmd() as IntelliSort_1_SetT1_Requset;
             Debug.Assert(rawCmd != null);
             rawCmd.T1Value = fValue;
@@ -77,7 +78,7 @@ namespace CommunicationAPI
         public CmdResult SetParticleSizeLUT(List<short> lut)
         {
             var p = _sortCmdFactory.BuildCmdWrapper(Protocol_CSharp.ProtocolStruct.ParameterProtocol.CMDParameter_1_SetParticleSizeLUT,
-                Direct.SToP);
+                Direct.REQUEST);
             var rawCmd = p.GetCmd() as Protocol_CSharp.ProtocolStruct.ParameterProtocol.Parameter_1_SetParticleSizeLUT_Requset;
             Debug.Assert(rawCmd != null);
             rawCmd.LUT = lut.ToArray();
@@ -88,7 +89,7 @@ namespace CommunicationAPI
         public CmdResult SetLedSwitch(int isOn)
         {
             var p =
-                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetLedSwitch, Direct.SToP);
+                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetLedSwitch, Direct.REQUEST);
             var rawCmd = p.GetCmd() as IntelliSort_1_SetLedSwitch_Requset;
             Debug.Assert(rawCmd != null);
             rawCmd.OnOff = isOn;
@@ -99,7 +100,7 @@ namespace CommunicationAPI
         public CmdResult SetT1Trigger()
         {
             var p =
-                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetT1Trigger, Direct.SToP);
+                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetT1Trigger, Direct.REQUEST);
             var result = _commandSender.SyncSendCmd(p);
             return result;
         }
@@ -107,7 +108,7 @@ namespace CommunicationAPI
         public CmdResult SetT1Limite(uint lowLimite, uint upLimite)
         {
             var p =
-                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetT1Limit, Direct.SToP);
+                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetT1Limit, Direct.REQUEST);
             var rawCmd = p.GetCmd() as IntelliSort_1_SetT1Limit_Requset;
             Debug.Assert(rawCmd != null);
             rawCmd.LowLimitation = lowLimite;
@@ -121,10 +122,10 @@ namespace CommunicationAPI
             uLow = default(uint?);
             uUp = default(uint?);
             var p =
-                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryT1Limit, Direct.SToP);
+                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryT1Limit, Direct.REQUEST);
             ICmdWrapper pResult;
             var ret = _commandSender.SyncSendCmd(p, out pResult);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
             var result = pResult.GetCmd() as IntelliSort_1_QueryT1Limit_Response;
             Debug.Assert(result != null);
@@ -137,10 +138,10 @@ namespace CommunicationAPI
         {
             resultValue = null;
             var p =
-                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryAmplitude, Direct.SToP);
+                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryAmplitude, Direct.REQUEST);
             ICmdWrapper pResult;
             var ret = _commandSender.SyncSendCmd(p, out pResult);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
             var result = pResult.GetCmd() as IntelliSort_1_QueryAmplitude_Response;
             Debug.Assert(result != null);
@@ -152,10 +153,10 @@ namespace CommunicationAPI
         {
             resultValue = null;
             var p =
-                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryFrequency, Direct.SToP);
+                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryFrequency, Direct.REQUEST);
             ICmdWrapper pResult;
             var ret = _commandSender.SyncSendCmd(p, out pResult);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
             var result = pResult.GetCmd() as IntelliSort_1_QueryFrequency_Response;
             Debug.Assert(result != null);
@@ -166,7 +167,7 @@ namespace CommunicationAPI
         public CmdResult StartDebugState()
         {
             var p = _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StartDebugState,
-                Direct.SToP);
+                Direct.REQUEST);
             var result = _commandSender.SyncSendCmd(p);
             return result;
         }
@@ -174,14 +175,14 @@ namespace CommunicationAPI
         public CmdResult StopDebugState()
         {
             var p = _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StopDebugState,
-                Direct.SToP);
+                Direct.REQUEST);
             var result = _commandSender.SyncSendCmd(p);
             return result;
         }
 
         public CmdResult SetFrequency(uint fValue)
         {
-            var p = _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetFrequency, Direct.SToP);
+            var p = _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetFrequency, Direct.REQUEST);
             var rawCmd = p.GetCmd() as IntelliSort_1_SetFrequency_Requset;
             Debug.Assert(rawCmd != null);
             rawCmd.Frequency = fValue;
@@ -192,7 +193,7 @@ namespace CommunicationAPI
         public CmdResult SetAmplitude(float fValue)
         {
             var p = _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetAmplitude,
-                Direct.SToP);
+                Direct.REQUEST);
             var rawCmd = p.GetCmd() as IntelliSort_1_SetAmplitude_Requset;
             Debug.Assert(rawCmd != null);
             rawCmd.Amplitude = fValue;
@@ -203,7 +204,7 @@ namespace CommunicationAPI
         public CmdResult SetStrobePhase(uint uiValue)
         {
             var p = _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetStrobePhase,
-                Direct.SToP);
+                Direct.REQUEST);
             var rawCmd = p.GetCmd() as IntelliSort_1_SetStrobePhase_Requset;
             Debug.Assert(rawCmd != null);
             rawCmd.StrobePhase = uiValue;
@@ -216,10 +217,10 @@ namespace CommunicationAPI
             resultValue = 0;
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryStrobePhase,
-                    Direct.SToP);
+                    Direct.REQUEST);
             ICmdWrapper pResult;
             var ret = _commandSender.SyncSendCmd(p, out pResult);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
             var result = pResult.GetCmd() as IntelliSort_1_QueryStrobePhase_Response;
             Debug.Assert(result != null);
@@ -230,7 +231,7 @@ namespace CommunicationAPI
         public CmdResult SetStrobePhaseWidth(uint uiValue)
         {
             var p = _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetStrobePhaseWidth,
-                Direct.SToP);
+                Direct.REQUEST);
             var rawCmd = p.GetCmd() as IntelliSort_1_SetStrobePhaseWidth_Requset;
             Debug.Assert(rawCmd != null);
             rawCmd.PhaseWidth = uiValue;
@@ -242,10 +243,10 @@ namespace CommunicationAPI
         {
             resultValue = null;
             var p =
-                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryDropDelay, Direct.SToP);
+                _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_QueryDropDelay, Direct.REQUEST);
             ICmdWrapper pResult;
             var ret = _commandSender.SyncSendCmd(p, out pResult);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
             var result = pResult.GetCmd() as IntelliSort_1_QueryDropDelay_Response;
             Debug.Assert(result != null);
@@ -260,7 +261,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetDropDelay,
-                    Direct.SToP);
+                    Direct.REQUEST);
             var rawCmd = p.GetCmd() as IntelliSort_1_SetDropDelay_Requset;
             Debug.Assert(rawCmd != null);
             rawCmd.DropDelay = fDropDelay;
@@ -272,7 +273,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StopIntellisortCalibration,
-                    Direct.SToP);
+                    Direct.REQUEST);
             var ret = _commandSender.SyncSendCmd(p);
             return ret;
         }
@@ -281,7 +282,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StopMaintain,
-                    Direct.SToP);
+                    Direct.REQUEST);
             var ret = _commandSender.SyncSendCmd(p);
             return ret;
         }
@@ -290,7 +291,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StartMaintain,
-                    Direct.SToP);
+                    Direct.REQUEST);
             var ret = _commandSender.SyncSendCmd(p);
             return ret;
         }
@@ -299,7 +300,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StartMaintainManually,
-                    Direct.SToP);
+                    Direct.REQUEST);
             var ret = _commandSender.SyncSendCmd(p);
             return ret;
         }
@@ -308,7 +309,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StartDropDelayCalibration,
-                    Direct.SToP);
+                    Direct.REQUEST);
             var ret = _commandSender.SyncSendCmd(p);
             return ret;
         }
@@ -317,7 +318,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StartOptimizeDroplet,
-                    Direct.SToP);
+                    Direct.REQUEST);
             var ret = _commandSender.SyncSendCmd(p);
             return ret;
         }
@@ -326,7 +327,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StartOptimizeDroplet,
-                    Direct.SToP);
+                    Direct.REQUEST);
             _commandSender.AsyncSendCmd(p, callback);
         }
 
@@ -334,7 +335,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StartDropDelayCalibration,
-                    Direct.SToP);
+                    Direct.REQUEST);
             _commandSender.AsyncSendCmd(p, callback);
         }
 
@@ -342,7 +343,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StartMaintain,
-                    Direct.SToP);
+                    Direct.REQUEST);
             _commandSender.AsyncSendCmd(p, callback);
         }
 
@@ -350,7 +351,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StartMaintainManually,
-                    Direct.SToP);
+                    Direct.REQUEST);
             _commandSender.AsyncSendCmd(p, callback);
         }
 
@@ -358,7 +359,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StopMaintain,
-                    Direct.SToP);
+                    Direct.REQUEST);
             _commandSender.AsyncSendCmd(p, callback);
         }
 
@@ -366,7 +367,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_StopIntellisortCalibration,
-                    Direct.SToP);
+                    Direct.REQUEST);
             _commandSender.AsyncSendCmd(p, callback);
         }
 
@@ -376,7 +377,7 @@ namespace CommunicationAPI
                 throw new ArgumentException("Need listValues to contain 15 parameters.");
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetIntellisortParameter,
-                    Direct.SToP);
+                    Direct.REQUEST);
             var rawCmd = p.GetCmd() as IntelliSort_1_SetIntellisortParameter_Requset;
             Debug.Assert(rawCmd != null);
             rawCmd.FrequencyMin = listValues[0];
@@ -403,10 +404,10 @@ namespace CommunicationAPI
             resultValue = default(uint?);
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_GetStrobeLEDWidth,
-                    Direct.SToP);
+                    Direct.REQUEST);
             ICmdWrapper pResult;
             var ret = _commandSender.SyncSendCmd(p, out pResult);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
             var result = pResult.GetCmd() as IntelliSort_1_GetStrobeLEDWidth_Response;
             Debug.Assert(result != null);
@@ -418,7 +419,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetupMaintain,
-                    Direct.SToP);
+                    Direct.REQUEST);
             _commandSender.AsyncSendCmd(p, callback);
         }
 
@@ -427,7 +428,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetT1InfoValid,
-                    Direct.SToP);
+                    Direct.REQUEST);
 
             var raw = p.GetCmd() as IntelliSort_1_SetT1InfoValid_Request;
 
@@ -453,10 +454,10 @@ namespace CommunicationAPI
             solPressureBase = default;
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_GetT1InfoValid,
-                    Direct.SToP);
+                    Direct.REQUEST);
             ICmdWrapper pResult;
             var ret = _commandSender.SyncSendCmd(p, out pResult);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
 
             var raw = pResult.GetCmd() as IntelliSort_1_GetT1InfoValid_Response;
@@ -475,7 +476,7 @@ namespace CommunicationAPI
         {
             var p =
                 _sortCmdFactory.BuildCmdWrapper(IntellisortProtocol.CMDIntellisort_1_SetSkipLEDAndOrificeChecking,
-                    Direct.SToP);
+                    Direct.REQUEST);
 
             var raw = p.GetCmd() as IntelliSort_1_SetSkipLEDAndOrificeChecking_Request;
             Debug.Assert(raw != null);
@@ -490,7 +491,7 @@ namespace CommunicationAPI
         {
             var p = _sortCmdFactory.BuildCmdWrapper(
                 IntellisortProtocol.CMDIntellisort_1_UpdateDropDelayState,
-                Direct.SToP);
+                Direct.REQUEST);
 
             var req = p.GetCmd() as IntelliSort_1_UpdateDropDelayState_Request;
             Debug.Assert(req != null);
@@ -498,7 +499,7 @@ namespace CommunicationAPI
             req.State = state;
 
             var ret = _commandSender.SyncSendCmd(p, out var response);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
 
             var raw = response.GetCmd() as IntelliSort_1_UpdateDropDelayState_Response;
@@ -514,10 +515,10 @@ namespace CommunicationAPI
             state = 0;
             var p = _sortCmdFactory.BuildCmdWrapper(
                 IntellisortProtocol.CMDIntellisort_1_GetSkipLEDAndOrificeChecking,
-                Direct.SToP);
+                Direct.REQUEST);
 
             var ret = _commandSender.SyncSendCmd(p, out var response);
-            if (ret.CommandState != CommonCmdState.Succeeded)
+            if (ret.CommandState != CmdState.Success)
                 return ret;
 
             var raw = response.GetCmd() as IntelliSort_1_GetSkipLEDAndOrificeChecking_Response;

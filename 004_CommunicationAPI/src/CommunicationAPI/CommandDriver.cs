@@ -48,7 +48,7 @@ namespace CommunicationAPI
             requestActual.LaserID = iLaserId;
             ICmdWrapper response;
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -85,7 +85,7 @@ namespace CommunicationAPI
             requestActual.LaserID = iLaserId;
             ICmdWrapper response;
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -136,7 +136,7 @@ namespace CommunicationAPI
             requestActual.LaserID = laserId;
             ICmdWrapper response;
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -161,7 +161,7 @@ namespace CommunicationAPI
             requestActual.LaserID = iLaserId;
             ICmdWrapper response;
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -185,7 +185,7 @@ namespace CommunicationAPI
             requestActual.LaserID = iLaserId;
             ICmdWrapper response;
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -207,7 +207,7 @@ namespace CommunicationAPI
                 = _sortCmdFactory.BuildCmdWrapper(
                     LaserProtocol.CMDLaser_1_GetLaserSystemState);
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -227,7 +227,7 @@ namespace CommunicationAPI
             ICmdWrapper response;
             ICmdWrapper request = _sortCmdFactory.BuildCmdWrapper(LaserProtocol.CMDLaser_1_GetLaserBoardInfo);
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -253,7 +253,7 @@ namespace CommunicationAPI
             requestActual.LaserID = iLaserId;
             ICmdWrapper response;
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -294,7 +294,7 @@ namespace CommunicationAPI
             ICmdWrapper request = _sortCmdFactory.BuildCmdWrapper(LaserProtocol.CMDLaser_0_GetSystemState);
             ICmdWrapper response;
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -373,7 +373,7 @@ namespace CommunicationAPI
             ICmdWrapper request = _sortCmdFactory.BuildCmdWrapper(
                 LaserProtocol.CMDLaser_1_GetWasteCatcherState);
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -426,7 +426,7 @@ namespace CommunicationAPI
                 = _sortCmdFactory.BuildCmdWrapper(
                     LaserProtocol.CMDLaser_1_Get561QDCalibrationParameters);
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -447,7 +447,7 @@ namespace CommunicationAPI
                 = _sortCmdFactory.BuildCmdWrapper(
                     LaserProtocol.CMDLaser_1_Get561QDCalibrationState);
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -486,7 +486,7 @@ namespace CommunicationAPI
             Debug.Assert(requestActual != null);
             requestActual.LaserID = laserID;
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }
@@ -526,7 +526,7 @@ namespace CommunicationAPI
             requestActual.DAID = channelId;
             ICmdWrapper response;
             var cmdBack = _commandSender.SyncSendCmd(request, out response);
-            if (cmdBack.CommandState != CmdResultType.Ok)
+            if (cmdBack.CommandState != CmdState.Success)
             {
                 return cmdBack;
             }

@@ -18,7 +18,7 @@ using Kernel.Driver;
 using Kernel.Interface;
 using Kernel.Interface.Driver;
 using Kernel.Interface.Protocol;
-using Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol;
+using static Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol;
 using Protocol_CSharp.ProtocolStruct.ErrorCode;
 using static Protocol_CSharp.ProtocolStruct.ExceptionCommand;
 
@@ -73,10 +73,10 @@ namespace CommunicationAPI
             SynWaitTimeout = 2000;
 
             //错误码
-            _responseErrorHandlers.Add(DriverError.ErrCrcError, CommandError_CRCError);
-            _responseErrorHandlers.Add(DriverError.ErrMsgFormat, CommandError_CommandFormatError);
-            _responseErrorHandlers.Add(DriverError.ErrOtherSide, CommandError_Disconnect);
-            _responseErrorHandlers.Add(DriverError.ErrTimeout, CommandError_TimeOut);
+            _responseErrorHandlers.Add(DriverError.Driver_CRCError, CommandError_CRCError);
+            _responseErrorHandlers.Add(DriverError.Driver_CommandFormatError, CommandError_CommandFormatError);
+            _responseErrorHandlers.Add(DriverError.Driver_Disconnect, CommandError_Disconnect);
+            _responseErrorHandlers.Add(DriverError.Driver_TimeOut, CommandError_TimeOut);
 
             //99模块命令返回码   
             _exceptionResponseHandlers.Add(ExceptionCommand.CMDException_1_CytometerDown, ExceptionResp_CytometerDown); //实例1 0 方法1	仪器掉电
@@ -217,7 +217,7 @@ namespace CommunicationAPI
         //统一返回超时错误
         internal void ServerDisconnected()
         {
-            ICmdWrapper responseCmd = _sortCmdFactory.BuildCmdWrapper(ExceptionCommand.CMDException_1_CytometerDown,Direct.Request);
+            ICmdWrapper responseCmd = _sortCmdFactory.BuildCmdWrapper(ExceptionCommand.CMDException_1_CytometerDown,Direct.REQUEST);
             _messageCenter.ResponseAllMessages(responseCmd);
         }
         #endregion
@@ -551,7 +551,7 @@ namespace CommunicationAPI
                     //命令执行成功，构造result，返回度  
                     var result = new CmdExecuteResult()
                     {
-                        ExecuteState = CmdExecuteState.Success
+                        ExecuteState = CmdExecuteState.Ok
                     };
                     asyncPollingCmd.ExecuteResult = result;
                 }

@@ -8,8 +8,8 @@ using Kernel.Interface.Driver;
 using Kernel.Interface.Protocol;
 using Protocol_CSharp;
 using Protocol_CSharp.ProtocolStruct;
-using Protocol_CSharp.ProtocolStruct.InstrumentProtocol;
-using Protocol_CSharp.ProtocolStruct.StatusProtocol;
+using static Protocol_CSharp.ProtocolStruct.InstrumentProtocol;
+using static Protocol_CSharp.ProtocolStruct.StatusProtocol;
 using Status_1_ReportMaintainStatusBlock_Response = Protocol_CSharp.ProtocolStruct.StatusProtocol.Status_1_ReportMaintainStatusBlock_Response;
 using Status_1_ReportSideStreamMonitor_Response = Protocol_CSharp.ProtocolStruct.StatusProtocol.Status_1_ReportSideStreamMonitor_Response;
 

@@ -1,5 +1,3 @@
-using Protocol_CSharp.Protocol;
-using static Protocol_CSharp.ProtocolInterface.IInstrument;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,9 +9,9 @@ namespace CommunicationAPI
 {
     internal class ParameterInfo
     {
-        private object _value = null;
+        private dynamic _value = null;
 
-        public object Value
+        public dynamic Value
         {
             get { return _value; }
             set

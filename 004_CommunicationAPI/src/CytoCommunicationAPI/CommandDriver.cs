@@ -1,12 +1,11 @@
 using Kernel;
-using PackageBase;
 using Protocol_CSharp.ProtocolStruct;
-using Protocol_CSharp.ProtocolStruct.FluidicProtocol;
+using static Protocol_CSharp.ProtocolStruct.FluidicProtocol;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Kernel.Interface.Protocol;
-using Protocol_CSharp.ProtocolStruct.InstrumentProtocol;
+using static Protocol_CSharp.ProtocolStruct.InstrumentProtocol;
 
 namespace CommunicationAPI
 {

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using Kernel;
 using Kernel.Interface.Protocol;
 using Protocol_CSharp;
-using Protocol_CSharp.Code;
 using Protocol_CSharp.ProtocolStruct;
 using static Protocol_CSharp.ProtocolStruct.FluidicProtocol;
 
@@ -13,7 +12,7 @@ namespace CommunicationAPI
     {
         public void SideStreamSelfCheck(Action<CmdResult> callback)
         {
-            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SideStreamSelfCheck, Direct.D2ASU);
+            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SideStreamSelfCheck, Direct.REQUEST);
             Fluid_0_SideStreamSelfCheck_Request cmd = cmdWrapper.GetCmd() as Fluid_0_SideStreamSelfCheck_Request;
             Debug.Assert(cmd != null);
             _commandSender.AsyncSendCmd(cmdWrapper, callback);
@@ -23,7 +22,7 @@ namespace CommunicationAPI
         {
             samplePressure = null;
             ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_GetSamplePressure,
-                Direct.D2ASU);
+                Direct.REQUEST);
             ICmdWrapper iCmdWrapper;
             CmdResult result = _commandSender.SyncSendCmd(cmdWrapper, out iCmdWrapper);
             if (result.CommandState != CmdState.Success)
@@ -41,7 +40,7 @@ namespace CommunicationAPI
         {
             btState = null;
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_GetBubbleState, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_GetBubbleState, Direct.REQUEST);
             ICmdWrapper iCmdWrapper;
             CmdResult result = _commandSender.SyncSendCmd(cmdWrapper, out iCmdWrapper);
             if (result.CommandState != CmdState.Success)
@@ -60,7 +59,7 @@ namespace CommunicationAPI
             uP0 = null;
             uP1 = null;
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetFluidicsSystemState, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetFluidicsSystemState, Direct.REQUEST);
             ICmdWrapper iCmdWrapper;
             CmdResult result = _commandSender.SyncSendCmd(cmdWrapper, out iCmdWrapper);
             if (result.CommandState != CmdState.Success)
@@ -81,7 +80,7 @@ namespace CommunicationAPI
             btBoardID = null;
             btBoardVersion = null;
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetFluidicsBoardInfo, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetFluidicsBoardInfo, Direct.REQUEST);
 
             ICmdWrapper iCmdWrapper;
             CmdResult result = _commandSender.SyncSendCmd(cmdWrapper, out iCmdWrapper);
@@ -112,7 +111,7 @@ namespace CommunicationAPI
             uWastePumpWorkTime = null;
             weightSensorGain = null;
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetSOLParameters, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetSOLParameters, Direct.REQUEST);
             ICmdWrapper iCmdWrapper;
             CmdResult result = _commandSender.SyncSendCmd(cmdWrapper, out iCmdWrapper);
             if (result.CommandState != CmdState.Success)
@@ -138,7 +137,7 @@ namespace CommunicationAPI
         public CmdResult SaveBubbleDetectorVoltage(float voltage)
         {
             ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SaveBubbleDetectorVoltage,
-                Direct.D2ASU);
+                Direct.REQUEST);
             Fluid_1_SaveBubbleDetectorVoltage_Requset cmd =
                 cmdWrapper.GetCmd() as Fluid_1_SaveBubbleDetectorVoltage_Requset;
             Debug.Assert(cmd != null);
@@ -151,7 +150,7 @@ namespace CommunicationAPI
         {
             ICmdWrapper cmdWrapper =
                 _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_StartCalculateSHTBaseAndSOLPBase,
-                    Direct.D2ASU);
+                    Direct.REQUEST);
             Fluid_0_StartCalculateSHTBaseAndSOLPBase_Request cmd =
                 cmdWrapper.GetCmd() as Fluid_0_StartCalculateSHTBaseAndSOLPBase_Request;
             Debug.Assert(cmd != null);
@@ -162,7 +161,7 @@ namespace CommunicationAPI
         public void SetSHTBaseAndSOLPBase(float shtBase, float solPressure, Action<CmdResult> callback)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSHTBaseAndSOLPBase, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSHTBaseAndSOLPBase, Direct.REQUEST);
             Fluid_0_SetSHTBaseAndSOLPBase_Request cmd = cmdWrapper.GetCmd() as Fluid_0_SetSHTBaseAndSOLPBase_Request;
             Debug.Assert(cmd != null);
             cmd.SheathTempBase = shtBase;
@@ -179,7 +178,7 @@ namespace CommunicationAPI
             solPBase = 0f;
             ICmdWrapper cmdWrapper =
                 _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_StopCalculateSHTBaseAndSOLPBase,
-                    Direct.D2ASU);
+                    Direct.REQUEST);
             ICmdWrapper iCmdWrapper;
             CmdResult result = _commandSender.SyncSendCmd(cmdWrapper, out iCmdWrapper);
             if (result.CommandState != CmdState.Success)
@@ -198,7 +197,7 @@ namespace CommunicationAPI
         public CmdResult FluidicStartUp()
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_FluidicStartUpProcess, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_FluidicStartUpProcess, Direct.REQUEST);
             var await = _commandSender.SyncSendCmd(cmdWrapper);
             return await;
         }
@@ -207,7 +206,7 @@ namespace CommunicationAPI
         {
             resultValue = null;
             ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_GetSheathRegulatorPressure,
-                Direct.D2ASU);
+                Direct.REQUEST);
             ICmdWrapper iCmdWrapper;
             CmdResult result = _commandSender.SyncSendCmd(cmdWrapper, out iCmdWrapper);
             if (result.CommandState != CmdState.Success)
@@ -224,7 +223,7 @@ namespace CommunicationAPI
         {
             pressure = 0f;
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetSheathRegulatorPressure, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetSheathRegulatorPressure, Direct.REQUEST);
             ICmdWrapper iCmdWrapper;
             CmdResult result = _commandSender.SyncSendCmd(cmdWrapper, out iCmdWrapper);
             if (result.CommandState == CmdState.Success)
@@ -240,7 +239,7 @@ namespace CommunicationAPI
         {
             resultValue = null;
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetSheathOnlinePressure, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetSheathOnlinePressure, Direct.REQUEST);
             ICmdWrapper iCmdWrapper;
             CmdResult result = _commandSender.SyncSendCmd(cmdWrapper, out iCmdWrapper);
             if (result.CommandState != CmdState.Success)
@@ -257,7 +256,7 @@ namespace CommunicationAPI
         public void SetSheathPressure(float fRegulaterPressure, Action<CmdResult> callback)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSheathRegulatorPressure, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSheathRegulatorPressure, Direct.REQUEST);
             Fluid_0_SetSheathRegulatorPressure_Request cmd =
                 cmdWrapper.GetCmd() as Fluid_0_SetSheathRegulatorPressure_Request;
             Debug.Assert(cmd != null);
@@ -267,7 +266,7 @@ namespace CommunicationAPI
 
         public CmdResult SetSheathRegulatorToBoard(byte isOnOff, float pressure)
         {
-            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetSheathRegulator, Direct.D2ASU);
+            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetSheathRegulator, Direct.REQUEST);
             Fluid_1_SetSheathRegulator_Requset cmd = cmdWrapper.GetCmd() as Fluid_1_SetSheathRegulator_Requset;
             Debug.Assert(cmd != null);
             cmd.IsOnOff = isOnOff;
@@ -280,7 +279,7 @@ namespace CommunicationAPI
         public void SetSheathOnlinePressureGain(float iGain, Action<CmdResult> callback)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetSheathOnlinePressureGain, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetSheathOnlinePressureGain, Direct.REQUEST);
             Fluid_1_SetSheathOnlinePressureGain_Request cmd =
                 cmdWrapper.GetCmd() as Fluid_1_SetSheathOnlinePressureGain_Request;
             Debug.Assert(cmd != null);
@@ -292,7 +291,7 @@ namespace CommunicationAPI
         {
             ICmdWrapper cmdWrapper =
                 _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetSheathOnlinePressureOffset,
-                    Direct.D2ASU);
+                    Direct.REQUEST);
             Fluid_1_SetSheathOnlinePressureOffset_Request cmd =
                 cmdWrapper.GetCmd() as Fluid_1_SetSheathOnlinePressureOffset_Request;
             Debug.Assert(cmd != null);
@@ -303,7 +302,7 @@ namespace CommunicationAPI
         public void SetChamberPressureOffset(float iOffset, Action<CmdResult> callback)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetChamberPressureOffset, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetChamberPressureOffset, Direct.REQUEST);
             Fluid_1_SetChamberPressureOffset_Requset cmd =
                 cmdWrapper.GetCmd() as Fluid_1_SetChamberPressureOffset_Requset;
             Debug.Assert(cmd != null);
@@ -314,7 +313,7 @@ namespace CommunicationAPI
         public void SetSamplerPressureOffset(float iOffset, Action<CmdResult> callback)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetSamplerPressureOffset, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetSamplerPressureOffset, Direct.REQUEST);
             Fluid_1_SetSamplerPressureOffset_Requset cmd =
                 cmdWrapper.GetCmd() as Fluid_1_SetSamplerPressureOffset_Requset;
             Debug.Assert(cmd != null);
@@ -325,7 +324,7 @@ namespace CommunicationAPI
         public void SetVacuumPressureOffset(float iOffset, Action<CmdResult> callback)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetVacuumPressureOffset, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetVacuumPressureOffset, Direct.REQUEST);
             Fluid_1_SetVacuumPressureOffset_Requset cmd =
                 cmdWrapper.GetCmd() as Fluid_1_SetVacuumPressureOffset_Requset;
             Debug.Assert(cmd != null);
@@ -336,7 +335,7 @@ namespace CommunicationAPI
         public CmdResult GetBubbleDetectorState(out float voltage)
         {
             voltage = 0f;
-            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetBubbleDetectorState, Direct.D2ASU);
+            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetBubbleDetectorState, Direct.REQUEST);
             ICmdWrapper iCmdWrapper;
             CmdResult result = _commandSender.SyncSendCmd(cmdWrapper, out iCmdWrapper);
             if (result.CommandState != CmdState.Success)
@@ -351,7 +350,7 @@ namespace CommunicationAPI
 
         public void MoveSampleChamber(byte uUpDown, Action<CmdResult> callback)
         {
-            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_MoveSampleChamber, Direct.D2ASU);
+            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_MoveSampleChamber, Direct.REQUEST);
             Fluid_1_MoveSampleChamber_Request cmd = cmdWrapper.GetCmd() as Fluid_1_MoveSampleChamber_Request;
             Debug.Assert(cmd != null);
             cmd.UpDown = uUpDown;
@@ -360,7 +359,7 @@ namespace CommunicationAPI
 
         public CmdResult SetLEDs(LEDID LEDId, byte onOff, byte isFlashing)
         {
-            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetLEDs, Direct.D2ASU);
+            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetLEDs, Direct.REQUEST);
             Fluid_1_SetLEDs_Request cmd = cmdWrapper.GetCmd() as Fluid_1_SetLEDs_Request;
             Debug.Assert(cmd != null);
             cmd.LEDID = (byte)LEDId;
@@ -373,7 +372,7 @@ namespace CommunicationAPI
         public CmdResult SetLEDChainState(LEDState YChainState, LEDState RChainState, LEDState GChainState)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetLEDChainState, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetLEDChainState, Direct.REQUEST);
             Fluid_1_SetLEDChainState_Request cmd = cmdWrapper.GetCmd() as Fluid_1_SetLEDChainState_Request;
             Debug.Assert(cmd != null);
             cmd.YChainState = (byte)YChainState;
@@ -386,7 +385,7 @@ namespace CommunicationAPI
 
         public CmdResult ControlBeep(BeepStyle beepStyle, byte beepNumber)
         {
-            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_ControlBeep, Direct.D2ASU);
+            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_ControlBeep, Direct.REQUEST);
             Fluid_1_ControlBeep_Request cmd = cmdWrapper.GetCmd() as Fluid_1_ControlBeep_Request;
             Debug.Assert(cmd != null);
             cmd.BeepStyle = (byte)beepStyle;
@@ -397,7 +396,7 @@ namespace CommunicationAPI
 
         public void QCStatusInform(byte qcStatus, Action<CmdResult> callback)
         {
-            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_QCStatusInform, Direct.D2ASU);
+            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_QCStatusInform, Direct.REQUEST);
             Fluid_0_QCStatusInform_Request cmd = cmdWrapper.GetCmd() as Fluid_0_QCStatusInform_Request;
             Debug.Assert(cmd != null);
             cmd.QCStatus = qcStatus;
@@ -406,7 +405,7 @@ namespace CommunicationAPI
 
         public void TurnOnOffPump(byte uPumpID, byte uOnOff, Action<CmdResult> callback)
         {
-            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetPump, Direct.D2ASU);
+            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetPump, Direct.REQUEST);
             Fluid_1_SetPump_Request cmd = cmdWrapper.GetCmd() as Fluid_1_SetPump_Request;
             Debug.Assert(cmd != null);
             cmd.PumpID = uPumpID;
@@ -416,14 +415,14 @@ namespace CommunicationAPI
 
         public void BackFlush(Action<CmdResult> callback)
         {
-            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_Backflush, Direct.D2ASU);
+            ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_Backflush, Direct.REQUEST);
             _commandSender.AsyncSendCmd(cmdWrapper, callback);
         }
 
         public void LoadSample(Action<CmdResult> callback, byte workflowFlag)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSampleStart, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSampleStart, Direct.REQUEST);
             Fluid_0_LoadSample_Request cmd = cmdWrapper.GetCmd() as Fluid_0_LoadSample_Request;
             Debug.Assert(cmd != null);
             cmd.WorkflowFlag = workflowFlag;
@@ -433,7 +432,7 @@ namespace CommunicationAPI
         public CmdResult LoadSample(byte workflowFlag)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSampleStart, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSampleStart, Direct.REQUEST);
             Fluid_0_LoadSample_Request cmd = cmdWrapper.GetCmd() as Fluid_0_LoadSample_Request;
             Debug.Assert(cmd != null);
             cmd.WorkflowFlag = workflowFlag;
@@ -444,28 +443,28 @@ namespace CommunicationAPI
         public void UnLoadSample(Action<CmdResult> callback)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_UnloadSample, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_UnloadSample, Direct.REQUEST);
             _commandSender.AsyncSendCmd(cmdWrapper, callback);
         }
 
         public void SetSampleStop(Action<CmdResult> callback)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSampleStop, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSampleStop, Direct.REQUEST);
             _commandSender.AsyncSendCmd(cmdWrapper, callback);
         }
 
         public void SampleChamberDown(Action<CmdResult> callback)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SampleChamberDown, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SampleChamberDown, Direct.REQUEST);
             _commandSender.AsyncSendCmd(cmdWrapper, callback);
         }
 
         public void SampleChamberUp(Action<CmdResult> callback)
         {
             ICmdWrapper cmdWrapper =
-                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SampleChamberUp, Direct.D2ASU);
+                _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SampleChamberUp, Direct.REQUEST);
             _commandSender.AsyncSendCmd(cmdWrapper, callback);
         }
     }

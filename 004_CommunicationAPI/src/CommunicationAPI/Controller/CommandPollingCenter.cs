@@ -5,7 +5,7 @@ using CommunicationAPI.Errors;
 using CommunicationAPI.Log;
 using CommunicationAPI.Properties;
 using Protocol_CSharp.ProtocolStruct.ErrorCode;
-using Protocol_CSharp.ProtocolStruct.InstrumentProtocol;
+using static Protocol_CSharp.ProtocolStruct.InstrumentProtocol;
 
 namespace CommunicationAPI
 {
@@ -27,7 +27,7 @@ namespace CommunicationAPI
         {
             CmdResult result = new CmdResult();
 
-            if (pollingResult.ExecuteState == CmdExecuteState.Failed)
+            if (pollingResult.ExecuteState == CmdExecuteState.Error)
             {
                 result.CommandState = CmdState.Failed;
             }
@@ -144,9 +144,9 @@ namespace CommunicationAPI
             {
                 switch (responseCmd.ExecuteResult.ExecuteState)
                 {
-                    case CmdExecuteState.Completed:
-                    case CmdExecuteState.Failed:
-                    case CmdExecuteState.Terminated:
+                    case CmdExecuteState.Ok:
+                    case CmdExecuteState.Error:
+                    case CmdExecuteState.Cancel:
                         {
                             ProcessPollingResult(responseCmd, responseCmd.ExecuteResult);
                             break;
@@ -175,7 +175,7 @@ namespace CommunicationAPI
                         break;
                     case CmdState.CommandFormatError:
                         {
-                            result.ExecuteState = CmdExecuteState.Failed;
+                            result.ExecuteState = CmdExecuteState.Error;
 
                             if (responseCmd.ResponseResult.Errors != null && responseCmd.ResponseResult.Errors.Count > 0)
                             {
@@ -191,7 +191,7 @@ namespace CommunicationAPI
                         break;
                     case CmdState.Failed:
                         {
-                            result.ExecuteState = CmdExecuteState.Failed;
+                            result.ExecuteState = CmdExecuteState.Error;
 
                             foreach (var error in responseCmd.ResponseResult.Errors)
                             {
@@ -214,7 +214,7 @@ namespace CommunicationAPI
         {
             var result = new CmdExecuteResult()
             {
-                ExecuteState = CmdExecuteState.Failed,
+                ExecuteState = CmdExecuteState.Error,
                 ErrorCodeList = new List<ProtocolErrorCode>()
                 {
                     new ProtocolErrorCode(CytExpertErrors.CommandTimeout.FullCode)
@@ -228,7 +228,7 @@ namespace CommunicationAPI
         {
             var result = new CmdExecuteResult()
             {
-                ExecuteState = CmdExecuteState.Failed,
+                ExecuteState = CmdExecuteState.Error,
                 ErrorCodeList = new List<ProtocolErrorCode>()
                 {
                     new ProtocolErrorCode(CytExpertErrors.DisconnectError.FullCode)

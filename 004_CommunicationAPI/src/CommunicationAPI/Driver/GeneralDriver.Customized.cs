@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using Protocol_CSharp;
 using Protocol_CSharp.ProtocolStruct;
 
-using Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol;
-using Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol.Filter;
+using static Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol;
 using DataItem = Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol.DataItem;
-using Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol.Excitation;
-using Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol.Collection;
 #endregion
 
 namespace CommunicationAPI

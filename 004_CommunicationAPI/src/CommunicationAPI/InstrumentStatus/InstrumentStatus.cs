@@ -2,7 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using CommunicationAPI.Errors;
-using Protocol_CSharp.ProtocolStruct.StatusProtocol;
+using static Protocol_CSharp.ProtocolStruct.StatusProtocol;
 using System.Threading;
 
 namespace CommunicationAPI.InstrumentStatus

@@ -20,7 +20,7 @@ namespace CommunicationAPI
 		{
 			iPos = null;
 
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_QueryMotorPosition, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_QueryMotorPosition, Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as SortProtocol.Sort_1_QueryMotorPosition_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.MotorID = iMotorId;
@@ -38,7 +38,7 @@ namespace CommunicationAPI
 
 		public void SetMotorMoveTo(byte iMotorId, byte iDirection, short iSteps, Action<CmdResult> callback)
 		{
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_SetMotorMoveTo, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_SetMotorMoveTo, Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as SortProtocol.Sort_1_SetMotorMoveTo_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.MotorID = iMotorId;
@@ -52,7 +52,7 @@ namespace CommunicationAPI
 		{
 			CmdResult cmdResult = new CmdResult();
 
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_SetWellPlateConfiguration, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_SetWellPlateConfiguration, Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as SortProtocol.Sort_1_SetWellPlateConfiguration_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.RowNum = row;
@@ -74,7 +74,7 @@ namespace CommunicationAPI
 
 		public CmdResult ResetCycloneToOriginPos()
 		{
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_ResetMotorPosition, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_ResetMotorPosition, Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as SortProtocol.Sort_1_ResetMotorPosition_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.MotorID = 2;
@@ -85,7 +85,7 @@ namespace CommunicationAPI
 
 		public void ResetCycloneToOriginPos(Action<CmdResult> callback)
 		{
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_ResetMotorPosition, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_ResetMotorPosition, Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as SortProtocol.Sort_1_ResetMotorPosition_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.MotorID = 2;
@@ -101,7 +101,7 @@ namespace CommunicationAPI
 
 		public void SetMotorsMoveTo(byte xDirection, byte YDirection, short xSteps, short ySteps, Action<CmdResult> callback)
 		{
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_SetMotorsMoveTo, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_SetMotorsMoveTo, Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as SortProtocol.Sort_1_SetMotorsMoveTo_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.XDirection = xDirection;
@@ -114,7 +114,7 @@ namespace CommunicationAPI
 		public CmdResult SetOscilloscopeParameter(OscilloscopeParameters parameter)
 		{
 
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_SetOscilloscopeParameter, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_SetOscilloscopeParameter, Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as DiagnosticsProtocol.Diagnostics_1_SetOscilloscopeParameter_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.ChannelNum = parameter.Trig_Ch;
@@ -128,7 +128,7 @@ namespace CommunicationAPI
 		public CmdResult GetOscilloscopeData(short[] data, out bool haveData)
 		{
 			haveData = false;
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_GetOscilloscopeData, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_GetOscilloscopeData, Direct.REQUEST);
 
 			ICmdWrapper responseWrapper;
 			var cmdResult = _commandSender.SyncSendCmd(cmdWrapper, out responseWrapper);
@@ -137,7 +137,7 @@ namespace CommunicationAPI
 
 			var responseCmd = responseWrapper.GetCmd() as Diagnostics_1_GetOscilloscopeData_Response;
 			Debug.Assert(responseCmd != null);
-			haveData = responseCmd.HasData == OscilloscopeHasDataFlag.YES;
+			haveData = responseCmd.HasData == OscilloscopeHasDataFlag.HasData;
 			var dataArray = responseCmd.GetData();
 			dataArray.CopyTo(data, 0);
 
@@ -152,7 +152,7 @@ namespace CommunicationAPI
 		public CmdResult SetOscilloscopeDataSource(byte type)
 		{
 
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_SetOscilloscopeDataSource, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_SetOscilloscopeDataSource, Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as Diagnostics_1_SetOscilloscopeDataSource_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.isSideStreamDataSource = type;
@@ -170,7 +170,7 @@ namespace CommunicationAPI
 		{
 			clients = new List<ClientInfo>();
 
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_RequireClientInfo, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_RequireClientInfo, Direct.REQUEST);
 			ICmdWrapper responseWrapper;
 			var cmdResult = _commandSender.SyncSendCmd(cmdWrapper, out responseWrapper);
 			if (cmdResult.CommandState != CmdState.Success)
@@ -199,7 +199,7 @@ namespace CommunicationAPI
 			out HistoryData historyData, uint timeOutMS)
 		{
 			historyData = null;
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_QueryDeviceParameter, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_QueryDeviceParameter, Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as DiagnosticsProtocol.Diagnostics_1_QueryDeviceParameter_Request;
 			Debug.Assert(requestCmd != null);
 			requestCmd.BeginDateTime = beginDateTime.ToUniversalTime();
@@ -231,7 +231,7 @@ namespace CommunicationAPI
 		{
 			settingLogs = null;
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_QueryHistoricalDataSettingLog,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var requestCmd =
 				cmdWrapper.GetCmd() as DiagnosticsProtocol.Diagnostics_1_QueryHistoricalDataSettingLog_Request;
 			Debug.Assert(requestCmd != null);
@@ -260,7 +260,7 @@ namespace CommunicationAPI
 		{
 			realTimeCommands = null;
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(
-				DiagnosticsProtocol.CMDDiagnostics_1_GetCommandLogInformation, Direct.SendToEmbedded);
+				DiagnosticsProtocol.CMDDiagnostics_1_GetCommandLogInformation, Direct.REQUEST);
 
 			ICmdWrapper responseWrapper;
 			var cmdResult = _commandSender.SyncSendCmd(cmdWrapper, out responseWrapper);
@@ -291,7 +291,7 @@ namespace CommunicationAPI
 		{
 			deviceLogs = null;
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_GetDeviceLog,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as DiagnosticsProtocol.Diagnostics_1_GetDeviceLog_Request;
 			Debug.Assert(requestCmd != null);
 			requestCmd.BeginDateTime = beginDateTime.ToUniversalTime();
@@ -321,7 +321,7 @@ namespace CommunicationAPI
 		{
 			var cmdWrapper =
 				_sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_SetLastSortCalibrationTime,
-					Direct.SendToEmbedded);
+					Direct.REQUEST);
 			var requestCmd =
 				cmdWrapper.GetCmd() as DiagnosticsProtocol.Diagnostics_1_SetLastSortCalibrationTime_Request;
 			Debug.Assert(requestCmd != null);
@@ -347,7 +347,7 @@ namespace CommunicationAPI
 
 			var cmdWrapper =
 				_sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_GetImageRecordConfig,
-					Direct.SendToEmbedded);
+					Direct.REQUEST);
 			ICmdWrapper responseWrapper;
 			var cmdResult = _commandSender.SyncSendCmd(cmdWrapper, out responseWrapper);
 			if (cmdResult.CommandState != CmdState.Success)
@@ -373,7 +373,7 @@ namespace CommunicationAPI
 		public CmdResult SetImageRecordConfig(bool isEnable, uint intervalSec, uint durationMin)
 		{
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_SetImageRecordConfig,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var requestCmd =
 				cmdWrapper.GetCmd() as DiagnosticsProtocol.Diagnostics_1_SetImageRecordConfig_Requset;
 			Debug.Assert(requestCmd != null);
@@ -402,7 +402,7 @@ namespace CommunicationAPI
 			durationMin = 0;
 
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_GetDropRecordConfig,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			ICmdWrapper responseWrapper;
 			var cmdResult = _commandSender.SyncSendCmd(cmdWrapper, out responseWrapper);
 			if (cmdResult.CommandState != CmdState.Success)
@@ -429,7 +429,7 @@ namespace CommunicationAPI
 		public CmdResult SetDropRecordConfig(bool isTimerEnable, bool isCalibrationEnable, uint intervalMS, uint durationMin)
 		{
 			var cmdWrapper =
-				_sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_SetDropRecordConfig, Direct.SendToEmbedded);
+				_sortCmdFactory.BuildCmdWrapper(DiagnosticsProtocol.CMDDiagnostics_1_SetDropRecordConfig, Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as DiagnosticsProtocol.Diagnostics_1_SetDropRecordConfig_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.IsTimerRecord = isTimerEnable ? (byte)1 : (byte)0;
@@ -446,7 +446,7 @@ namespace CommunicationAPI
 		/// </summary>
 		public CmdResult TurnOnSheath()
 		{
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_TurnOnSheath, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_TurnOnSheath, Direct.REQUEST);
 			var cmdResult = _commandSender.SyncSendCmd(cmdWrapper);
 
 			return cmdResult;
@@ -457,7 +457,7 @@ namespace CommunicationAPI
 		/// </summary>
 		public CmdResult TurnOffSheath()
 		{
-			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_TurnOffSheath, Direct.SendToEmbedded);
+			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_TurnOffSheath, Direct.REQUEST);
 			var cmdResult = _commandSender.SyncSendCmd(cmdWrapper);
 
 			return cmdResult;
@@ -470,7 +470,7 @@ namespace CommunicationAPI
 		public CmdResult StartFluidicsWarmUp()
 		{
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_FluidicModuleWarmUp,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var cmdResult = _commandSender.SyncSendCmd(cmdWrapper);
 			return cmdResult;
 		}
@@ -478,7 +478,7 @@ namespace CommunicationAPI
 		public CmdResult FluidicSelfDiagnose()
 		{
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_FluidicSystemSelfDiagnose,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var cmdResult = _commandSender.SyncSendCmd(cmdWrapper);
 			return cmdResult;
 		}
@@ -490,7 +490,7 @@ namespace CommunicationAPI
 		public void SetSamplePressure(float samplePressure, Action<CmdResult> callback)
 		{
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSamplePressure,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as FluidicProtocol.Fluid_0_SetSamplePressure_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.Pressure = samplePressure;
@@ -500,7 +500,7 @@ namespace CommunicationAPI
 		public CmdResult SetSamplePressure(float samplePressure)
 		{
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSamplePressure,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as FluidicProtocol.Fluid_0_SetSamplePressure_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.Pressure = samplePressure;
@@ -516,7 +516,7 @@ namespace CommunicationAPI
 		public CmdResult SetSampleRegulator(byte isOnOff, float samplePressure)
 		{
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_SetSampleRegulator,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as FluidicProtocol.Fluid_1_SetSampleRegulator_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.IsOnOff = isOnOff;
@@ -532,7 +532,7 @@ namespace CommunicationAPI
 		public CmdResult SetSheathAutoCompensation(byte btEnable)
 		{
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetSheathAutoCompensation,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as FluidicProtocol.Fluid_0_SetSheathAutoCompensation_Request;
 			Debug.Assert(requestCmd != null);
 			requestCmd.EnableAutoCompensition = btEnable;
@@ -548,7 +548,7 @@ namespace CommunicationAPI
 		public CmdResult TurnFluidicErrorSimulatorOnOff(byte btOnOff)
 		{
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetErrorSimulatingState,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var requestCmd =
 				cmdWrapper.GetCmd() as FluidicProtocol.Fluid_0_TurnFluidicErrorSimulatorOnOff_Request;
 			Debug.Assert(requestCmd != null);
@@ -559,7 +559,7 @@ namespace CommunicationAPI
 		public CmdResult SetFluidicErrSimulatorError(ushort uErrCode, byte btDetected)
 		{
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetFluidicErrSimulatorError,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var requestCmd =
 				cmdWrapper.GetCmd() as FluidicProtocol.Fluid_0_SetFluidicErrSimulatorError_Request;
 			Debug.Assert(requestCmd != null);
@@ -575,7 +575,7 @@ namespace CommunicationAPI
 		public CmdResult SetPressureDifference(byte pressureDifferenceLevel)
 		{
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetDifferentialPressure,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as FluidicProtocol.Fluid_0_SetDifferentialpressure_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.PressureDiff = pressureDifferenceLevel;
@@ -593,7 +593,7 @@ namespace CommunicationAPI
 		public CmdResult SetLoadParameter(byte pressureDifferenceLevel, uint boostTime_ms, float boostPressure_psi)
 		{
 			var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_SetLoadParameter,
-				Direct.SendToEmbedded);
+				Direct.REQUEST);
 			var requestCmd = cmdWrapper.GetCmd() as FluidicProtocol.Fluid_0_SetLoadParameter_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.PressureDiff = pressureDifferenceLevel;

@@ -3,8 +3,9 @@ using Kernel.Interface.Protocol;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Protocol_CSharp.ProtocolStruct.SideStreamProtocol;
-using Protocol_CSharp.ProtocolStruct.ParameterProtocol;
+using Protocol_CSharp.ProtocolStruct;
+using static Protocol_CSharp.ProtocolStruct.SideStreamProtocol;
+using static Protocol_CSharp.ProtocolStruct.ParameterProtocol;
 using CommunicationAPI.Errors;
 
 

@@ -1,9 +1,7 @@
 using Kernel;
 using Kernel.Driver;
-using Kernel.Interface.Cmd;
 using Kernel.Interface.Device;
 using Kernel.Interface.Protocol;
-using Operation.Common;
 using Protocol_CSharp;
 using Protocol_CSharp.ProtocolStruct;
 using System;
@@ -132,7 +130,7 @@ namespace CommunicationAPI
             _tcpClient.ClientConnected += ServerConnected;
             _tcpClient.ClientDisconnected += ServerDisconnected;
             var drv = new ProtocolDriver(_sortCmdFactory, cmdCoder, _tcpClient.TcpConn, true);
-            drv.SetMode(DriverMode.BYTE);
+            drv.SetMode(DriverMode.ReceiveAsResponse);
             drv.Initialize();
             _commandSender = new CommandSender(drv, this, moduleID);
             _pollingCenter = new CommandPollingCenter(this);
@@ -209,7 +207,7 @@ namespace CommunicationAPI
                     _runningResponseProcess = true;
 
                     ICmdWrapper syncStatusDataCmd = _sortCmdFactory.BuildCmdWrapper(
-                          StatusProtocol.CMDStatus_1_SyncStatusData, Direct.Upstream);
+                          StatusProtocol.CMDStatus_1_SyncStatusData, Direct.REQUEST);
                     ICmdWrapper syncStatusRspCmd;
                     _commandSender.SyncSendCmd(syncStatusDataCmd, out syncStatusRspCmd);
                 }
@@ -383,7 +381,7 @@ namespace CommunicationAPI
                             }
                             else
                             {
-                                _pollingCenter.ProcessAsyncResponse(processHandler.AsyncPollingCmd);
+                                _pollingCenter.ProcessAsyncResponse(processHandler.AsyncPollingCmd as PollingCommand);
                             }
                         }
                         else
@@ -494,7 +492,7 @@ namespace CommunicationAPI
         public CmdResult StartAcquisition()
         {
             var cmdWrapper = this._sortCmdFactory.BuildCmdWrapper
-                (AcquisitionProtocol.CMDAcquisition_1_StartAcquisition, Direct.Upstream);
+                (AcquisitionProtocol.CMDAcquisition_1_StartAcquisition, Direct.REQUEST);
             var result = this._commandSender.SyncSendCmd(cmdWrapper);
             return result;
         }
@@ -502,7 +500,7 @@ namespace CommunicationAPI
         public CmdResult RecordAcquisition(bool restart)
         {
             var cmdWrapper = this._sortCmdFactory.BuildCmdWrapper
-                   (AcquisitionProtocol.CMDAcquisition_1_RecordAcquisition, Direct.Upstream);
+                   (AcquisitionProtocol.CMDAcquisition_1_RecordAcquisition, Direct.REQUEST);
 
             var result = _commandSender.SyncSendCmd(cmdWrapper);
             return result;
@@ -511,7 +509,7 @@ namespace CommunicationAPI
         public CmdResult RestartAcquisition()
         {
             var cmdWrapper = this._sortCmdFactory.BuildCmdWrapper
-                (AcquisitionProtocol.CMDAcquisition_1_ReStartAcquisition, Direct.Upstream);
+                (AcquisitionProtocol.CMDAcquisition_1_ReStartAcquisition, Direct.REQUEST);
             var result = this._commandSender.SyncSendCmd(cmdWrapper);
             return result;
         }
@@ -519,7 +517,7 @@ namespace CommunicationAPI
         public CmdResult StopAcquisition()
         {
             var cmdWrapper = this._sortCmdFactory.BuildCmdWrapper
-                        (AcquisitionProtocol.CMDAcquisition_1_StopAcquisition, Direct.Upstream);
+                        (AcquisitionProtocol.CMDAcquisition_1_StopAcquisition, Direct.REQUEST);
             var result = this._commandSender.SyncSendCmd(cmdWrapper);
             return result;
         }
@@ -577,7 +575,7 @@ namespace CommunicationAPI
                 var cmdCoder = SorterCmdCoder.Instance();
                 _udpClientDriver = new ProtocolDriver(_sortCmdFactory, cmdCoder,
                    this._udpCleint4CameraImageTrans, true);
-                _udpClientDriver.SetMode(DriverMode.BYTE);
+                _udpClientDriver.SetMode(DriverMode.ReceiveAsResponse);
                 _udpClientDriver.Initialize();
                 _udpCleint4CameraImageTrans.Run();
             }
@@ -593,7 +591,7 @@ namespace CommunicationAPI
             try
             {
                 ICmdWrapper cameraImageTransCmdWrapper = _sortCmdFactory.
-                    BuildCmdWrapper(CameraProtocol.CMDCamera_1_RequestImageSize, Direct.Upstream);
+                    BuildCmdWrapper(CameraProtocol.CMDCamera_1_RequestImageSize, Direct.REQUEST);
                 ICmdWrapper cmdRsp;
                 CmdResult networkResult = SendCameraCmd(cameraImageTransCmdWrapper, out cmdRsp);
                 if (networkResult.CommandState != CmdState.Success)
@@ -663,7 +661,7 @@ namespace CommunicationAPI
         {
             status = true;
             var cmdGetWrapper = _sortCmdFactory.BuildCmdWrapper(
-                          CameraProtocol.CMDCamera_1_SetCameraExposure, Direct.Upstream);
+                          CameraProtocol.CMDCamera_1_SetCameraExposure, Direct.REQUEST);
             var cmd4Send = cmdGetWrapper.GetCmd() as Camera_1_SetCameraExposure_Request;
             Debug.Assert(cmd4Send != null);
 
@@ -692,7 +690,7 @@ namespace CommunicationAPI
             exposure_Monitor_us = 0;
             exposure_LaserPos_us = 0;
             var cmdGetWrapper = _sortCmdFactory.BuildCmdWrapper(
-                          CameraProtocol.CMDCamera_1_GetCameraExposure, Direct.Upstream);
+                          CameraProtocol.CMDCamera_1_GetCameraExposure, Direct.REQUEST);
 
             ICmdWrapper cmdRspWrapper;
             var result = this._commandSender.SyncSendCmd(cmdGetWrapper, out cmdRspWrapper);

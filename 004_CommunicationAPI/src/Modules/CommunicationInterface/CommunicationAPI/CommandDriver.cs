@@ -10,8 +10,9 @@ using Kernel;
 using Kernel.Driver;
 using Kernel.Interface.Protocol;
 using Protocol_CSharp;
-using Protocol_CSharp.ProtocolStruct.CameraProtocol;
-using Protocol_CSharp.ProtocolStruct.ConfigurationProtocol;
+using Protocol_CSharp.ProtocolStruct;
+using static Protocol_CSharp.ProtocolStruct.CameraProtocol;
+using static Protocol_CSharp.ProtocolStruct.ConfigurationProtocol;
 
 namespace CommunicationAPI
 {
@@ -181,7 +182,7 @@ namespace CommunicationAPI
         {
             reply = null;
             var receiverHandle = new CameraDeviceHandler(_udpClientDriver, 11);
-            _udpClientDriver.SendCommand(command);
+            _udpClientDriver.SendCommand(command, 0);
             CmdResult result = new CmdResult();
             var message = _udpClientDriver.SyncResponseHandle();
             if((message & 0x0000ffffL) != 0)

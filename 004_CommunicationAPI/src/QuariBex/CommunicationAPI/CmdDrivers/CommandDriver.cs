@@ -1,18 +1,15 @@
 using CommunicationAPI.Errors;
 using System;
 using Kernel;
-using Kernel.DataRepositoryExtension;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using Kernel.Interface.Protocol;
 using Protocol_CSharp.ProtocolStruct;
-using Protocol_CSharp.ProtocolStruct.Construction;
-using Protocol_CSharp.ProtocolStruct.ConfigurationProtocol;
+using static Protocol_CSharp.ProtocolStruct.ConfigurationProtocol;
 using System.Runtime.InteropServices;
-using Protocol_CSharp.ProtocolStruct.ConnectivitySupervisorMonitorProtocol;
-using Protocol_CSharp.ProtocolStruct.ConnectionSupervisorProtocol;
+using static Protocol_CSharp.ProtocolStruct.ConnectionSupervisorProtocol;
 namespace CommunicationAPI
 {
     internal partial class CommandDriver : ICommandDriver

@@ -1,8 +1,8 @@
-using CommunicationAPI.AuthRegister;
 using CommunicationAPI.Log;
 using Kernel.Interface.Protocol;
-using Protocol_CSharp.ProtocolStruct.SideStreamProtocol;
-using Protocol_CSharp.ProtocolStruct.SortProtocol;
+using Protocol_CSharp.ProtocolStruct;
+using static Protocol_CSharp.ProtocolStruct.SideStreamProtocol;
+using static Protocol_CSharp.ProtocolStruct.SortProtocol;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

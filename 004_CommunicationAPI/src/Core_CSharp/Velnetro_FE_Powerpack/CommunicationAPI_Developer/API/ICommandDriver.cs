@@ -1,7 +1,7 @@
 using CommunicationAPI.InstrumentStatus;
 using CommunicationAPI.Log;
-using Protocol_CSharp.ProtocolStruct.ConfigurationProtocol;
-using Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol;
+using static Protocol_CSharp.ProtocolStruct.ConfigurationProtocol;
+using static Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

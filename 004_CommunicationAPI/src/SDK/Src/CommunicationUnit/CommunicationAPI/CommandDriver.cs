@@ -2,10 +2,10 @@ using System;
 using System.Diagnostics;
 using CommunicationAPI.InstrumentStatus;
 using Protocol_CSharp.ProtocolStruct;
+using ErrorCode = Protocol_CSharp.ProtocolStruct.ErrorCode;
 using Kernel;
 using Kernel.Interface;
 using Kernel.Interface.Protocol;
-using Kernel.Utility;
 
 namespace CommunicationAPI
 {

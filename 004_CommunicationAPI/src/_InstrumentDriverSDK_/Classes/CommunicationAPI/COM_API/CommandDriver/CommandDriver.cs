@@ -4,7 +4,7 @@ using Kernel;
 using Kernel.Interface.Protocol;
 using Protocol_CSharp.ProtocolStruct;
 using Protocol_CSharp.ProtocolStruct.ErrorCode;
-using Protocol_CSharp.ProtocolStruct.StatusProtocol;
+using static Protocol_CSharp.ProtocolStruct.StatusProtocol;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -41,7 +41,7 @@ namespace CommunicationAPI
             ICmdWrapper _;
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out _);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -75,7 +75,7 @@ namespace CommunicationAPI
             ICmdWrapper _;
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out _);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -99,7 +99,7 @@ namespace CommunicationAPI
             ICmdWrapper _;
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out _);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -122,7 +122,7 @@ namespace CommunicationAPI
             ICmdWrapper _;
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out _);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -141,7 +141,7 @@ namespace CommunicationAPI
             ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_GetPiezoeState);
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out ICmdWrapper respWrapper);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -159,7 +159,7 @@ namespace CommunicationAPI
             ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_GetPiezoelectricVoltage);
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out ICmdWrapper respWrapper);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -178,7 +178,7 @@ namespace CommunicationAPI
             ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_GetChargingDriverInfo);
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out ICmdWrapper respWrapper);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -229,7 +229,7 @@ namespace CommunicationAPI
             ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_GetWellPlateConfiguration);
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out ICmdWrapper respWrapper);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -300,7 +300,7 @@ namespace CommunicationAPI
             ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_GetMaxXYPostion);
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out ICmdWrapper respWrapper);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -323,7 +323,7 @@ namespace CommunicationAPI
             ICmdWrapper _;
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out _);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -342,7 +342,7 @@ namespace CommunicationAPI
             ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_GetSelfTestResult);
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out ICmdWrapper respWrapper);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -366,7 +366,7 @@ namespace CommunicationAPI
             ICmdWrapper _;
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out _);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -395,7 +395,7 @@ namespace CommunicationAPI
             ICmdWrapper cmdWrapper = _sortCmdFactory.BuildCmdWrapper(SortProtocol.CMDSort_1_GetHighVoltageConfig);
 
             CmdResult retResult = _commandSender.SyncSendCmd(cmdWrapper, out ICmdWrapper respWrapper);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }
@@ -516,8 +516,8 @@ namespace CommunicationAPI
             retStatus.MixingMotorState = (byte)((report.MiscStates >> 1) & 0x01);
             retStatus.SampleChamberPosition = (SampleChamberPosition)((report.MiscStates >> 3) & 0x03);
 
-            retStatus.LastPowerState = report.PowerStatus;
-            retStatus.LastCameraConnectState = report.CameraStatus;
+            retStatus.LastPowerState = (PowerStates)report.PowerStatus;
+            retStatus.LastCameraConnectState = (CameraConnectState)report.CameraStatus;
             retStatus.SheathWeight = report.SheathWeight;
             retStatus.StreamState = report.StreamState;
             retStatus.SortModuleArcState = report.SortModuleArcState;
@@ -626,7 +626,7 @@ namespace CommunicationAPI
             ICmdWrapper reqWrapper = _sortCmdFactory.BuildCmdWrapper(StatusProtocol.CMDStatus_1_ReportDeviceInfo);
 
             CmdResult retResult = _commandSender.SyncSendCmd(reqWrapper, out ICmdWrapper respWrapper);
-            if (retResult.CommandState != EnumCmdState.Success)
+            if (retResult.CommandState != CmdState.Success)
             {
                 return retResult;
             }

@@ -2,7 +2,7 @@ using Microsoft.Extensions.Logging;
 using MeldaLin.Connect.Collectors.Common;
 using CommunicationAPI;
 using System;
-using Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol;
+using static Protocol_CSharp.ProtocolStruct.DiagnosticsProtocol;
 using System.Text;
 using System.Collections.Generic;
 using System.Linq;
