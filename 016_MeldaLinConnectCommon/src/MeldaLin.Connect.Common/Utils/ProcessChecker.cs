@@ -1,0 +1,33 @@
+using System.Diagnostics;
+
+namespace MeldaLin.Connect.Common.Utils;
+
+public static class ProcessChecker
+{
+    /// <summary>
+    /// Gets whether a process runs whose main module has the file description <paramref name="description"/>
+    /// (the FileDescription of its version resource, e.g. "OblerelConnect" for the product's installer).
+    /// </summary>
+    public static bool IsProcessWithDescriptionRunning(string description)
+    {
+        foreach (var process in Process.GetProcesses())
+        {
+            using (process)
+            {
+                try
+                {
+                    if (string.Equals(process.MainModule?.FileVersionInfo.FileDescription, description, StringComparison.OrdinalIgnoreCase))
+                    {
+                        return true;
+                    }
+                }
+                catch (Exception)
+                {
+                    // a process of another user, a protected one, or one that has ended meanwhile
+                }
+            }
+        }
+
+        return false;
+    }
+}
