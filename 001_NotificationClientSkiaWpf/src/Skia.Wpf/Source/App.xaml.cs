@@ -36,7 +36,7 @@ public sealed partial class App : Application
 {
     public const int GRPC_DELAY = 15000;
     public const int GRPC_RETRY_DELAY = 60000;
-    public const string GRPC_JWTTOKEN_KEY = "<grpc-jwt-signing-key>";
+    public const string GRPC_JWTTOKEN_KEY = "OblerelConnect-NotificationServer-gRPC-JWT-SigningKey";
 
     private Window? m_window;
     private Frame? m_rootFrame;

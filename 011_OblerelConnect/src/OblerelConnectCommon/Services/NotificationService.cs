@@ -50,7 +50,7 @@ public class NotificationService : IHostedService, IDisposable
     /// <summary>
     /// The key to generate gRPC token
     /// </summary>
-    public const string GRPC_JWTTOKEN_KEY = "<GRPC_JWT_SIGNING_KEY>";
+    public const string GRPC_JWTTOKEN_KEY = "OblerelConnect-NotificationServer-gRPC-JWT-SigningKey";
 
     /// <summary>
     /// Web application builder.
