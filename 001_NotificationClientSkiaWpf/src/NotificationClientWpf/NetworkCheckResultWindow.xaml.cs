@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Runtime.InteropServices;
+using NotificationClient.Skia.Wpf.NetworkChecker.Service;
 
 namespace NotificationClient.WPF
 {
@@ -69,30 +70,30 @@ namespace NotificationClient.WPF
             
             foreach (string line in lines)
             {
-                if (line.Contains(a.vp.뜂뜦())) continue; // Skip header
+                if (line.Contains(NetworkDiagnostics.Header)) continue; // Skip header
                 
-                if (line.Contains(a.vp.뜂뜧()) || line.Contains(a.vp.뜂띈()) || line.Contains(a.vp.뜂뛸()))
+                if (line.Contains(NetworkDiagnostics.RoutersHeader) || line.Contains(NetworkDiagnostics.MastersHeader) || line.Contains(NetworkDiagnostics.OtherHostsHeader))
                 {
                     // Category headers
                     TextBlock headerText = new TextBlock
                     {
                         Text = line.TrimEnd(':'),
-                        Style = (Style)FindResource(a.vp.뜂뜸()),
+                        Style = (Style)FindResource("CategoryHeaderStyle"),
                         Margin = new Thickness(0, 8, 0, 4)
                     };
                     ResultsPanel.Children.Add(headerText);
                 }
-                else if (line.Contains(a.vp.뜂뜁()) || line.Contains(a.vp.뜂띵()))
+                else if (line.Contains(NetworkDiagnostics.PassMark) || line.Contains(NetworkDiagnostics.FailMark))
                 {
                     // Individual test results
-                    string[] parts = line.Split(new string[] { a.vp.띨() }, 2, StringSplitOptions.None);
+                    string[] parts = line.Split(new string[] { NetworkDiagnostics.ResultSeparator }, 2, StringSplitOptions.None);
                     if (parts.Length == 2)
                     {
                         TextBlock resultText = new TextBlock
                         {
                             Text = line,
-                            Style = (Style)FindResource(a.vp.뜂뜒()),
-                            Foreground = parts[1].Contains(a.vp.띜뜥()) ? 
+                            Style = (Style)FindResource("ResultItemStyle"),
+                            Foreground = parts[1].Contains(NetworkDiagnostics.Passed) ? 
                                 new SolidColorBrush(Color.FromRgb(0, 128, 0)) : // Green for success
                                 new SolidColorBrush(Color.FromRgb(128, 0, 0)),  // Red for failure
                             Margin = new Thickness(15, 2, 0, 2)
@@ -100,14 +101,14 @@ namespace NotificationClient.WPF
                         ResultsPanel.Children.Add(resultText);
                     }
                 }
-                else if (line.Contains(a.vp.뜂띬()) || line.Contains(a.vp.뜂띠()) || line.Contains(a.vp.뜂뜅()))
+                else if (line.Contains(NetworkDiagnostics.ProfileLine) || line.Contains(NetworkDiagnostics.ProxyLine) || line.Contains(NetworkDiagnostics.TimeLine))
                 {
                     // System information
                     TextBlock infoText = new TextBlock
                     {
                         Text = line,
                         FontSize = 11,
-                        FontFamily = new System.Windows.Media.FontFamily(a.vp.뜂뛾()),
+                        FontFamily = new System.Windows.Media.FontFamily("Consolas"),
                         FontWeight = FontWeights.Normal,
                         Foreground = new SolidColorBrush(Color.FromRgb(0, 0, 0)), // Black
                         Margin = new Thickness(0, 4, 0, 4)
@@ -121,7 +122,7 @@ namespace NotificationClient.WPF
                     {
                         Text = line,
                         FontSize = 11,
-                        FontFamily = new System.Windows.Media.FontFamily(a.vp.뜂뛾()),
+                        FontFamily = new System.Windows.Media.FontFamily("Consolas"),
                         Foreground = new SolidColorBrush(Color.FromRgb(0, 0, 0)), // Black
                         Margin = new Thickness(0, 2, 0, 2)
                     };

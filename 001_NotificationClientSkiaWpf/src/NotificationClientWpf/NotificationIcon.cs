@@ -10,7 +10,7 @@ namespace NotificationClient.WPF
     {
         public const string IconTitle = "OblerelConnect Notifications";
         public const int DefaultBalloonTipTimeout = 1000;
-        private 띴.띴뜶? _trayMenu;
+        private TrayMenu? _trayMenu;
 		private NotifyIcon? _notifyIcon;
 
 		public App? CurrentApp => System.Windows.Application.Current as App;
@@ -42,7 +42,7 @@ namespace NotificationClient.WPF
 				return;
 			}
 
-            _trayMenu?.뜝();
+            _trayMenu?.Dispose();
             _trayMenu = null;
             _notifyIcon.MouseClick -= this.NotifyIcon_MouseClick;
 			_notifyIcon.BalloonTipClicked -= this.NotifyIcon_BalloonTipClicked;
@@ -60,19 +60,19 @@ namespace NotificationClient.WPF
 				return;
 			}
 
-			string title = a.vp.뜂뜽();
-            _trayMenu = new 띴.띴뜶();
+			string title = IconTitle;
+            _trayMenu = new TrayMenu();
             _notifyIcon = new NotifyIcon
 			{
-				Icon = 띴.띴띤.뜩(),
+				Icon = Skia.Wpf.Resources.NotificationClient_Skia_Wpf,
 				Text = title,
 				Visible = true,
-				ContextMenuStrip = _trayMenu.뜾()
+				ContextMenuStrip = _trayMenu.Create()
 			};
 			_notifyIcon.MouseClick += this.NotifyIcon_MouseClick;
             _notifyIcon.BalloonTipClicked += this.NotifyIcon_BalloonTipClicked;
             _notifyIcon.BalloonTipClosed += this.NotifyIcon_BalloonTipClosed;
-            _trayMenu.띅();
+            _trayMenu.Update();
 		}
 
 		private void NotifyIcon_MouseClick(object? sender, MouseEventArgs e)
@@ -99,7 +99,7 @@ namespace NotificationClient.WPF
 
 		public void ShowBalloonTip(string text)
         {
-			ShowBalloonTip(DefaultBalloonTipTimeout, a.vp.뜂뜽(), text, ToolTipIcon.Info);
+			ShowBalloonTip(DefaultBalloonTipTimeout, IconTitle, text, ToolTipIcon.Info);
 		}
 
 		public void ChangeStatusIcon(IconStatus iconStatus)
@@ -107,13 +107,13 @@ namespace NotificationClient.WPF
             switch (iconStatus)
             {
                 case IconStatus.Normal:
-                    _notifyIcon!.Icon = 띴.띴띤.띓();
+                    _notifyIcon!.Icon = Skia.Wpf.Resources.NotificationClient_Skia_Wpf_0;
                     break;
                 case IconStatus.Warning:
-                    _notifyIcon!.Icon = 띴.띴띤.띍();
+                    _notifyIcon!.Icon = Skia.Wpf.Resources.NotificationClient_Skia_Wpf_2;
                     break;
                 default:
-                    _notifyIcon!.Icon = 띴.띴띤.띴();
+                    _notifyIcon!.Icon = Skia.Wpf.Resources.NotificationClient_Skia_Wpf_3;
                     break;
             }
         }

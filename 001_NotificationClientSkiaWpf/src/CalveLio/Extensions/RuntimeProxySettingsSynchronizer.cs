@@ -6,9 +6,9 @@ using ProxyFramework.Models;
 
 namespace CalveLio.Extensions;
 
-internal static partial class RuntimeProxySettingsSynchronizer {
+public static partial class RuntimeProxySettingsSynchronizer {
 	private static string lastFingerprint;
-	public static string GetSettingsFilePath() => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), a.vp.뜺(), a.vp.띑(), a.vp.뜡(), a.vp.띫띟());
+	public static string GetSettingsFilePath() => Path.Combine(MeldaLin.Connect.Common.CommonUtils.PublishAppConfigFolder("MELDALIN_CONNECT_CONFIG"), "proxy_config.json");
 	public static void Synchronize(Action<string> onUpdated = null, Action<string> onError = null) {
 		try {
 			var settings = ProxyHelper.GetSavedProxySettings();
@@ -25,9 +25,9 @@ internal static partial class RuntimeProxySettingsSynchronizer {
 			}
 			File.WriteAllText(path, content);
 			lastFingerprint = fingerprint;
-			onUpdated?.Invoke(a.vp.띫띔() + content);
+			onUpdated?.Invoke("[PROXY_CONFIG] proxy_config.json updated: " + content);
 		} catch (Exception ex) {
-			onError?.Invoke(a.vp.띫뜜() + ex.Message);
+			onError?.Invoke("[PROXY_CONFIG] Failed to sync proxy_config.json: " + ex.Message);
 		}
 	}
 	public static async Task SynchronizeAsync(Action<string> onUpdated = null, Action<string> onError = null) {
@@ -46,9 +46,9 @@ internal static partial class RuntimeProxySettingsSynchronizer {
 			}
 			await File.WriteAllTextAsync(path, content);
 			lastFingerprint = fingerprint;
-			onUpdated?.Invoke(a.vp.띫띔() + content);
+			onUpdated?.Invoke("[PROXY_CONFIG] proxy_config.json updated: " + content);
 		} catch (Exception ex) {
-			onError?.Invoke(a.vp.띫뜜() + ex.Message);
+			onError?.Invoke("[PROXY_CONFIG] Failed to sync proxy_config.json: " + ex.Message);
 		}
 	}
 	private static string BuildFingerprint(ProxySettings settings) => $"{settings?.ProxyType}|{settings?.ProxyAddress}|{settings?.Port}";

@@ -95,6 +95,14 @@ public class HostCheckResult
     }
     public class TestResult
     {
+        public const string Pass = "Pass";
+        public const string Fail = "Fail";
+        public const string NA = "N/A";
+        public const string Err = "Error";
+        public const string CanNotConnectNetworkOrFirewall = "Cannot connect (network or firewall)";
+        public const string TimeoutOrFirewall = "Timeout or firewall";
+        public const string NeedToVerifySlFile = "Certificate not trusted (verify SSL)";
+
         public string IP { get; }
         public string Network { get; }
         public string SSL { get; }

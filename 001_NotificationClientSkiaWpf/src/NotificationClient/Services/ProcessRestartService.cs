@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.ServiceProcess;
 using System.Threading.Tasks;
-using Windows.ApplicationModel;
 using MeldaLin.Connect.Common;
 
 namespace NotificationClient.Services

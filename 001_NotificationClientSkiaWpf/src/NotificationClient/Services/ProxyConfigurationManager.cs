@@ -18,11 +18,11 @@ namespace NotificationClient.Services
             _logger = logger ?? ((message, level) => { });
         }
 
-        public DateTime LastProxyDialogDenied => _config?.LastProxyDialogDenied ?? DateTime.MinValue;
+        public DateTime LastProxyDialogDenied => (_config ?? LoadConfigurationAsync().GetAwaiter().GetResult()).LastProxyDialogDenied;
 
         private string GetConfigPath()
         {
-            var configFolder = Path.Combine(CommonUtils.ApplicationData, "config");
+            var configFolder = CommonUtils.PublishAppConfigFolder("MELDALIN_CONNECT_CONFIG");
             Directory.CreateDirectory(configFolder);
             return Path.Combine(configFolder, CONFIG_FILENAME);
         }

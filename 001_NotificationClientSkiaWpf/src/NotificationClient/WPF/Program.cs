@@ -104,7 +104,7 @@ namespace NotificationClient.Skia.Wpf
         /// </summary>
         public static void SyncProxyConfigJson()
         {
-			ProxyConfigSynchronizer.SyncProxyConfigJson(message => Logger?.Log(message), message => Logger?.Error(message));
+			CalveLio.Extensions.RuntimeProxySettingsSynchronizer.Synchronize(message => Logger?.Log(message), message => Logger?.Error(message));
         }
 
         [STAThread]

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -64,6 +66,65 @@ namespace ProxyFramework.Helpers
         /// Optional Serilog logger for diagnostic output. Set this before calling any methods.
         /// </summary>
         public static ILogger Logger { get; set; } = Serilog.Core.Logger.None;
+
+        /// <summary>
+        /// Returns best-fit culture candidates for showing proxy credential dialogs.
+        /// </summary>
+        public static List<string> GetCultureCandidates(CultureInfo uiCulture)
+        {
+            List<string> candidates = new List<string>();
+
+            if (!string.IsNullOrWhiteSpace(uiCulture.Name) && uiCulture.Name.Contains("-"))
+            {
+                candidates.Add(uiCulture.Name);
+            }
+            else if (!string.IsNullOrWhiteSpace(uiCulture.TwoLetterISOLanguageName))
+            {
+                string lang = uiCulture.TwoLetterISOLanguageName;
+
+                if (lang == "fr")
+                {
+                    candidates.Add("fr-FR");
+                }
+                else if (lang == "de")
+                {
+                    candidates.Add("de-DE");
+                }
+                else if (lang == "es")
+                {
+                    candidates.Add("es-ES");
+                }
+                else if (lang == "it")
+                {
+                    candidates.Add("it-IT");
+                }
+                else if (lang == "pt")
+                {
+                    candidates.Add("pt-PT");
+                }
+                else if (lang == "ja")
+                {
+                    candidates.Add("ja-JP");
+                }
+                else if (lang == "ko")
+                {
+                    candidates.Add("ko-KR");
+                }
+                else if (lang == "zh")
+                {
+                    candidates.Add("zh-CN");
+                }
+            }
+
+            if (!string.IsNullOrWhiteSpace(uiCulture.TwoLetterISOLanguageName))
+            {
+                candidates.Add(uiCulture.TwoLetterISOLanguageName);
+            }
+
+            candidates.Add("en-US");
+
+            return candidates;
+        }
 
         /// <summary>
         /// Gets Windows proxy settings from the registry.

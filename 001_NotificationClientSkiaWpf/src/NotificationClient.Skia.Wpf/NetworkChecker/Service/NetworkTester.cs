@@ -218,7 +218,7 @@ namespace NotificationClient.Skia.Wpf.NetworkChecker.Service
                 
                 // Get proxy configuration to check if bypass is needed
                 var profile = ProxyFramework.Helpers.ProxyHelper.GetSavedProxySettings();
-                var proxyType = profile?.ProxyType ?? ProxyType.NONE;
+                var proxyType = profile?.ProxyType ?? ProxyType.None;
                 var systemProxy = WebRequest.GetSystemWebProxy();
                 Uri? resolved = null;
                 string? forced = null;
@@ -226,13 +226,13 @@ namespace NotificationClient.Skia.Wpf.NetworkChecker.Service
                 bool bypass;
                 
                 // Explicit profile = use proxy
-                if (proxyType == ProxyType.EXPLICIT)
+                if (proxyType == ProxyType.Manual)
                 {
                     bypass = false;
                 }
                 // Browser profile = bypass proxy ONLY if host is in browser's bypass list
                 // Don't use IsBypassed() as that checks .NET ProxyBypassList which SOCKS5/PAC may differ from
-                else if (proxyType == ProxyType.BROWSER)
+                else if (proxyType == ProxyType.AutoDetect)
                 {
                     // Browser profile: check if this host uses DIRECT in browser PAC/bypass
                     bool useBrowserPac = false;
@@ -307,6 +307,7 @@ namespace NotificationClient.Skia.Wpf.NetworkChecker.Service
                     new HttpRequestMessage(HttpMethod.Head, "https://" + hostName));
 
                 logger?.Invoke($"SSL test {hostName}: {(int)_.StatusCode}");
+                ssl = TestResult.Pass;
             }
             catch when (sslCipherOrVersionMismatch)
             {
@@ -359,7 +360,7 @@ namespace NotificationClient.Skia.Wpf.NetworkChecker.Service
                 
                 // Get proxy configuration to check if bypass is needed
                 var profile = ProxyFramework.Helpers.ProxyHelper.GetSavedProxySettings();
-                var proxyType = profile?.ProxyType ?? ProxyType.NONE;
+                var proxyType = profile?.ProxyType ?? ProxyType.None;
                 var systemProxy = WebRequest.GetSystemWebProxy();
                 Uri? resolved = null;
                 string? forced = null;
@@ -367,13 +368,13 @@ namespace NotificationClient.Skia.Wpf.NetworkChecker.Service
                 bool bypass;
                 
                 // Explicit profile = use proxy
-                if (proxyType == ProxyType.EXPLICIT)
+                if (proxyType == ProxyType.Manual)
                 {
                     bypass = false;
                 }
                 // Browser profile = bypass proxy ONLY if host is in browser's bypass list
                 // Don't use IsBypassed() as that checks .NET ProxyBypassList which SOCKS5/PAC may differ from
-                else if (proxyType == ProxyType.BROWSER)
+                else if (proxyType == ProxyType.AutoDetect)
                 {
                     // Browser profile: check if this host uses DIRECT in browser PAC/bypass
                     bool useBrowserPac = false;
@@ -442,6 +443,7 @@ namespace NotificationClient.Skia.Wpf.NetworkChecker.Service
                 
                 logger?.Invoke($"HTTP {hostName}: {code}");
                 
+                conn = TestResult.Pass;
                 if (code == 403 || code == 407)
                 {
                     // 407 (Proxy auth required) is often treated as a setup issue rather than a hard firewall,

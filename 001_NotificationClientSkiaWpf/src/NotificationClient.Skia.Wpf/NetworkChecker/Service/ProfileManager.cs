@@ -13,7 +13,7 @@ namespace NotificationClient.Skia.Wpf.NetworkChecker.Service
 
         public ProfileManager()
         {
-            _currentProfile = ProxyFramework.Models.ProxyTypeName.NONE;
+            _currentProfile = nameof(ProxyFramework.Models.ProxyType.None);
         }
 
         public void LoadConfig(string jsonContent)
@@ -48,10 +48,10 @@ namespace NotificationClient.Skia.Wpf.NetworkChecker.Service
                             var hostConfig = _config.Hosts[host];
                             if (hostConfig != null)
                             {
-                                if ((_currentProfile == ProxyFramework.Models.ProxyTypeName.NONE && hostConfig.NoProxy != null) ||
-                                    (_currentProfile == ProxyFramework.Models.ProxyTypeName.EXPLICIT && hostConfig.ExplicitTrustedProxy != null))
+                                if ((_currentProfile == nameof(ProxyFramework.Models.ProxyType.None) && hostConfig.NoProxy != null) ||
+                                    (_currentProfile == nameof(ProxyFramework.Models.ProxyType.Manual) && hostConfig.ExplicitTrustedProxy != null))
                                 {
-                                    var profile = _currentProfile == ProxyFramework.Models.ProxyTypeName.NONE ? hostConfig.NoProxy : hostConfig.ExplicitTrustedProxy;
+                                    var profile = _currentProfile == nameof(ProxyFramework.Models.ProxyType.None) ? hostConfig.NoProxy : hostConfig.ExplicitTrustedProxy;
                                     result = ApplyProfileExpectation(result, profile);
                                 }
                             }
@@ -63,10 +63,10 @@ namespace NotificationClient.Skia.Wpf.NetworkChecker.Service
                         var hostConfig = _config.Hosts[host];
                         if (hostConfig != null)
                         {
-                            if ((_currentProfile == ProxyFramework.Models.ProxyTypeName.NONE && hostConfig.NoProxy != null) ||
-                                (_currentProfile == ProxyFramework.Models.ProxyTypeName.EXPLICIT && hostConfig.ExplicitTrustedProxy != null))
+                            if ((_currentProfile == nameof(ProxyFramework.Models.ProxyType.None) && hostConfig.NoProxy != null) ||
+                                (_currentProfile == nameof(ProxyFramework.Models.ProxyType.Manual) && hostConfig.ExplicitTrustedProxy != null))
                             {
-                                var profile = _currentProfile == ProxyFramework.Models.ProxyTypeName.NONE ? hostConfig.NoProxy : hostConfig.ExplicitTrustedProxy;
+                                var profile = _currentProfile == nameof(ProxyFramework.Models.ProxyType.None) ? hostConfig.NoProxy : hostConfig.ExplicitTrustedProxy;
                                 result = ApplyProfileExpectation(result, profile);
                             }
                         }

@@ -249,7 +249,7 @@ namespace NotificationClient.Shared.Services
         {
             // Cache folder lives under the common application data directory
             var connectRootDir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            var meldaLinDir = Path.Combine(connectRootDir, MeldaLin.Constants.MELDALIN, MeldaLin.Constants.ConnectAgent, MeldaLin.Constants.CacheFolder);
+            var meldaLinDir = Environment.GetEnvironmentVariable("MELDALIN_CONNECT_CONFIG") is { Length: > 0 } configFolder ? configFolder : Path.Combine(connectRootDir, MeldaLin.Constants.MELDALIN, MeldaLin.Constants.ConnectAgent, MeldaLin.Constants.CacheFolder);
             return Path.Combine(meldaLinDir, CacheFileName);
         }
     }

@@ -1,9 +1,11 @@
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
+#if HAS_UNO
 using Uno.UI.Dispatching;
 using Microsoft.UI.Xaml;
 using NotificationClient.UI;
+#endif
 using MeldaLin.Connect.Common;
 using ProxyFramework.Helpers;
 
@@ -45,6 +47,7 @@ namespace NotificationClient.Services
                 {
                     _logger($"Connectivity test successful for: {testUrl}", LogEventLevel.Information);
 
+#if HAS_UNO
                     // Update last sync text when connectivity is restored
                     // Must use dispatcher to update UI on UI thread
                     try
@@ -84,6 +87,7 @@ namespace NotificationClient.Services
                     {
                         _logger($"Error accessing MainPage for refresh: {ex.Message}", LogEventLevel.Warning);
                     }
+#endif
 
                     return true;
                 }

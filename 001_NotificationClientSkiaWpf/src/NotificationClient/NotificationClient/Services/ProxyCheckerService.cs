@@ -40,6 +40,11 @@ namespace NotificationClient.Services
         public int TimeoutSeconds { get; set; } = 30;
 
         /// <summary>
+        /// Shows the no-connection window: ProxyFramework's, or the WPF one that the tray program hands in
+        /// </summary>
+        public static Func<NoConnectionWindowResult> ShowNoConnectionWindow { get; set; } = ProxyHelper.ShowNoConnectionWindowDetailed;
+
+        /// <summary>
         /// האם בדיקות מחזוריות פעילות
         /// </summary>
         public bool IsRunning => _checkTimer != null;
@@ -133,10 +138,10 @@ namespace NotificationClient.Services
                 _logger("🚨 Proxy failure detected - showing connection failure dialog", LogEventLevel.Info);
                 
                 // הצגת הדיאלוג
-                var dialogResult = await Task.Run(() => ProxyHelper.ShowNoConnectionWindowDetailed());
+                var dialogResult = await Task.Run(() => ShowNoConnectionWindow());
                 result.DialogShown = true;
 
-                if (dialogResult.UserChoice == NoConnectionDialogResult.No)
+                if (dialogResult.UserChoice == NoConnectionDialogResult.Cancel)
                 {
                     _logger("User clicked No - will ask again in 24 hours", LogEventLevel.Info);
                     result.UserCancelled = true;
@@ -157,7 +162,7 @@ namespace NotificationClient.Services
                     if (isConnected)
                     {
                         // המשתמש שינה תצורת פרוקסי וזה עובד - סימון כמידע
-                        await _configurationManager.SetInformedClientAsync(true);
+                        await _configurationManager.SetInformedClientAsync("NotificationClient.WPF");
                         _logger("✅ Proxy configuration successful - client marked as informed", LogEventLevel.Info);
                         
                         // שליחת הודעה ticker

@@ -1,0 +1,74 @@
+using CalveLio.Extensions;
+using MeldaLin.Connect.Common;
+using Newtonsoft.Json.Linq;
+using NotificationClient.Services;
+
+namespace NotificationClient.Tests;
+
+/// <summary>
+/// Job 4: the periodic proxy check asks for a proxy when the connectivity test fails, records the answer in
+/// proxycheckconfig.json and asks again only after 24 hours; the saved proxy settings are written to proxy_config.json.
+/// </summary>
+public class ProxyCheckTests
+{
+    private static readonly string CheckConfigFile = Path.Combine(TestEnvironment.ConfigFolder, "proxycheckconfig.json");
+
+    /// <summary>Starts the check as the tray program does, and returns the first log message that ends a check cycle.</summary>
+    private static async Task<string> RunOneCheckAsync(string targetUrl)
+    {
+        var done = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
+        void Log(string message, LogEventLevel level)
+        {
+            if (message.StartsWith("Dialog result") || message.Contains("Dialog not shown") || message.Contains("OK"))
+                done.TrySetResult(message);
+        }
+        var checker = ProxyCheckerServiceFactory.CreateProxyCheckerService(Log, targetUrl, 5);
+        try
+        {
+            checker.StartPeriodicChecking(0, 30);
+            return await done.Task.WaitAsync(TimeSpan.FromSeconds(20));
+        }
+        finally
+        {
+            ((IDisposable)checker).Dispose();
+        }
+    }
+
+    private static DateTime LastDenied() => JObject.Parse(File.ReadAllText(CheckConfigFile))["LastProxyDialogDenied"]!.Value<DateTime>();
+
+    [Fact]
+    public async Task ProxyCheck_AsksForAProxyOnFailure_AndRecordsTheAnswer()
+    {
+        File.Delete(CheckConfigFile);
+        var unreachable = $"http://127.0.0.1:{TestEnvironment.FreePort()}/";
+
+        Assert.StartsWith("Dialog result", await RunOneCheckAsync(unreachable));
+        Assert.True(DateTime.Now - LastDenied() < TimeSpan.FromMinutes(1));
+
+        File.Delete(Path.Combine(TestEnvironment.ConfigFolder, "proxy_config.json"));
+        string? updated = null;
+        RuntimeProxySettingsSynchronizer.Synchronize(message => updated = message);
+        var written = JObject.Parse(File.ReadAllText(RuntimeProxySettingsSynchronizer.GetSettingsFilePath()));
+        Assert.Equal((0, "", 8080), (written["ProxyType"]!.Value<int>(), written["ProxyAddress"]!.Value<string>(), written["Port"]!.Value<int>()));
+        Assert.StartsWith("[PROXY_CONFIG] proxy_config.json updated", updated);
+    }
+
+    [Fact]
+    public async Task ProxyCheck_AsksAgainOnlyAfter24Hours_AndNotWhenConnected()
+    {
+        var unreachable = $"http://127.0.0.1:{TestEnvironment.FreePort()}/";
+        var recent = DateTime.Now.AddHours(-1);
+        File.WriteAllText(CheckConfigFile, new JObject { ["LastProxyDialogDenied"] = recent }.ToString());
+        Assert.Contains("Dialog not shown", await RunOneCheckAsync(unreachable));
+        Assert.Equal(recent, LastDenied(), TimeSpan.FromSeconds(1));
+
+        File.WriteAllText(CheckConfigFile, new JObject { ["LastProxyDialogDenied"] = DateTime.Now.AddHours(-25) }.ToString());
+        Assert.StartsWith("Dialog result", await RunOneCheckAsync(unreachable));
+        Assert.True(DateTime.Now - LastDenied() < TimeSpan.FromMinutes(1));
+
+        File.Delete(CheckConfigFile);
+        using var server = new LocalServer(_ => (200, "{}"));
+        Assert.Contains("OK", await RunOneCheckAsync(server.Url + "/"));
+        Assert.False(File.Exists(CheckConfigFile));
+    }
+}
