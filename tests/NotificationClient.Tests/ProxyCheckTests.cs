@@ -51,6 +51,9 @@ public class ProxyCheckTests
         var written = JObject.Parse(File.ReadAllText(RuntimeProxySettingsSynchronizer.GetSettingsFilePath()));
         Assert.Equal((0, "", 8080), (written["ProxyType"]!.Value<int>(), written["ProxyAddress"]!.Value<string>(), written["Port"]!.Value<int>()));
         Assert.StartsWith("[PROXY_CONFIG] proxy_config.json updated", updated);
+        updated = null;
+        RuntimeProxySettingsSynchronizer.Synchronize(message => updated = message);
+        Assert.Null(updated); // unchanged settings are not written again
     }
 
     [Fact]
