@@ -21,7 +21,7 @@ namespace MeldaLin.Connect.Collectors.Common
 
         private readonly ICollectorFileService collectorFileService;
         private readonly IInfoReporterProvider reporterProvider;
-        protected IInfoReporterProvider ReporterProvider { get; }
+        protected IInfoReporterProvider ReporterProvider => reporterProvider;
 
         public TimedCollector(
             ILogger logger,
@@ -276,7 +276,8 @@ namespace MeldaLin.Connect.Collectors.Common
 
         public override async Task StopAsync(CancellationToken cancellationToken)
         {
-            await timer.DisposeAsync().ConfigureAwait(false);
+            if (timer != null)
+                await timer.DisposeAsync().ConfigureAwait(false);
         }
         #endregion
     }

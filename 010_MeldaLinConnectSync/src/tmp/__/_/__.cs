@@ -2,14 +2,14 @@ using MeldaLin.Connect.Common;
 using System;
 using System.IO;
 
-namespace 읳
+namespace MeldaLin.Connect.Sync
 {
-    class TemporaryFileCopy : IDisposable
+    class SyncUploadSource : IDisposable
     {
-        private readonly 잋 _item;
+        private readonly SyncQueueItem _item;
         private string _tempPath;
 
-        public TemporaryFileCopy(잋 item)
+        public SyncUploadSource(SyncQueueItem item)
         {
             this._item = item
                 ?? throw new ArgumentNullException(nameof(item));
@@ -17,7 +17,7 @@ namespace 읳
 
         public void Dispose()
         {
-            if (!this._item.으())
+            if (!this._item.PreserveFile)
             {
                 return;
             }
@@ -36,23 +36,26 @@ namespace 읳
             }
         }
 
-        public string GetFilePath()
+        public string Filename
         {
-            if (!this._item.으())
+            get
             {
-                return this._item.읳();
-            }
+                if (!this._item.PreserveFile)
+                {
+                    return this._item.File;
+                }
 
-            if (this._tempPath != null)
-            {
-                return this._tempPath;
-            }
+                if (this._tempPath != null)
+                {
+                    return this._tempPath;
+                }
 
-            using (new Stopwatch())
-            {
-                this._tempPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-                File.Copy(this._item.읳(), this._tempPath);
-                return this._tempPath;
+                using (new Stopwatch())
+                {
+                    this._tempPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                    File.Copy(this._item.File, this._tempPath);
+                    return this._tempPath;
+                }
             }
         }
     }
