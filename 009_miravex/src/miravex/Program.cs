@@ -157,7 +157,11 @@ namespace miravex
 			// app after upgrade or reboot.  Ensure that one exists with the current settings.
 			try
 			{
-				ConfigureScheduledTask();
+				// the Task Scheduler exists only on Windows (elsewhere its library throws, and again when finalized, which ends the process)
+				if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+				{
+					ConfigureScheduledTask();
+				}
 			}
 			catch (Exception ex)
 			{

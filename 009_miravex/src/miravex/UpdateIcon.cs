@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using miravex.Components;
 using MeldaLin.Connect.Common;
-using MeldaLin.Connect.Common.Http;
 using MeldaLin.Connect.Common.Utils;
 using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
@@ -649,7 +648,7 @@ namespace miravex
             {
                 balloonTipIcon.Dispose();
             };
-            balloonTipIcon.ShowBalloonTip(Properties.Settings.Default.UpdateNotifyInterval);
+            ShowBalloonTip(balloonTipIcon);
         }
 
         private void ShowLegacyNoUpdateBalloonTip()
@@ -666,7 +665,7 @@ namespace miravex
             {
                 balloonTipIcon.Dispose();
             };
-            balloonTipIcon.ShowBalloonTip(Properties.Settings.Default.UpdateNotifyInterval);
+            ShowBalloonTip(balloonTipIcon);
         }
 
         private void ShowLegacyInfoBalloonTip(string message)
@@ -683,7 +682,20 @@ namespace miravex
             {
                 balloonTipIcon.Dispose();
             };
-            balloonTipIcon.ShowBalloonTip(Properties.Settings.Default.UpdateNotifyInterval);
+            ShowBalloonTip(balloonTipIcon);
+        }
+
+        static void ShowBalloonTip(NotifyIcon balloonTipIcon)
+        {
+            try
+            {
+                balloonTipIcon.ShowBalloonTip(Properties.Settings.Default.UpdateNotifyInterval);
+            }
+            catch (NullReferenceException)
+            {
+                // Mono, asked for a balloon tip while another one is open, closes that one and then throws: show it again
+                balloonTipIcon.ShowBalloonTip(Properties.Settings.Default.UpdateNotifyInterval);
+            }
         }
         #endregion
 

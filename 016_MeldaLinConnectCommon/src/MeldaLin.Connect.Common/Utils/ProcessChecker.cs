@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Runtime.InteropServices;
 
 namespace MeldaLin.Connect.Common.Utils;
 
@@ -10,6 +11,12 @@ public static class ProcessChecker
     /// </summary>
     public static bool IsProcessWithDescriptionRunning(string description)
     {
+        // file descriptions are version resources of Windows executables
+        if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+        {
+            return false;
+        }
+
         foreach (var process in Process.GetProcesses())
         {
             using (process)
