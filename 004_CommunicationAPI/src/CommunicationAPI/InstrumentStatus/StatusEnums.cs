@@ -5,11 +5,14 @@ namespace CommunicationAPI.InstrumentStatus
 
     /// <summary>
     /// State of the instrument's master board (ReportDeviceInfo.Status); checked with Enum.IsDefined on the byte.
+    /// Standby and Ready are the states that the instrument commands StandbyToReady / ReadyToStandby name.
     /// </summary>
     public enum MasterNIOSStates : byte
     {
         PowerOff = 0,
         CytometerDown = 1,
+        Standby = 2,
+        Ready = 3,
         Unknown = 0xFF
     }
 

@@ -108,7 +108,7 @@ namespace Socket.TCP
                     socket.Close();
                 }
 
-                if (!_autoReconnect || _stopEvent.WaitOne(connected ? 0 : RECONNECT_INTERVAL_MS))
+                if (!_autoReconnect || _stopEvent.WaitOne(RECONNECT_INTERVAL_MS))
                 {
                     return;
                 }
@@ -189,6 +189,7 @@ namespace Socket.TCP
         public bool SyncWrite(byte[] buffer)
         {
             var socket = _socket;
+            var lost = _lost;
             if (socket == null)
             {
                 return false;
@@ -207,7 +208,9 @@ namespace Socket.TCP
             }
             catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
             {
+                // a connection that cannot be written to is lost, even before its reader runs
                 _lastError = (e as SocketException)?.ErrorCode ?? -1;
+                lost?.Set();
                 return false;
             }
         }
