@@ -301,7 +301,7 @@ public abstract class SqliteDataCollector : IDataCollector
                 break;
             case 1:
                 var keyType = ((JArray)columns[0]).Value<string>(1);
-                switch (keyType)
+                switch (keyType?.ToLowerInvariant())
                 {
                     case "integer":
                         key = ((JArray)columns[0]).Value<string>(0);

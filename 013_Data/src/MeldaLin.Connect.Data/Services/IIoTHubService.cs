@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Microsoft.Azure.Devices.Client;
-using MeldaLin.Connect.Data.Services.IoTHub;
 using System.Collections.Concurrent;
 using Newtonsoft.Json;
 using Microsoft.Extensions.Logging;
