@@ -18,7 +18,13 @@ public class RulesTests : IDisposable
     public void Dispose()
     {
         File.Delete(Path.Combine(AppContext.BaseDirectory, "state", name.ToUpperInvariant() + ".json"));
-        Directory.Delete(root, true);
+        try
+        {
+            Directory.Delete(root, true);
+        }
+        catch (IOException)
+        {
+        }
     }
 
     [Fact]
@@ -91,16 +97,15 @@ public class RulesTests : IDisposable
     [Fact]
     public async Task SpoolCap_IsTheDefaultWithoutTheTwinsValue_ThenFollowsTheTwin()
     {
-        var device = Path.Combine(root, "hub", "cap-device");
         Environment.SetEnvironmentVariable("IOTHUB_STANDIN_FOLDER", Path.Combine(root, "hub"));
         using var service = new IoTHubService(NullLogger.Instance);
-        const string connection = "HostName=localhost;DeviceId=cap-device;SharedAccessKey=a2V5";
 
-        await service.SyncWithTwinAsync(connection);
+        await service.SyncWithTwinAsync("HostName=localhost;DeviceId=no-cap;SharedAccessKey=a2V5");
         Assert.Equal(1024, service.MaxSpoolSizeInMb);
 
+        var device = Path.Combine(root, "hub", "cap");
         WriteTwin(device, """{"instrument":{"maxSpoolSizeInMb":12.5}}""");
-        await service.SyncWithTwinAsync(connection);
+        await service.SyncWithTwinAsync("HostName=localhost;DeviceId=cap;SharedAccessKey=a2V5");
         Assert.Equal(12.5, service.MaxSpoolSizeInMb);
 
         WriteTwin(device, """{"instrument":{"maxSpoolSizeInMb":3}}""");
