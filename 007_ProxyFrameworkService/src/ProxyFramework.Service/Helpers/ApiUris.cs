@@ -7,7 +7,9 @@ namespace ProxyFramework.Helpers
     {
         public static string GetUpdateServerUri()
         {
-            return "https://connectupdate.oblerel.example";
+            // MELDALIN_CONNECT_UPDATE_SERVER, when set, points at another update server (e.g. a stand-in on this machine).
+            var uri = System.Environment.GetEnvironmentVariable("MELDALIN_CONNECT_UPDATE_SERVER");
+            return string.IsNullOrWhiteSpace(uri) ? "https://connectupdate.oblerel.example" : uri.Trim();
         }
     }
 }
