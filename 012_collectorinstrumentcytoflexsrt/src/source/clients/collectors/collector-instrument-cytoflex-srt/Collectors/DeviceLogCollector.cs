@@ -42,8 +42,9 @@ public class DeviceLogCollector : SrtBaseCollector<DeviceLogCollectorConfigurati
             }
 
             var cmdState = CommandDriverManagement.CmdDriver.GetDeviceLogInformation(startTime.AddMilliseconds(1), endTime, Configuration.ModuleMask, Configuration.LevelMask, 2, out var logBlocks, Configuration.TimeoutMs);
-            if (cmdState.CommandState != CmdState.Error)
+            if (cmdState.CommandState != CmdState.Success)
             {
+                logger.LogError($"Read device log failed: {cmdState.CommandState}. Collector: {Configuration.Name}");
                 SetCollectionTime(startTime);
             }
             else
@@ -90,7 +91,7 @@ public class DeviceLogCollector : SrtBaseCollector<DeviceLogCollectorConfigurati
             {
                 msg = "\"" + msg + "\"";
             }
-            sb.AppendLine($"{log.Time},{log.Catelog},{log.Module},{log.Level},{msg},{log.Module}");
+            sb.AppendLine($"{log.Time},{log.Catelog},{log.Module},{log.Level},{msg}");
         }
 
         return sb.ToString();

@@ -37,8 +37,9 @@ public class DeviceParameterCollector : SrtBaseCollector<DeviceParameterCollecto
             }
 
             var cmdState = CommandDriverManagement.CmdDriver.QueryDeviceParameterHistoryData(startTime.AddMilliseconds(1), endTime, Configuration.ParameterIds, out var historyData, Configuration.TimeoutMs);
-            if (cmdState.CommandState != CmdState.Error)
+            if (cmdState.CommandState != CmdState.Success)
             {
+                logger.LogError($"Read device parameters failed: {cmdState.CommandState}. Collector: {Configuration.Name}");
                 SetCollectionTime(startTime);
             }
             else

@@ -23,7 +23,7 @@ public class SrtBaseCollector<TConfiguration> : TimedCollector<TConfiguration>, 
     {
         CommandDriverManagement.InitializeCommandDriver(Configuration.ServerIPAddress,
             Configuration.ServerPort, Configuration.CommandTimeOutMs,
-            Configuration.DebugToolName, Configuration.DebugToolGuid);
+            Configuration.DebugToolName, Configuration.DebugToolGuid, Configuration.WaitConnectionTimeMs);
     }
     protected override void Dispose(bool disposing)
     {
@@ -60,7 +60,7 @@ public class SrtBaseCollector<TConfiguration> : TimedCollector<TConfiguration>, 
             var newProperties = arg.Properties;
             if (newProperties.TryGetValue(MAX_SPOOL_SIZE_IN_MB_PATH, out var maxSpool))
             {
-                Configuration.MaxSpoolSizeInMb = maxSpool;
+                Configuration.MaxSpoolSizeInMb = Convert.ToDouble(maxSpool);
             }
         });
     }

@@ -9,12 +9,15 @@ namespace MeldaLin.Connect.Collectors.CytoFlexSRT;
 
 public static class CommandDriverManagement
 {
-    private static readonly int waitConnectionTimeMs = 60000; // Wait for 1 minutes.
+    private static int waitConnectionTimeMs = 60000; // Wait for 1 minutes.
     public static ICommandDriver CmdDriver { get; set; }
 
     private static readonly object cmdDriverLocker = new object();
 
-    public static void InitializeCommandDriver(string serverIPAddress, int serverPort, int commandTimeOutMs, string debugToolName, string debugToolID)
+    // The driver runs once: a second Start(), a Start() after Stop() or a second Stop() throws.
+    private static bool started, stopped;
+
+    public static void InitializeCommandDriver(string serverIPAddress, int serverPort, int commandTimeOutMs, string debugToolName, string debugToolID, int waitConnectionTimeMs)
     {
         lock (cmdDriverLocker)
         {
@@ -28,6 +31,8 @@ public static class CommandDriverManagement
                     CultureInfo.CurrentUICulture, true, 3);
 
                 CmdDriver.EnableClearCmdCytometerDown(true);
+                CommandDriverManagement.waitConnectionTimeMs = waitConnectionTimeMs;
+                started = stopped = false;
             }
         }
     }
@@ -38,7 +43,14 @@ public static class CommandDriverManagement
         {
             if (!CmdDriver.Connected)
             {
-                CmdDriver.Start();
+                // Once started, the driver connects again by itself; once stopped, it stays stopped.
+                if (stopped)
+                    return false;
+                if (!started)
+                {
+                    CmdDriver.Start();
+                    started = true;
+                }
                 return WaitCmdDriverStatus(true, waitConnectionTimeMs);
             }
 
@@ -50,9 +62,10 @@ public static class CommandDriverManagement
     {
         lock (cmdDriverLocker)
         {
-            if (CmdDriver == null)
+            if (CmdDriver == null || !started || stopped)
                 return true;
 
+            stopped = true;
             CmdDriver.Stop();
             return WaitCmdDriverStatus(false, waitConnectionTimeMs);
         }
