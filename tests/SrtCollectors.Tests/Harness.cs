@@ -137,6 +137,7 @@ sealed class Collectors : IDisposable
             Hub.RemoveDesiredPropertyChangedObserver(collector); // the program's observer list is static
         }
         _provider.Dispose();
+        try { Directory.Delete(Root, true); } catch (IOException) { }
     }
 
     sealed class Capture(ConcurrentQueue<string> log) : ILoggerProvider, ILogger
