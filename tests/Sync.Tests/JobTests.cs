@@ -125,7 +125,11 @@ public class JobTests(Azurite azurite)
     public async Task Job6_CollectorsNamedInTheSettingsAreLoaded_StartedAndStopped_AndReportToTheIoTHubService()
     {
         // Registered as Program.Main does; the Sync host starts the collector service on Windows only, so it is started here.
-        var configuration = new ConfigurationBuilder().AddJsonFile(Path.Combine(Env.ShippedConfig, "appsettings.sync.json")).Build();
+        // The SRT collectors find no instrument here: they wait for it half a second instead of a minute.
+        var configuration = new ConfigurationBuilder().AddJsonFile(Path.Combine(Env.ShippedConfig, "appsettings.sync.json"))
+            .AddInMemoryCollection(Enumerable.Range(0, 2).Select(i => KeyValuePair.Create(
+                $"OblerelConnect:Collectors:ProductCollectors:CytoFlexSRT:{i}:Configuration:WaitConnectionTimeMs", (string?)"500")))
+            .Build();
         var services = new ServiceCollection();
         services.AddSingleton<IConfiguration>(configuration);
         services.AddLogging(logging => logging.AddMonitoring().AddCollectors());
@@ -135,7 +139,8 @@ public class JobTests(Azurite azurite)
         services.AddSingleton<IIoTHubService, IoTHubService>();
         using var provider = services.BuildServiceProvider();
         var collectors = provider.GetServices<ICollector>().ToList();
-        Assert.Equal(["SystemInformationCollector", "TeamViewerCollector", "RegistryCollector"], collectors.Select(c => c.GetType().Name));
+        Assert.Equal(["SystemInformationCollector", "TeamViewerCollector", "RegistryCollector", "DeviceLogCollector", "DeviceParameterCollector"],
+            collectors.Select(c => c.GetType().Name));
 
         var iot = provider.GetRequiredService<IIoTHubService>();
         await iot.Connect("HostName=hub;DeviceId=collectors-tests;SharedAccessKey=a2V5");
