@@ -17,7 +17,12 @@ public class RulesTests : IDisposable
 
     public void Dispose()
     {
-        File.Delete(Path.Combine(AppContext.BaseDirectory, "state", name.ToUpperInvariant() + ".json"));
+        var state = Path.Combine(AppContext.BaseDirectory, "state", name.ToUpperInvariant() + ".json");
+        if (File.Exists(state))
+        {
+            File.Delete(state);
+        }
+
         try
         {
             Directory.Delete(root, true);
