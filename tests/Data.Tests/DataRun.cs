@@ -36,7 +36,7 @@ internal sealed class DataRun : IDisposable
 
         BiomekDb = CreateDatabase(Path.Combine(Config, "biomek.db"), "biomek-1");
         SwishDb = CreateDatabase(Path.Combine(Root, "swish.db"), "swish-1");
-        endpoint = new SwishEndpoint(SwishDb, FreePort());
+        endpoint = new SwishEndpoint(SwishDb, TestPorts.FreePort());
         SetMaxSpoolSizeInMb(1024);
     }
 
@@ -73,15 +73,6 @@ internal sealed class DataRun : IDisposable
         var files = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.json").OrderBy(File.GetLastWriteTimeUtc).ToList() : [];
         Assert.All(files, f => Assert.Equal(CommonUtils.HashFile(f) + ".json", Path.GetFileName(f)));
         return files.Select(f => JObject.Parse(File.ReadAllText(f))).ToList();
-    }
-
-    public static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
     }
 
     /// <summary>Sets the desired instrument.maxSpoolSizeInMb of the device named in the shipped instrument.json.</summary>

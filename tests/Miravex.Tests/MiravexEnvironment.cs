@@ -46,7 +46,7 @@ public sealed class MiravexEnvironment : IDisposable
             "[{\"Name\":\"UpdateInstaller\",\"RegistryPath\":\"SOFTWARE\\\\Oblerel Dorvinia\\\\UpdateInstaller\",\"ApplicationId\":\"app-updateinstaller\"}]");
         File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UpdateInstaller.exe"), Package);
         File.WriteAllText(Path.ChangeExtension(Package, ".html"), "<html><body><p>Fixes the ranged download.</p></body></html>");
-        Server = new PackageServer(PackageFolder, FreePort());
+        Server = new PackageServer(PackageFolder, TestPorts.FreePort());
         Environment.SetEnvironmentVariable("MELDALIN_CONNECT_UPDATE_SERVER", Server.Url.TrimEnd('/'));
 
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
@@ -120,15 +120,6 @@ public sealed class MiravexEnvironment : IDisposable
         Server.Dispose();
         ClearDownloads();
         try { Directory.Delete(Root, true); } catch (IOException) { }
-    }
-
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
     }
 }
 

@@ -40,7 +40,7 @@ public class ProxyCheckTests
     public async Task ProxyCheck_AsksForAProxyOnFailure_AndRecordsTheAnswer()
     {
         File.Delete(CheckConfigFile);
-        var unreachable = $"http://127.0.0.1:{TestEnvironment.FreePort()}/";
+        var unreachable = $"http://127.0.0.1:{TestPorts.FreePort()}/";
 
         Assert.StartsWith("Dialog result", await RunOneCheckAsync(unreachable));
         Assert.True(DateTime.Now - LastDenied() < TimeSpan.FromMinutes(1));
@@ -59,7 +59,7 @@ public class ProxyCheckTests
     [Fact]
     public async Task ProxyCheck_AsksAgainOnlyAfter24Hours_AndNotWhenConnected()
     {
-        var unreachable = $"http://127.0.0.1:{TestEnvironment.FreePort()}/";
+        var unreachable = $"http://127.0.0.1:{TestPorts.FreePort()}/";
         var recent = DateTime.Now.AddHours(-1);
         File.WriteAllText(CheckConfigFile, new JObject { ["LastProxyDialogDenied"] = recent }.ToString());
         Assert.Contains("Dialog not shown", await RunOneCheckAsync(unreachable));

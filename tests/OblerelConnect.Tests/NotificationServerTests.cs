@@ -95,7 +95,7 @@ public class NotificationServerTests(ServerFixture server) : IClassFixture<Serve
         var config = CopyShippedConfig(root, withInstrument: false);
         var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
         start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "OblerelConnect.dll"));
-        start.ArgumentList.Add($"--Kestrel:Endpoints:Http:Url=http://127.0.0.1:{FreePort()}");
+        start.ArgumentList.Add($"--Kestrel:Endpoints:Http:Url=http://127.0.0.1:{TestPorts.FreePort()}");
         start.Environment["MELDALIN_CONNECT_CONFIG"] = config;
         start.Environment["MELDALIN_CONNECT_LOG"] = Path.Combine(root, "logs");
         start.Environment["IOTHUB_STANDIN_FOLDER"] = Path.Combine(root, "hub");

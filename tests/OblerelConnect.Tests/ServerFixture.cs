@@ -47,7 +47,7 @@ public sealed class ServerFixture : IAsyncLifetime
         Environment.SetEnvironmentVariable("MELDALIN_CONNECT_LOG", Path.Combine(Root, "logs"));
         Environment.SetEnvironmentVariable("IOTHUB_STANDIN_FOLDER", Path.Combine(Root, "hub"));
         Directory.SetCurrentDirectory(AppContext.BaseDirectory);
-        var url = $"http://127.0.0.1:{FreePort()}";
+        var url = $"http://127.0.0.1:{TestPorts.FreePort()}";
 
         _host = new HostBuilder()
             .ConfigureAppConfiguration(builder =>
@@ -136,15 +136,6 @@ public sealed class ServerFixture : IAsyncLifetime
         }
 
         return config;
-    }
-
-    public static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
     }
 
     public static async Task Until(Func<bool> condition)

@@ -75,7 +75,7 @@ public class CollectorTests
     [Fact]
     public async Task Job4_WithTheInstrumentUnreachable_EachRunLogsTheFailure_AndTheNextRunCollectsOnceItIsBack()
     {
-        var port = StandIn.FreePort();
+        var port = TestPorts.FreePort();
         using var srt = new Collectors(port, logInterval: 500, waitConnectionMs: 200);
         await srt.StartAsync(); // both collectors start the shared driver: neither throws
 

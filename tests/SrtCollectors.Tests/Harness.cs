@@ -158,7 +158,7 @@ sealed class StandIn : IDisposable
 
     public StandIn(int port = 0)
     {
-        Port = port == 0 ? FreePort() : port;
+        Port = port == 0 ? TestPorts.FreePort() : port;
         var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", Path.Combine(AppContext.BaseDirectory, "CtrlServer.dll"))
         {
             RedirectStandardOutput = true
@@ -170,15 +170,6 @@ sealed class StandIn : IDisposable
     }
 
     public int Port { get; }
-
-    public static int FreePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
 
     public void Dispose()
     {

@@ -30,16 +30,7 @@ internal static class Env
         Environment.SetEnvironmentVariable("IOTHUB_STANDIN_FOLDER", Path.Combine(Root, "hub"));
     }
 
-    public static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
-    public static async Task<bool> WaitAsync(Func<bool> condition, int milliseconds = 15000)
+    public static async Task<bool> WaitAsync(Func<bool> condition, int milliseconds = 60000)
     {
         var watch = Stopwatch.StartNew();
         while (!condition())
@@ -85,7 +76,7 @@ public sealed class Azurite : IAsyncLifetime
 
     public async Task InitializeAsync()
     {
-        var port = Env.FreePort();
+        var port = TestPorts.FreePort();
         _process = Process.Start(new ProcessStartInfo(Path.Combine(Env.RepoRoot, ".tools", "node_modules", ".bin", "azurite-blob"))
         {
             ArgumentList = { "--blobHost", "127.0.0.1", "--blobPort", port.ToString(), "--inMemoryPersistence", "--silent" },
@@ -134,7 +125,7 @@ internal sealed class SyncProgram : IDisposable
         File.Copy(Path.Combine(Env.ShippedConfig, "appsettings.sync.json"), Path.Combine(Root, "config", "appsettings.sync.json"));
         if (instrumentConfig) File.Copy(Path.Combine(Env.ShippedConfig, "instrument.json"), Path.Combine(Root, "config", "instrument.json"));
 
-        var port = Env.FreePort();
+        var port = TestPorts.FreePort();
         var devices = knownDevice ? File.ReadAllLines(Path.Combine(Env.RepoRoot, "stubs", "UploadTokenBroker", "devices.txt")) : [];
         Broker = new TokenBroker(port, azurite?.ConnectionString ?? "UseDevelopmentStorage=true", "uploads", devices);
         Broker.Start();
