@@ -125,10 +125,11 @@ public class JobTests(Azurite azurite)
     public async Task Job6_CollectorsNamedInTheSettingsAreLoaded_StartedAndStopped_AndReportToTheIoTHubService()
     {
         // Registered as Program.Main does; the Sync host starts the collector service on Windows only, so it is started here.
-        // The SRT collectors find no instrument here: they wait for it half a second instead of a minute.
+        // There is no instrument here: the SRT collectors wait for it half a second instead of a minute, and their first
+        // run is put off (tests/SrtCollectors.Tests runs them).
         var configuration = new ConfigurationBuilder().AddJsonFile(Path.Combine(Env.ShippedConfig, "appsettings.sync.json"))
-            .AddInMemoryCollection(Enumerable.Range(0, 2).Select(i => KeyValuePair.Create(
-                $"OblerelConnect:Collectors:ProductCollectors:CytoFlexSRT:{i}:Configuration:WaitConnectionTimeMs", (string?)"500")))
+            .AddInMemoryCollection(Enumerable.Range(0, 2).SelectMany(i => new[] { ("WaitConnectionTimeMs", "500"), ("DueTime", "3600000") }
+                .Select(setting => KeyValuePair.Create($"OblerelConnect:Collectors:ProductCollectors:CytoFlexSRT:{i}:Configuration:{setting.Item1}", (string?)setting.Item2))))
             .Build();
         var services = new ServiceCollection();
         services.AddSingleton<IConfiguration>(configuration);
