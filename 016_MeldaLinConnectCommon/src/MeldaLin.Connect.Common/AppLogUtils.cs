@@ -9,11 +9,7 @@ public static class AppLogUtils
     /// Gets the folder of the application logs (and of the status file): the environment variable
     /// MELDALIN_CONNECT_LOG when it is set, else the product's log folder.
     /// </summary>
-    public static string GetLogDirectory()
-    {
-        var folder = Environment.GetEnvironmentVariable(LogFolderVariable);
-        return string.IsNullOrEmpty(folder) ? Path.Combine(CommonUtils.ApplicationData, LogFolderName) : folder;
-    }
+    public static string GetLogDirectory() => CommonUtils.GetFolder(LogFolderVariable, LogFolderName);
 
     /// <summary>
     /// Gets whether <paramref name="file"/> is one of the application logs.

@@ -49,9 +49,7 @@ public static class CommonUtils
     public static string GetInstrumentConfigFileFullPath(IConfiguration configuration)
     {
         var file = ExpandVariables(configuration.GetValue("InstrumentConfigFile", InstrumentConfigFileName));
-        var configFolder = Environment.GetEnvironmentVariable(ConfigFolderVariable);
-        s_instrumentConfigFileFullPath = Path.GetFullPath(file,
-            string.IsNullOrEmpty(configFolder) ? Path.Combine(ApplicationData, ConfigFolderName) : configFolder);
+        s_instrumentConfigFileFullPath = Path.GetFullPath(file, GetFolder(ConfigFolderVariable, ConfigFolderName));
         return s_instrumentConfigFileFullPath;
     }
 
@@ -143,10 +141,18 @@ public static class CommonUtils
     public static string GetSoftwareVersionFileFullPath(this IConfiguration configuration) =>
         ExpandVariables(configuration.GetValue("OblerelConnect:SoftwareVersionFile", string.Empty));
 
-    private static string PublishFolder(string environmentVariable, string defaultFolderName)
+    /// <summary>
+    /// Gets the folder that the environment variable names, else the product's folder <paramref name="defaultFolderName"/>.
+    /// </summary>
+    internal static string GetFolder(string environmentVariable, string defaultFolderName)
     {
         var folder = Environment.GetEnvironmentVariable(environmentVariable);
-        folder = NormalizeFolder(string.IsNullOrEmpty(folder) ? Path.Combine(ApplicationData, defaultFolderName) : folder);
+        return string.IsNullOrEmpty(folder) ? Path.Combine(ApplicationData, defaultFolderName) : folder;
+    }
+
+    private static string PublishFolder(string environmentVariable, string defaultFolderName)
+    {
+        var folder = NormalizeFolder(GetFolder(environmentVariable, defaultFolderName));
         Directory.CreateDirectory(folder);
         Environment.SetEnvironmentVariable(environmentVariable, folder);
         return folder;
