@@ -82,6 +82,9 @@ namespace MeldaLin.Connect.Common.Services
                     Directory.CreateDirectory(directoryPath);
                 }
 
+                // One debounce timer: a change event (several may come at once for one write) only restarts it.
+                _debounceTimer = new Timer(HandleProxyConfigTimerCallback, null, Timeout.Infinite, Timeout.Infinite);
+
                 _proxyConfigWatcher = new FileSystemWatcher(directoryPath, fileName)
                 {
                     NotifyFilter = NotifyFilters.FileName | NotifyFilters.Size | NotifyFilters.LastWrite
@@ -108,14 +111,7 @@ namespace MeldaLin.Connect.Common.Services
         {
             try
             {
-                _debounceTimer?.Dispose();
-
-                _debounceTimer = new Timer(
-                    callback: HandleProxyConfigTimerCallback,
-                    state: null,
-                    dueTime: debounceMilliseconds,
-                    period: Timeout.Infinite
-                );
+                _debounceTimer!.Change(debounceMilliseconds, Timeout.Infinite);
 
                 Log("Proxy config file change detected, debounce timer set.");
             }
