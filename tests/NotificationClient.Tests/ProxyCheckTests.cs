@@ -45,7 +45,7 @@ public class ProxyCheckTests
         Assert.StartsWith("Dialog result", await RunOneCheckAsync(unreachable));
         Assert.True(DateTime.Now - LastDenied() < TimeSpan.FromMinutes(1));
 
-        File.Delete(Path.Combine(TestEnvironment.ConfigFolder, "proxy_config.json"));
+        RuntimeProxySettingsSynchronizer.ForgetSettingsFile(); // no file, and nothing written yet
         string? updated = null;
         RuntimeProxySettingsSynchronizer.Synchronize(message => updated = message);
         var written = JObject.Parse(File.ReadAllText(RuntimeProxySettingsSynchronizer.GetSettingsFilePath()));
@@ -54,6 +54,26 @@ public class ProxyCheckTests
         updated = null;
         RuntimeProxySettingsSynchronizer.Synchronize(message => updated = message);
         Assert.Null(updated); // unchanged settings are not written again
+    }
+
+    /// <summary>
+    /// Network Settings: after the window saved, the tray's calls leave in proxy_config.json the saved settings, not the
+    /// proxy the file held (it would override them when they are loaded). The registry that the window saves to is
+    /// Windows-only, so here the saved settings are the defaults, and which proxy is applied can't be seen.
+    /// </summary>
+    [Fact]
+    public void NetworkSettings_AfterASave_TheSavedSettingsReplaceTheProxyTheFileHeld()
+    {
+        var file = RuntimeProxySettingsSynchronizer.GetSettingsFilePath();
+        RuntimeProxySettingsSynchronizer.Synchronize();
+        var saved = File.ReadAllText(file);
+        File.WriteAllText(file, new JObject { ["ProxyType"] = (int)ProxyFramework.Models.ProxyType.Manual, ["ProxyAddress"] = "10.9.8.7", ["Port"] = 3128 }.ToString());
+
+        RuntimeProxySettingsSynchronizer.ForgetSettingsFile();
+        ProxyFramework.Helpers.ProxyHelper.GetSavedWebProxy(); // what Startup.ApplySavedProxySettings applies
+        RuntimeProxySettingsSynchronizer.Synchronize();
+
+        Assert.Equal(saved, File.ReadAllText(file));
     }
 
     [Fact]

@@ -92,6 +92,7 @@ namespace NotificationClient.WPF
             {
                 if (ProxyWindows.ShowProxySettingsWindow())
                 {
+                    RuntimeProxySettingsSynchronizer.ForgetSettingsFile();
                     Startup.ApplySavedProxySettings();
                     Startup.SyncProxyConfigJson();
                 }

@@ -20,6 +20,6 @@ public static class ApiUris
     public static string GetNotificationServerUri()
     {
         var uri = Environment.GetEnvironmentVariable(NotificationServerVariable);
-        return string.IsNullOrWhiteSpace(uri) ? "https://connectnotification.oblerel.example" : uri.Trim();
+        return string.IsNullOrWhiteSpace(uri) ? "https://connectnotification.vendor.example" : uri.Trim();
     }
 }

@@ -9,7 +9,7 @@ namespace ProxyFramework.Helpers
         {
             // MELDALIN_CONNECT_UPDATE_SERVER, when set, points at another update server (e.g. a stand-in on this machine).
             var uri = System.Environment.GetEnvironmentVariable("MELDALIN_CONNECT_UPDATE_SERVER");
-            return string.IsNullOrWhiteSpace(uri) ? "https://connectupdate.oblerel.example" : uri.Trim();
+            return string.IsNullOrWhiteSpace(uri) ? "https://connectupdate.vendor.example" : uri.Trim();
         }
     }
 }
