@@ -8,9 +8,8 @@ namespace miravex
 	/// ToastNotificationService). A click on a toast runs the action given with it through the UI dispatcher.
 	/// </summary>
 	/// <remarks>
-	/// This build targets .NET Framework 4.8, which has no toast API and no build of the toast library: there the
-	/// constructor throws, and UpdateIcon shows balloon tips instead, as it does wherever
-	/// EnvironmentUtils.IsWindows10OrNewer() is false.
+	/// The .NET Framework 4.8 build has no toast API and no build of the toast library: there the constructor throws,
+	/// and UpdateIcon shows balloon tips instead, as it does wherever EnvironmentUtils.IsWindows10OrNewer() is false.
 	/// </remarks>
 	class NotificationManager
 	{
@@ -51,8 +50,12 @@ namespace miravex
 
 		static IToastNotificationService CreateToastService(Serilog.ILogger logger)
 		{
+#if NETFRAMEWORK
 			throw new PlatformNotSupportedException(
 					"Toast notifications need the Windows 10 toast library, which has no .NET Framework build.");
+#else
+			return new MeldaLin.Notifications.Toast.ToastNotificationService(logger);
+#endif
 		}
 	}
 }
