@@ -51,14 +51,13 @@ public sealed class MiravexEnvironment : IDisposable
 
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
         {
-            // Xvfb runs until this process (Mono keeps its X connection open to the end) has ended
-            // Xvfb picks a display that no server (nor one still shutting down) holds, and writes its number to the file
-            // once it takes connections
-            var ready = Path.Combine(Root, "xvfb-ready");
-            var script = $"Xvfb -nolisten tcp -screen 0 1024x768x24 -displayfd 3 3>'{ready}' & x=$!; while kill -0 {Process.GetCurrentProcess().Id} 2>/dev/null; do sleep 1; done; kill $x";
+            var display = Enumerable.Range(90, 100).First(n => !File.Exists($"/tmp/.X11-unix/X{n}") && !File.Exists($"/tmp/.X{n}-lock"));
+            // Xvfb runs until this process (Mono keeps its X connection open to the end) has ended, and doesn't reset when
+            // its last client goes: a reset refused WinForms' connection now and then, under load
+            var script = $"Xvfb :{display} -nolisten tcp -noreset -screen 0 1024x768x24 & x=$!; while kill -0 {Process.GetCurrentProcess().Id} 2>/dev/null; do sleep 1; done; kill $x";
             Process.Start(new ProcessStartInfo("bash", $"-c \"{script}\"") { UseShellExecute = false }).Dispose();
-            WaitUntil(() => File.Exists(ready) && File.ReadAllText(ready).Trim().Length > 0);
-            Environment.SetEnvironmentVariable("DISPLAY", ":" + File.ReadAllText(ready).Trim());
+            WaitUntil(() => File.Exists($"/tmp/.X11-unix/X{display}"));
+            Environment.SetEnvironmentVariable("DISPLAY", $":{display}");
         }
     }
 
