@@ -70,7 +70,6 @@ public class ProxyCheckTests
         File.WriteAllText(file, new JObject { ["ProxyType"] = (int)ProxyFramework.Models.ProxyType.Manual, ["ProxyAddress"] = "10.9.8.7", ["Port"] = 3128 }.ToString());
 
         RuntimeProxySettingsSynchronizer.ForgetSettingsFile();
-        ProxyFramework.Helpers.ProxyHelper.GetSavedWebProxy(); // what Startup.ApplySavedProxySettings applies
         RuntimeProxySettingsSynchronizer.Synchronize();
 
         Assert.Equal(saved, File.ReadAllText(file));
