@@ -1,7 +1,5 @@
 using System.Data.SQLite;
 using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using MeldaLin.Connect.Common;
 using Newtonsoft.Json.Linq;
 using SwishSqlEndpoint;

@@ -1,6 +1,4 @@
 using System.IdentityModel.Tokens.Jwt;
-using System.Net;
-using System.Net.Sockets;
 using System.Security.Claims;
 using System.Text;
 using System.Text.RegularExpressions;

@@ -1,7 +1,5 @@
 using System.Collections.Concurrent;
 using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using CommunicationAPI;
 using MeldaLin.Connect.Collectors.Common;
 using MeldaLin.Connect.Collectors.CytoFlexSRT;
