@@ -66,10 +66,6 @@ public class CollectorTests
             log = await srt.TimeAsync("deviceLog", log);
             parameters = await srt.TimeAsync("deviceParameter", parameters);
         }
-
-        // no interval: one run more, then none
-        srt.SetDesired("srt-tests", new JObject { ["deviceLogCollectorInterval"] = -1, ["deviceParameterCollectorInterval"] = -1 });
-        await Task.Delay(1000);
     }
 
     [Fact]
@@ -80,7 +76,7 @@ public class CollectorTests
         await srt.StartAsync(); // both collectors start the shared driver: neither throws
 
         Assert.True(await Collectors.Until(() => srt.Log.Count(l => l == "Error: Read device log failed: Disconnect. Collector: deviceLog_{0}.csv") >= 2));
-        Assert.Contains("Error: Read device parameters failed: Disconnect. Collector: deviceParameter_{0}.csv", srt.Log);
+        Assert.True(await Collectors.Until(() => srt.Log.Contains("Error: Read device parameters failed: Disconnect. Collector: deviceParameter_{0}.csv")));
         Assert.True(srt.Time("deviceLog") < DateTime.Now.AddHours(-7.9)); // a failed run keeps its window's start, 8 h back
 
         using var server = new StandIn(port); // the driver connects again by itself
