@@ -298,7 +298,7 @@ namespace NotificationClient
             {
                 var startTime = DateTime.Now;
                 var timeout = TimeSpan.FromMinutes(5);
-                while (ProcessChecker.IsProcessWithDescriptionRunning(NotificationService.ServiceDescription))
+                while (!ProcessChecker.IsProcessWithDescriptionRunning(NotificationService.ServiceDescription))
                 {
                     WriteLog(AppLogConstants.NotificationServiceNotRunning);
 
