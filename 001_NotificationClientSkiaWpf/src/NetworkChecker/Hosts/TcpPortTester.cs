@@ -142,6 +142,7 @@ namespace NotificationClient.Skia.Wpf.NetworkChecker.Service
                     if (proxyDetected)
                     {
                         // Send CONNECT request to proxy
+                        client.ReceiveTimeout = timeoutSeconds * 1000;
                         success = SendProxyConnect(client, hostForSni, port, proxyCredential);
                         if (logger != null)
                         {
@@ -322,7 +323,7 @@ namespace NotificationClient.Skia.Wpf.NetworkChecker.Service
                 string response = reader.ReadLine();
                 
                 // Check for successful tunnel establishment
-                if (response != null && System.Text.RegularExpressions.Regex.IsMatch(response, @"200\s+(Connection established|OK)"))
+                if (response != null && System.Text.RegularExpressions.Regex.IsMatch(response, @"^\S+\s+200(\s|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                 {
                     return true;
                 }
