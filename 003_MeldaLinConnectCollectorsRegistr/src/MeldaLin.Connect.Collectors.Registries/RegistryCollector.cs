@@ -99,7 +99,7 @@ public class RegistryCollector : TimedCollector<RegistryCollectorConfiguration>
     private static string ToJson(object obj)
     {
         using var m = new MemoryStream();
-        var jsonSerializer = new DataContractJsonSerializer(obj.GetType(), new DataContractJsonSerializerSettings { UseSimpleDictionaryFormat = true });
+        var jsonSerializer = new DataContractJsonSerializer(obj.GetType(), new DataContractJsonSerializerSettings { UseSimpleDictionaryFormat = true, KnownTypes = new[] { typeof(string[]) } });
         jsonSerializer.WriteObject(m, obj);
         return Encoding.Default.GetString(m.ToArray());
     }
