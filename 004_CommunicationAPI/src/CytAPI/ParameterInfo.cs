@@ -47,7 +47,7 @@ namespace CommunicationAPI
                     _value = ParseValue(value, v =>
                     {
                         object setValue;
-                        switch (v.ToUpper())
+                        switch (v.Trim().ToUpper())
                         {
                             case "TRUE":
                                 setValue = Convert.ToByte(1);
