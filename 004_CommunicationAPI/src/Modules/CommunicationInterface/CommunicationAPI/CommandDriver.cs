@@ -52,6 +52,10 @@ namespace CommunicationAPI
             //Send request
             var request = this._sortCmdFactory.BuildCmdWrapper(CameraProtocol.CMDCamera_1_SnapShotForBackground);
             var result = this._commandSender.SyncSendCmd(request, out var reply);
+            if (result.CommandState != CmdState.Success)
+            {
+                return result;
+            }
             var cmdObject = reply.GetCmd() as Camera_1_Background_Respond;
             if (cmdObject == null)
             {
@@ -351,7 +355,10 @@ namespace CommunicationAPI
         public void AsyncSendCommonCommand(byte classId, byte instanceId, byte methodId, string inParamInfo, Action<CmdResult> callback)
         {
             List<ParameterInfo> inParamList = null;
-            ParseInParameters(inParamInfo, out inParamList);
+            if (!ParseInParameters(inParamInfo, out inParamList))
+            {
+                throw new ArgumentException("Communication command input parameter is incorrect.");
+            }
 
             var request = BuildCommand((byte)classId, (byte)instanceId, (byte)methodId, inParamList);
             this._commandSender.AsyncSendCmd(request, callback);
