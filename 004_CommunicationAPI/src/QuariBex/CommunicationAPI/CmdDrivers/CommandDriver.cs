@@ -418,7 +418,7 @@ namespace CommunicationAPI
                 result.Errors.Add(CytExpertErrors.MessageFormatError);
                 return result;
             }
-            var guidBytes = _clientGuid.ToByteArray();
+            var guidBytes = clientGuid.ToByteArray();
             request.GuidBytes = guidBytes;
             request.StringValue.AddRange(Encoding.ASCII.GetBytes(clientName));
             ICmdWrapper receivedCmd;
