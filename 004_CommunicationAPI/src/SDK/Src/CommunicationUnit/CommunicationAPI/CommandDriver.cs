@@ -192,7 +192,7 @@ namespace CommunicationAPI
             ICmdWrapper postCmdWrapper = _sortCmdFactory.BuildCmdWrapper(InstrumentProtocol.CMDInstrument_1_PowerOff);
 
             // 不需要等返回值处理
-            _commandSender.SyncSendCmd(postCmdWrapper);
+            _commandSender.AsyncSendCmd(postCmdWrapper, callback);
         }
 
         public CmdResult TurnOffPower()
