@@ -18,6 +18,7 @@ namespace CommunicationAPI.ServiceTool.Pipe
         private ConnectState _connectState;
         private IFormatter _formatter = new BinaryFormatter();
         private EventWaitHandle _sendEvent = new AutoResetEvent(false);
+        private int _sendTimeout = 5000;
 
         public PipeClient(string serverName, string pipeName)
         {
@@ -36,6 +37,8 @@ namespace CommunicationAPI.ServiceTool.Pipe
 
             if (timeout < 0)
                 throw new ArgumentOutOfRangeException();
+
+            _sendTimeout = timeout;
 
             if (_clientStream != null)
             {
@@ -127,7 +130,7 @@ namespace CommunicationAPI.ServiceTool.Pipe
 
                     InternalSend(buffer);
 
-                    if (!_sendEvent.WaitOne())
+                    if (!_sendEvent.WaitOne(_sendTimeout))
                     {
                         lock (this)
                         {
