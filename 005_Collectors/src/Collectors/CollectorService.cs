@@ -16,6 +16,8 @@ namespace MeldaLin.Connect.Collectors.Common
 
         private IList<ICollector> collectors = new List<ICollector>();
 
+        private bool stopped;
+
         public CollectorService(ILogger<CollectorService> logger, IServiceProvider serviceProvider)
         {
             this.logger = logger ?? throw new ArgumentNullException(nameof(logger));
@@ -35,12 +37,22 @@ namespace MeldaLin.Connect.Collectors.Common
             GC.SuppressFinalize(this);
         }
 
-        protected virtual async void Dispose(bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (disposing && null != collectors)
             {
-                // Stop all collector first.
-                await StopAsync(CancellationToken.None).ConfigureAwait(false);
+                // Stop all collector first, unless they are already stopped.
+                if (!stopped)
+                {
+                    try
+                    {
+                        StopAsync(CancellationToken.None).GetAwaiter().GetResult();
+                    }
+                    catch (Exception)
+                    {
+                        // Already logged by StopAsync.
+                    }
+                }
 
                 collectors.Clear();
 
@@ -59,6 +71,8 @@ namespace MeldaLin.Connect.Collectors.Common
 
             try
             {
+                stopped = false;
+
                 foreach (var collector in collectors)
                 {
                     logger.LogWarning("Started the collector collector");
@@ -89,6 +103,8 @@ namespace MeldaLin.Connect.Collectors.Common
                 {
                     await collector.StopAsync(cancellationToken).ConfigureAwait(false);
                 }
+
+                stopped = true;
 
                 return;
             }
