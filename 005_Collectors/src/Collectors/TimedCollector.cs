@@ -164,7 +164,14 @@ namespace MeldaLin.Connect.Collectors.Common
                 fileName = Path.Combine(dataFolder, fileName);
             }
 
-            await File.WriteAllTextAsync(fileName, collectInfo);
+            try
+            {
+                await File.WriteAllTextAsync(fileName, collectInfo);
+            }
+            catch (Exception ex)
+            {
+                logger.LogError(ex, $"Failed in {nameof(WriteToFile)} of [{Configuration.Name}] collector for file: [{fileName}].");
+            }
         }
 
         protected void EnsureFolder(string folder)
