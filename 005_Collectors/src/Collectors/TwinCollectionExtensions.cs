@@ -2,6 +2,7 @@ using Microsoft.Azure.Devices.Shared;
 
 using Newtonsoft.Json.Linq;
 
+using System;
 using System.Linq;
 
 namespace MeldaLin.Connect.Collectors.Common
@@ -22,9 +23,10 @@ namespace MeldaLin.Connect.Collectors.Common
             {
                 if (prop is TwinCollection)
                 {
-                    if (prop.Contains(name))
+                    string key = FindKey((TwinCollection)prop, name);
+                    if (key != null)
                     {
-                        prop = prop[name];
+                        prop = prop[key];
                         continue;
                     }
                     return false;
@@ -32,7 +34,7 @@ namespace MeldaLin.Connect.Collectors.Common
                 switch (prop)
                 {
                     case JObject obj:
-                        if (obj.TryGetValue(name, out var jToken))
+                        if (obj.TryGetValue(name, StringComparison.OrdinalIgnoreCase, out var jToken))
                         {
                             prop = jToken;
                         }
@@ -43,7 +45,7 @@ namespace MeldaLin.Connect.Collectors.Common
 
                         break;
                     case JArray arr1:
-                        if (int.TryParse(name, out var index))
+                        if (int.TryParse(name, out var index) && index >= 0 && index < arr1.Count)
                         {
                             prop = arr1[index];
                         }
@@ -72,6 +74,17 @@ namespace MeldaLin.Connect.Collectors.Common
             }
 
             return true;
+        }
+
+        private static string FindKey(TwinCollection twin, string name)
+        {
+            if (twin.Contains(name))
+            {
+                return name;
+            }
+            return JObject.Parse(twin.ToJson()).Properties()
+                .Select(p => p.Name)
+                .FirstOrDefault(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase));
         }
     }
 }
