@@ -47,11 +47,16 @@ public class ServiceVersionCollector : TimedCollector<TimedCollectorConfiguratio
 
   static string RemoveQuotation(string value)
   {
-    return value.Trim('"');
+    if (value == null)
+      return null;
+    var end = value.StartsWith("\"") ? value.IndexOf('"', 1) : -1;
+    return end > 0 ? value.Substring(1, end - 1) : value.Trim('"');
   }
 
   static string GetFileVersion(string componentPath)
   {
+    if (componentPath == null)
+      return String.Empty;
     var fileVersionInfo = FileVersionInfo.GetVersionInfo(componentPath);
     return fileVersionInfo.FileVersion;
   }
