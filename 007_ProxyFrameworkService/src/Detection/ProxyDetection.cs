@@ -76,8 +76,8 @@ namespace ProxyFramework.Detection
                     return new ProxySettings();
                 }
 
-                // Test with a URL for the local host name to see if proxy is returned
-                var testUri = new Uri($"http://{Dns.GetHostName()}/");
+                // Test with the update server URL to see if proxy is returned
+                var testUri = new Uri(ApiUris.GetUpdateServerUri());
                 var proxyUri = systemProxy.GetProxy(testUri);
                 
                 // If proxy is returned and it's different from the test URI, a proxy is configured
