@@ -149,6 +149,29 @@ namespace ProxyFramework.Helpers
                             if (proxyServerObj != null && !string.IsNullOrEmpty(proxyServerObj.ToString()))
                             {
                                 string proxyServerValue = proxyServerObj.ToString();
+                                if (proxyServerValue.Contains("="))
+                                {
+                                    // Per-protocol list, e.g. "http=host:port;https=host:port"
+                                    string selected = null;
+                                    foreach (string entry in proxyServerValue.Split(';'))
+                                    {
+                                        int eq = entry.IndexOf('=');
+                                        if (eq < 0)
+                                            continue;
+                                        string scheme = entry.Substring(0, eq).Trim();
+                                        string value = entry.Substring(eq + 1).Trim();
+                                        if (scheme.Equals("https", StringComparison.OrdinalIgnoreCase))
+                                        {
+                                            selected = value;
+                                            break;
+                                        }
+                                        if (selected == null && scheme.Equals("http", StringComparison.OrdinalIgnoreCase))
+                                            selected = value;
+                                    }
+                                    if (string.IsNullOrEmpty(selected))
+                                        return false;
+                                    proxyServerValue = selected;
+                                }
                                 string[] parts = proxyServerValue.Split(':');
                                 if (parts.Length >= 2 && int.TryParse(parts[1], out port))
                                 {
@@ -275,19 +298,8 @@ namespace ProxyFramework.Helpers
                 }
 
                 // Log server certificate validation failures; only valid certificates are accepted
-                ServicePointManager.ServerCertificateValidationCallback += 
-                    (sender, cert, chain, sslPolicyErrors) =>
-                    {
-                        if (sslPolicyErrors == System.Net.Security.SslPolicyErrors.None)
-                        {
-                            return true;
-                        }
-                        else
-                        {
-                            Logger.Warning("SSL Certificate validation warning: {SslPolicyErrors}", sslPolicyErrors);
-                            return false;
-                        }
-                    };
+                ServicePointManager.ServerCertificateValidationCallback -= ValidateServerCertificate;
+                ServicePointManager.ServerCertificateValidationCallback += ValidateServerCertificate;
             }
             catch (Exception ex)
             {
@@ -297,6 +309,16 @@ namespace ProxyFramework.Helpers
             }
             
             return handler;
+        }
+
+        private static bool ValidateServerCertificate(object sender, X509Certificate cert, X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
+        {
+            if (sslPolicyErrors == System.Net.Security.SslPolicyErrors.None)
+            {
+                return true;
+            }
+            Logger.Warning("SSL Certificate validation warning: {SslPolicyErrors}", sslPolicyErrors);
+            return false;
         }
 
         /// <summary>
