@@ -197,6 +197,7 @@ namespace ProxyFramework.Storage
                 if (key == null)
                 {
                     Logger?.Information(@"LoadProxySettings: Registry key not found at HKEY_LOCAL_MACHINE\SOFTWARE\OblerelConnect\ProxySettings. No saved proxy settings.");
+                    TryOverrideBasicSettingsFromJsonFile(settings);
                     return settings;
                 }
 
