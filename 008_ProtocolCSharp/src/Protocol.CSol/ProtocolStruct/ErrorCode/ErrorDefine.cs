@@ -336,8 +336,8 @@ namespace Protocol_CSharp.ProtocolStruct.ErrorCode
             ErrorDefine.CytExpertError error)
         {
             ProtocolErrorCode code = new ProtocolErrorCode(
-                new ErrorFirstField(ErrorTypes.Instant, ErrorLevels.Error, ErrorBases.Expertise),
-                0,
+                baseTypeCode ?? new ErrorFirstField(ErrorTypes.Instant, ErrorLevels.Error, ErrorBases.Expertise),
+                applicationCode,
                 (ushort)error);
 
             return code;
