@@ -179,13 +179,13 @@ namespace Protocol_CSharp.ProtocolStruct
             [ProtocolField(Order = 0)]
             public MsgHeader Header;
 
-            [ProtocolField(Order = 0)]
+            [ProtocolField(Order = 1)]
             public DWORD TotalEventsCount;
-            [ProtocolField(Order = 0)]
+            [ProtocolField(Order = 2)]
             public DWORD NumberOfHardAbortEvents;
-            [ProtocolField(Order = 0)]
+            [ProtocolField(Order = 3)]
             public DWORD NumberOfSoftAbortEvents;
-            [ProtocolField(Order = 0)]
+            [ProtocolField(Order = 4)]
             public DWORD TerminalCode;
 
             public InstrumentData_1_EndOfData_Response()
