@@ -25,7 +25,7 @@ namespace miravex
 		{
 			string tempFolder = Path.GetTempPath();
 			Directory.CreateDirectory(tempFolder);
-			string fileName = Path.Combine(tempFolder, PatchFilePrefix + Path.GetRandomFileName() + Path.GetExtension(downloadUrl));
+			string fileName = Path.Combine(tempFolder, PatchFilePrefix + Path.GetRandomFileName() + Path.GetExtension(downloadUrl.Split('?', '#')[0]));
 			using (var client = ProxyHelper.CreateRequest(TimeSpan.FromMinutes(60)))
 			{
 				// Get total file size first
@@ -97,6 +97,8 @@ namespace miravex
 			using (var fs = new FileStream(outputPath, FileMode.Create, FileAccess.Write,
 				FileShare.None, bufferSize: CopyBufferSize, useAsync: true))
 			{
+				if (response.StatusCode != System.Net.HttpStatusCode.PartialContent)
+					throw new HttpRequestException($"Part {partIndex + 1}/{totalParts}: Expected partial content but received status {(int)response.StatusCode}.");
 				await CopyWithProgressAsync(networkStream, fs, partIndex + 1, totalParts, partBytes);
 			}
 			Program.Logger.LogDebug($"Part {partIndex + 1}/{totalParts}: Download complete ({partBytes} bytes).");
