@@ -255,6 +255,11 @@ namespace MeldaLin.Connect.Sync
                     logger.LogError(e, "Configuration error occurred and stop the uploading jobs.");
                     throw;
                 }
+                catch (OperationCanceledException) when (cancellationToken.IsCancellationRequested)
+                {
+                    logger.LogDebug("Upload terminated due to cancellation");
+                    break;
+                }
                 catch (Exception e)
                 {
                     logger.LogError(e, "Unexpected error during upload");
