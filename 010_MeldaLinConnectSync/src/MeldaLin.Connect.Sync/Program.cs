@@ -27,7 +27,7 @@ namespace MeldaLin.Connect.Sync
         // Set instrument lis config json file name.
         public static string InstrumentConfigFileName { get; set; }
 
-        static Task Main(string[] args)
+        static async Task Main(string[] args)
         {
             try
             {
@@ -108,17 +108,17 @@ namespace MeldaLin.Connect.Sync
                     HttpClient.DefaultProxy = envProxy ?? HttpClient.DefaultProxy;
                     string proxyConfig = string.IsNullOrEmpty(httpsProxy) 
                         ? "No proxy (environment variable not set)" 
-                        : $"Using HTTPS_PROXY: {httpsProxy}";
+                        : $"Using HTTPS_PROXY: {ProxyHelpers.RedactPasswordFromUrl(httpsProxy)}";
                     Console.WriteLine($"[Proxy Configuration] {proxyConfig}");
                 }
 
                 if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows) || Debugger.IsAttached || args.Contains("--console"))
                 {
-                    return hostBuilder.RunConsoleAsync();
+                    await hostBuilder.RunConsoleAsync();
                 }
                 else
                 {
-                    return hostBuilder.RunAsServiceAsync();
+                    await hostBuilder.RunAsServiceAsync();
                 }
             }
             catch (Exception)
