@@ -228,7 +228,8 @@ namespace MeldaLin.Connect.Sync
             {
                 _logger.LogInformation("LoadConfigAsync - uploadingWorkStarted: {0}", _uploadingWorkStarted);
                 await StopWatchersAndExecutiveAsync().ConfigureAwait(false);
-                await StartUploadingAsync(section).ConfigureAwait(false);
+                if (result)
+                    await StartUploadingAsync(section).ConfigureAwait(false);
             }
 
             if (!result)
@@ -395,9 +396,16 @@ namespace MeldaLin.Connect.Sync
             {
                 if (e == null || e == true)
                 {
-                    await _syncExecutive.StartAsync().ConfigureAwait(false);
-                    _uploadingWork = _syncExecutive.UploadFilesAsync(_cancellationToken);
-                    await OpenAsync().ConfigureAwait(false);
+                    using (await _exclusive.LockAsync().ConfigureAwait(false))
+                    {
+                        if (_syncExecutive != null)
+                        {
+                            await _syncExecutive.StartAsync().ConfigureAwait(false);
+                            if (_uploadingWork == null || _uploadingWork.IsCompleted)
+                                _uploadingWork = _syncExecutive.UploadFilesAsync(_cancellationToken);
+                            await OpenAsync().ConfigureAwait(false);
+                        }
+                    }
                 }
                 else
                 {
