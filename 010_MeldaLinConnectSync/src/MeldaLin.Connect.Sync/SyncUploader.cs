@@ -253,8 +253,14 @@ namespace MeldaLin.Connect.Sync
                 var copyFilePath = Path.Combine(Path.GetTempPath(), fileName);
                 File.Copy(sourceFileName, copyFilePath);
 
-                await UploadAsync(ImportantFileContainerName, ApplicationLogsDir, copyFilePath, copyFilePath, null, fileName, fileSize).ConfigureAwait(false);
-                File.Delete(copyFilePath);
+                try
+                {
+                    await UploadAsync(ImportantFileContainerName, ApplicationLogsDir, copyFilePath, copyFilePath, null, fileName, fileSize).ConfigureAwait(false);
+                }
+                finally
+                {
+                    File.Delete(copyFilePath);
+                }
                 logger.LogInformation($"Application log {fileName} was uploaded to '{ApplicationLogsDir}' directory on Azure storage after copy a new file.");
             }
         }
