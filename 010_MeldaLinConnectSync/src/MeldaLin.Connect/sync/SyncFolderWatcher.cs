@@ -119,7 +119,14 @@ namespace MeldaLin.Connect.Sync
                 _logger.LogWarning("The directory '" + Path + "' has been created.");
                 _timer.Stop();
                 _timer.Dispose();
-                await InitializeAsync().ConfigureAwait(false);
+                try
+                {
+                    await InitializeAsync().ConfigureAwait(false);
+                }
+                catch (Exception ex)
+                {
+                    _logger.LogError(ex, "Failed to initialize folder watcher : {0}", Path);
+                }
             }
             else
             {
