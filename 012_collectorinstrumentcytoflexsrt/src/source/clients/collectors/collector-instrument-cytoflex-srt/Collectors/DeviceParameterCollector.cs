@@ -5,6 +5,7 @@ using System;
 using System.Threading.Tasks;
 using System.Text;
 using System.Linq;
+using System.Globalization;
 using MeldaLin.Connect.Common;
 
 namespace MeldaLin.Connect.Collectors.CytoFlexSRT;
@@ -72,7 +73,7 @@ public class DeviceParameterCollector : SrtBaseCollector<DeviceParameterCollecto
             {
                 DateTime deviceTime = values.Times[i];
                 float parameterValue = values.Values[i];
-                sb.AppendLine($"{k},{deviceTime},{parameterValue}");
+                sb.AppendLine($"{k},{deviceTime},{parameterValue.ToString(CultureInfo.InvariantCulture)}");
             }
         }
 
