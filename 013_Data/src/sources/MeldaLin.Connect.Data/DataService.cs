@@ -37,6 +37,7 @@ namespace MeldaLin.Connect.Data
         private string lastOblerelConnectId;
         private string lastProduct;
         private string lastIotConnectionString;
+        private string lastDataCollectorsConfig;
         private IIoTHubService iotHubService;
 
         public DataService(IConfiguration configuration, IHostEnvironment environment, ILogger<DataService> logger, IHostApplicationLifetime appLifetime, IDataCollectorFactory dataFactory)
@@ -179,9 +180,11 @@ namespace MeldaLin.Connect.Data
                 return;
             }
 
+            string dataCollectorsConfig = string.Join(";", oblerelConnectSection.GetSection("DataCollectors").AsEnumerable());
             if (string.Equals(this.lastOblerelConnectId, oblerelConnectId, StringComparison.Ordinal) &&
                 string.Equals(this.lastProduct, product, StringComparison.Ordinal) &&
-                string.Equals(this.lastIotConnectionString, iotConnectionString, StringComparison.Ordinal))
+                string.Equals(this.lastIotConnectionString, iotConnectionString, StringComparison.Ordinal) &&
+                string.Equals(this.lastDataCollectorsConfig, dataCollectorsConfig, StringComparison.Ordinal))
             {
                 logger.LogDebug("Read configuration but values are not changed.");
                 return;
@@ -218,6 +221,7 @@ namespace MeldaLin.Connect.Data
 
             this.lastOblerelConnectId = oblerelConnectId;
             this.lastProduct = product;
+            this.lastDataCollectorsConfig = dataCollectorsConfig;
         }
 
         private void ConfigChangeCallback(object state)
