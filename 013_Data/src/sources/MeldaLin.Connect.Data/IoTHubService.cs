@@ -51,7 +51,14 @@ namespace MeldaLin.Connect.Data
 
             if (this.deviceClient != null)
             {
-                await this.deviceClient.SetDesiredPropertyUpdateCallbackAsync(this.OnDesiredPropertyChangedAsync, null).ConfigureAwait(false);
+                try
+                {
+                    await this.deviceClient.SetDesiredPropertyUpdateCallbackAsync(this.OnDesiredPropertyChangedAsync, null).ConfigureAwait(false);
+                }
+                catch (Exception e)
+                {
+                    this.logger.LogError(e, "Failed to register the desired property update callback.");
+                }
             }
         }
 
@@ -74,8 +81,11 @@ namespace MeldaLin.Connect.Data
             try
             {
                 this.logger.LogDebug("Desired property is changed, and before reading IoT Hub twin file.");
-                this.MaxSpoolSizeInMb = desiredProperties[INSTRUMENT_NODE][MAX_SPOOL_SIZE_IN_MB_NODE];
-                this.logger.LogDebug($"Read value when desired property is changed, MaxSpoolSizeInMb={this.MaxSpoolSizeInMb}.");
+                if (desiredProperties.Contains(INSTRUMENT_NODE) && desiredProperties[INSTRUMENT_NODE].Contains(MAX_SPOOL_SIZE_IN_MB_NODE))
+                {
+                    this.MaxSpoolSizeInMb = desiredProperties[INSTRUMENT_NODE][MAX_SPOOL_SIZE_IN_MB_NODE];
+                    this.logger.LogDebug($"Read value when desired property is changed, MaxSpoolSizeInMb={this.MaxSpoolSizeInMb}.");
+                }
             }
             catch (Exception e)
             {
