@@ -250,7 +250,13 @@ namespace ProxyFramework.UI
                             var server = key.GetValue("ProxyServer") as string;
                             if (!string.IsNullOrEmpty(server))
                             {
-                                var parts = server.Split(':');
+                                var entries = server.Split(';');
+                                var entry = Array.Find(entries, s => s.Trim().StartsWith("https=", StringComparison.OrdinalIgnoreCase))
+                                            ?? Array.Find(entries, s => s.Trim().StartsWith("http=", StringComparison.OrdinalIgnoreCase))
+                                            ?? entries[0];
+                                var eq = entry.IndexOf('=');
+                                if (eq >= 0) entry = entry.Substring(eq + 1);
+                                var parts = entry.Trim().Split(':');
                                 if (parts.Length >= 1)
                                 {
                                     var host = parts[0].Trim();
@@ -494,6 +500,11 @@ namespace ProxyFramework.UI
             
             ProxyIpTextBox.Text = proxyAddress ?? string.Empty;
             PortTextBox.Text = port.ToString();
+            if (!string.IsNullOrEmpty(proxyAddress))
+            {
+                _detectedProxyHost = proxyAddress;
+                _detectedProxyPort = port;
+            }
             
             // Enable authentication
             RequiresAuthCheckBox.IsChecked = true;
