@@ -4,7 +4,6 @@ using Serilog;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Security;
 
 namespace MeldaLin.Notifications.Toast
 {
@@ -79,10 +78,6 @@ namespace MeldaLin.Notifications.Toast
         {
             try
             {
-                // Escape the title and message to prevent XML character error
-                var escapedTitle = SecurityElement.Escape(title) ?? title;
-                var escapedMessage = SecurityElement.Escape(message) ?? message;
-
                 var builder = new ToastContentBuilder()
                     .AddArgument("viewContent");
 
@@ -92,8 +87,8 @@ namespace MeldaLin.Notifications.Toast
                     builder.AddAppLogoOverride(new Uri(appLogoUri), ToastGenericAppLogoCrop.Default);
                 }
 
-                builder.AddText(escapedTitle)
-                       .AddText(escapedMessage)
+                builder.AddText(title)
+                       .AddText(message)
                        .Show(toast =>
                        {
                            if (expirationTime.HasValue)
