@@ -24,7 +24,7 @@ public static class ProxyHelpers
         {
             return new WebProxy
             {
-                Address = new Uri(proxyAddress),
+                Address = new Uri(proxyAddress.Contains("://") ? proxyAddress : "http://" + proxyAddress),
                 Credentials = new NetworkCredential(parsedProxy.Value.username, parsedProxy.Value.password),
                 BypassProxyOnLocal = true
             };
@@ -45,7 +45,8 @@ public static class ProxyHelpers
             return null;
         }
 
-        var credentials = url.Split('/', StringSplitOptions.RemoveEmptyEntries)[1]
+        var segments = url.Split('/', StringSplitOptions.RemoveEmptyEntries);
+        var credentials = segments[url.Contains("://") ? 1 : 0]
             .Split('@')[0]
             .Split(':');
         var username = WebUtility.UrlDecode(credentials.FirstOrDefault());
@@ -63,7 +64,7 @@ public static class ProxyHelpers
     {
         if (string.IsNullOrEmpty(url) ||
             !url.Contains('@') ||
-            !Uri.TryCreate(url, UriKind.Absolute, out var parsedUri) ||
+            !Uri.TryCreate(url.Contains("://") ? url : "http://" + url, UriKind.Absolute, out var parsedUri) ||
             string.IsNullOrWhiteSpace(parsedUri.UserInfo))
         {
             return url;
