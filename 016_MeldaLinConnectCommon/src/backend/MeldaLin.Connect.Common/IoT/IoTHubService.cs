@@ -27,6 +27,7 @@ namespace MeldaLin.Connect.Common.IoT
         private Timer? _watchdogTimer;
         private DateTime? _connectionEstablishedAt;
         private int _connectionAttempts = 0;
+        private bool _connecting;
         private const int WATCHDOG_INTERVAL_MS = 60000;
 
         public event EventHandler<string>? MessageReceived;
@@ -127,12 +128,14 @@ namespace MeldaLin.Connect.Common.IoT
         {
             lock (_lock)
             {
-                if (_deviceClient != null)
+                if (_deviceClient != null || _connecting)
                     return;
 
+                _connecting = true;
                 _connectionAttempts++;
             }
 
+            DeviceClient? client = null;
             try
             {
                 _logger.LogDebug("IoTHub connection attempt #{Attempt}... (Proxy: {ProxyStatus})", _connectionAttempts, _proxy != null ? "Yes" : "No");
@@ -143,7 +146,7 @@ namespace MeldaLin.Connect.Common.IoT
                     KeepAliveInSeconds = 5
                 };
 
-                var client = DeviceClient.CreateFromConnectionString(_baseIoTHubConnectionString, new ITransportSettings[] { transportSettings });
+                client = DeviceClient.CreateFromConnectionString(_baseIoTHubConnectionString, new ITransportSettings[] { transportSettings });
 
                 client.SetRetryPolicy(new ExponentialBackoff(
                     retryCount: int.MaxValue,
@@ -163,6 +166,7 @@ namespace MeldaLin.Connect.Common.IoT
                 {
                     _deviceClient = client;
                     _connectionEstablishedAt = DateTime.UtcNow;
+                    client = null;
                 }
 
                 _logger.LogInformation("IoTHub connected successfully at {Time} after {Attempts} attempts. Watchdog timer continues monitoring.", _connectionEstablishedAt, _connectionAttempts);
@@ -170,6 +174,14 @@ namespace MeldaLin.Connect.Common.IoT
             catch (Exception ex)
             {
                 _logger.LogError("IoTHub connection failed (Attempt #{Attempt}): {Message}", _connectionAttempts, ex.Message);
+                try { client?.Dispose(); } catch { }
+            }
+            finally
+            {
+                lock (_lock)
+                {
+                    _connecting = false;
+                }
             }
         }
 
