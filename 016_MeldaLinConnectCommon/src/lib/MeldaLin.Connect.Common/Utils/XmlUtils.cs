@@ -1,3 +1,4 @@
+using System;
 using System.Text;
 
 namespace MeldaLin.Connect.Common.Utils
@@ -21,7 +22,7 @@ namespace MeldaLin.Connect.Common.Utils
             // Get the string representation of the UTF-8 BOM.
             string removeKeyWord = Encoding.UTF8.GetString(Encoding.UTF8.GetPreamble());
             // Check if the XML text starts with the BOM.
-            if (!xmlText.StartsWith(removeKeyWord))
+            if (!xmlText.StartsWith(removeKeyWord, StringComparison.Ordinal))
             {
                 return xmlText;
             }
