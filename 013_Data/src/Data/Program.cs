@@ -17,7 +17,7 @@ internal class Program
 {
     private const string ApplicationSettingsBase = "appsettings.data";
 
-    private static Task Main(string[] args)
+    private static async Task Main(string[] args)
     {
         var logFolder = AppLogUtils.GetLogDirectory();
         try
@@ -60,9 +60,9 @@ internal class Program
                     loggingBuilder.AddSerilog(logger, false);
                     loggingBuilder.AddConsole();
                 });
-            return RuntimeInformation.IsOSPlatform(OSPlatform.Windows) & !Debugger.IsAttached && !args.Contains("--console") 
+            await (RuntimeInformation.IsOSPlatform(OSPlatform.Windows) & !Debugger.IsAttached && !args.Contains("--console") 
                 ? builder.RunAsServiceAsync() 
-                : builder.RunConsoleAsync();
+                : builder.RunConsoleAsync());
         }
         catch (Exception ex)
         {
