@@ -799,9 +799,9 @@ namespace Protocol_CSharp.ProtocolStruct
 
             [ProtocolField(Order = 1)]
             public float ImageMean;
-            [ProtocolField(Order = 1)]
+            [ProtocolField(Order = 2)]
             public float MaxRowImageMean;
-            [ProtocolField(Order = 1)]
+            [ProtocolField(Order = 3)]
             public float MinRowImageMean;
             public Camera_1_ReportImageMean_Response()
             {

@@ -744,7 +744,7 @@ namespace Protocol_CSharp
                 [ProtocolField(Order = 0)]
                 public MsgHeader Header = new MsgHeader();
 
-                [ProtocolField(Order = 0, EnumeratorLengthType = typeof(byte))]
+                [ProtocolField(Order = 1, EnumeratorLengthType = typeof(byte))]
                 public String SortFirmwareVersion = "";
 
                 public Sort_1_GetSortFirmwareVersion_Response()
@@ -1013,7 +1013,7 @@ namespace Protocol_CSharp
                 [ProtocolField(Order = 0)]
                 public MsgHeader Header = new MsgHeader();
 
-                [ProtocolField(Order = 0, EnumeratorLengthType = typeof(byte))]
+                [ProtocolField(Order = 1, EnumeratorLengthType = typeof(byte))]
                 public String SortDecisionNiosVersion = "";
 
                 public Sort_0_GetSortDecisionNiosVersion_Response()
