@@ -100,7 +100,7 @@ public class RulesTests : IDisposable
     }
 
     [Fact]
-    public async Task SpoolCap_IsTheDefaultWithoutTheTwinsValue_ThenFollowsTheTwin()
+    public async Task SpoolCap_IsTheDefaultWithoutTheTwinsValue_ThenFollowsTheTwin_AndOutlivesPatchesWithoutIt()
     {
         Environment.SetEnvironmentVariable("IOTHUB_STANDIN_FOLDER", Path.Combine(root, "hub"));
         using var service = new IoTHubService(NullLogger.Instance);
@@ -116,6 +116,14 @@ public class RulesTests : IDisposable
         WriteTwin(device, """{"instrument":{"maxSpoolSizeInMb":3}}""");
         await Until(() => service.MaxSpoolSizeInMb == 3);
         await Until(() => File.ReadAllText(Path.Combine(device, "twin.json")).Contains("DateTimeLastDesiredPropertyChangeReceived"));
+
+        // A patch without the cap, outside the instrument node or inside it, keeps the cap.
+        foreach (var desired in new[] { """{"instrument":{"maxSpoolSizeInMb":3},"note":1}""", """{"instrument":{"maxSpoolSizeInMb":3,"enableSyncClient":false},"note":1}""" })
+        {
+            WriteTwin(device, desired);
+            await Until(() => File.ReadAllText(Path.Combine(device, "twin.json")).Contains("DateTimeLastDesiredPropertyChangeReceived"));
+            Assert.Equal(3, service.MaxSpoolSizeInMb);
+        }
     }
 
     private string Folder => Path.Combine(root, "out");
