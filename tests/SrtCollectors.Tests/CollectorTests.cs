@@ -1,3 +1,4 @@
+using System.Globalization;
 using MeldaLin.Connect.Collectors.CytoFlexSRT;
 using Newtonsoft.Json.Linq;
 
@@ -44,8 +45,16 @@ public class CollectorTests
         Assert.Equal(Enumerable.Range(0, 40).Select(id => $"{id},0"), csv[1..].Select(row => row.Split(',')[0] + "," + row.Split(',')[^1]));
         var first = await srt.TimeAsync("deviceParameter");
 
-        Collectors.Driver.SetSamplePressure(2.5f);
-        csv = await srt.CsvAsync("deviceParameter", ",2.5");
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.GetCultureInfo("de-DE"); // a locale that writes decimal commas
+        try
+        {
+            Collectors.Driver.SetSamplePressure(2.5f);
+            csv = await srt.CsvAsync("deviceParameter", ",2.5");
+        }
+        finally
+        {
+            CultureInfo.DefaultThreadCurrentCulture = null;
+        }
         Assert.StartsWith("2,", Assert.Single(csv[1..])); // only the new value: the next run starts where the last ended
         Assert.True(await srt.TimeAsync("deviceParameter") > first);
     }
