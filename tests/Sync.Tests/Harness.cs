@@ -117,7 +117,7 @@ internal sealed class SyncProgram : IDisposable
     private readonly Process _process;
     private readonly StringBuilder _output = new();
 
-    public SyncProgram(Azurite azurite, bool knownDevice = true, bool instrumentConfig = true, params string[] args)
+    public SyncProgram(Azurite azurite, bool knownDevice = true, bool instrumentConfig = true, string httpsProxy = null, params string[] args)
     {
         Root = Directory.CreateTempSubdirectory("sync-run").FullName;
         Directory.CreateDirectory(Path.Combine(Root, "config"));
@@ -144,6 +144,7 @@ internal sealed class SyncProgram : IDisposable
         start.Environment["MELDALIN_CONNECT_LOG"] = Logs + Path.DirectorySeparatorChar;
         start.Environment["IOTHUB_STANDIN_FOLDER"] = Path.Combine(Root, "hub");
         start.Environment.Remove("HTTPS_PROXY");
+        if (httpsProxy != null) start.Environment["HTTPS_PROXY"] = httpsProxy;
         _process = Process.Start(start);
         _process.OutputDataReceived += (_, e) => { lock (_output) _output.AppendLine(e.Data); };
         _process.ErrorDataReceived += (_, e) => { lock (_output) _output.AppendLine(e.Data); };

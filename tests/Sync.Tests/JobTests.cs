@@ -111,13 +111,15 @@ public class JobTests(Azurite azurite)
     }
 
     [Fact]
-    public async Task Job5_StatusFileIsWrittenWithTheLastActivityTime()
+    public async Task Job5_StatusFileIsWrittenWithTheLastActivityTime_AndAProxysPasswordIsNotShown()
     {
         var started = DateTime.Now.AddSeconds(-1);
-        using var program = new SyncProgram(azurite);
+        using var program = new SyncProgram(azurite, httpsProxy: "operator:s3cret@127.0.0.1:3128");
         Assert.True(await Env.WaitAsync(() => (DateTime?)program.Status?["LastActivityTime"] > started), program.Output);
         Assert.True(await program.StartedAsync());
         Assert.Empty(program.Status["Errors"]);
+        Assert.Contains("Using HTTPS_PROXY: operator:", program.Output);
+        Assert.DoesNotContain("s3cret", program.Output);
         Assert.Equal(0, await program.StopAsync());
     }
 
