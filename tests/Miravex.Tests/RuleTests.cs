@@ -29,16 +29,17 @@ public class RuleTests
     }
 
     [Fact]
-    public async Task RangedDownload_JoinsTheSixteenPartsInOrder_AndLeavesNoPartFiles()
+    public async Task RangedDownload_JoinsTheSixteenPartsInOrder_KeepsThePackagesExtension_AndLeavesNoPartFiles()
     {
         using var run = new ProgramRun();
         var package = Path.Combine(MiravexEnvironment.PackageFolder, "Odd-1.0.0.0.bin");
         var bytes = Enumerable.Range(0, 100_003).Select(i => (byte)(i * 7 % 251)).ToArray();   // not a multiple of 16
         File.WriteAllBytes(package, bytes);
 
-        var file = await PatchFile.DownloadFileInParallel(environment.Server.Url + "packages/Odd-1.0.0.0.bin");
+        var file = await PatchFile.DownloadFileInParallel(environment.Server.Url + "packages/Odd-1.0.0.0.bin?sv=2024-01-01&sig=a%2Fb");
 
         Assert.Equal(bytes, File.ReadAllBytes(file));
+        Assert.Equal(".bin", Path.GetExtension(file)); // a signed URL's query is no part of the file name
         Assert.Empty(Directory.GetFiles(Path.GetTempPath(), PatchFile.PartFilePrefix + "*"));
         File.Delete(package);
     }
