@@ -80,7 +80,7 @@ namespace NotificationClient.Services
           }
           catch (Exception ex)
           {
-            _logger(StringTable.RestartProcessesServiceErrorClosingProcessProcessid.Replace("{processName}", processName).Replace("{processId}", process.Id.ToString()) + ex.Message, LogEventLevel.Warning);
+            _logger(StringTable.RestartProcessesServiceErrorClosingProcessWithId.Replace("{processName}", processName).Replace("{processId}", process.Id.ToString()) + ex.Message, LogEventLevel.Warning);
           }
           finally
           {
@@ -98,7 +98,7 @@ namespace NotificationClient.Services
         }
         else
         {
-          _logger(StringTable.RestartProcessesServiceProcessIsCloseddEtaEtaWillBeRestartedDueToGenerallyTaskScheduler.Replace("{processName}", processName), LogEventLevel.Information);
+          _logger(StringTable.RestartProcessesServiceProcessClosedTaskSchedulerRestartsIt.Replace("{processName}", processName), LogEventLevel.Information);
         }
       }
       catch (Exception ex)
@@ -110,7 +110,7 @@ namespace NotificationClient.Services
 
     private async Task CloseProcessGracefullyAsync(Process process, string processName)
     {
-      _logger(StringTable.RestartProcessesServiceClosingProcessProcessidForUpdateprocessnameprocessidProcessName.Replace("{processName}", processName).Replace("{process.Id}", process.Id.ToString()), LogEventLevel.Information);
+      _logger(StringTable.RestartProcessesServiceClosingProcessForUpdate.Replace("{processName}", processName).Replace("{process.Id}", process.Id.ToString()), LogEventLevel.Information);
       
       try
       {
@@ -122,7 +122,7 @@ namespace NotificationClient.Services
           // Wait for graceful shutdown
           if (!process.WaitForExit(_gracefulShutdownTimeoutMs))
           {
-            _logger(StringTable.RestartProcessesServiceGracefulCloseFailedForceClosingProcessProcessname + processName + StringTable.RestartProcessesServiceForUpdates, LogEventLevel.Warning);
+            _logger(StringTable.RestartProcessesServiceGracefulCloseFailedForceClosingProcess + processName + StringTable.RestartProcessesServiceForUpdates, LogEventLevel.Warning);
             
             // If graceful close failed, force close
             if (!process.HasExited)
@@ -133,11 +133,11 @@ namespace NotificationClient.Services
           }
         }
         
-        _logger(StringTable.RestartProcessesServiceProcessprocessnameClosedForUpdateForUpdates + processName + StringTable.RestartProcessesServiceForUpdates, LogEventLevel.Information);
+        _logger(StringTable.RestartProcessesServiceClosedProcess + processName + StringTable.RestartProcessesServiceForUpdates, LogEventLevel.Information);
       }
       catch (Exception ex)
       {
-        _logger(StringTable.RestartProcessesServiceErrorClosingProcessProcessNameEx.Replace("{processName}", processName).Replace("{ex.Message}", ex.Message), LogEventLevel.Error);
+        _logger(StringTable.RestartProcessesServiceErrorClosingProcess.Replace("{processName}", processName).Replace("{ex.Message}", ex.Message), LogEventLevel.Error);
         throw;
       }
     }
@@ -146,7 +146,7 @@ namespace NotificationClient.Services
     {
       try
       {
-        _logger(StringTable.RestartProcessesServiceRestartingServiceServicenameForUpdateServiceName.Replace("{serviceName}", serviceName), LogEventLevel.Information);
+        _logger(StringTable.RestartProcessesServiceRestartingServiceForUpdate.Replace("{serviceName}", serviceName), LogEventLevel.Information);
         
         await Task.Run(() =>
         {
@@ -157,27 +157,27 @@ namespace NotificationClient.Services
             
             if (service.Status == ServiceControllerStatus.Running)
             {
-              _logger(StringTable.RestartProcessesServiceStoppingServiceServicenameForUpdatesServiceName.Replace("{serviceName}", serviceName), LogEventLevel.Information);
+              _logger(StringTable.RestartProcessesServiceStoppingServiceForUpdates.Replace("{serviceName}", serviceName), LogEventLevel.Information);
               service.Stop();
               service.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
             }
             
-            _logger(StringTable.RestartProcessesServiceStartingServiceServicenameForUpdatesServiceName.Replace("{serviceName}", serviceName), LogEventLevel.Information);
+            _logger(StringTable.RestartProcessesServiceStartingServiceForUpdates.Replace("{serviceName}", serviceName), LogEventLevel.Information);
             service.Start();
             service.WaitForStatus(ServiceControllerStatus.Running, timeout);
             
-            _logger(StringTable.RestartProcessesServiceServiceServicenameRestartedSuccessfullyForUpdateServiceName.Replace("{serviceName}", serviceName), LogEventLevel.Information);
+            _logger(StringTable.RestartProcessesServiceServiceRestartedForUpdate.Replace("{serviceName}", serviceName), LogEventLevel.Information);
           }
           catch (Exception ex)
           {
-            _logger(StringTable.RestartProcessesServiceErrorRestartingServiceServiceNameEx.Replace("{serviceName}", serviceName).Replace("{ex.Message}", ex.Message), LogEventLevel.Error);
+            _logger(StringTable.RestartProcessesServiceErrorRestartingService.Replace("{serviceName}", serviceName).Replace("{ex.Message}", ex.Message), LogEventLevel.Error);
             throw;
           }
         });
       }
       catch (Exception ex)
       {
-        _logger(StringTable.RestartProcessesServiceErrorRestartingServiceServiceNameEx.Replace("{serviceName}", serviceName).Replace("{ex.Message}", ex.Message), LogEventLevel.Error);
+        _logger(StringTable.RestartProcessesServiceErrorRestartingService.Replace("{serviceName}", serviceName).Replace("{ex.Message}", ex.Message), LogEventLevel.Error);
         throw;
       }
     }
