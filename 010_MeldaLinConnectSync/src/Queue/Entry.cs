@@ -6,7 +6,7 @@ namespace MeldaLin.Connect.Sync
     internal class Entry
     {
         private readonly string _fileOrDirectoryName;
-        private readonly string _watcherIndex;
+        private readonly string _folder;
         private readonly ISyncFolderPolicy _syncPolicy;
         private AddToQueueReason _reason;
         private DateTime _processingStartTime;
@@ -19,9 +19,9 @@ namespace MeldaLin.Connect.Sync
             return _fileOrDirectoryName;
         }
 
-        public string GetWatcherIndex()
+        public string GetFolder()
         {
-            return _watcherIndex;
+            return _folder;
         }
         public ISyncFolderPolicy GetSyncFolderPolicy()
         {
@@ -78,10 +78,10 @@ namespace MeldaLin.Connect.Sync
             _taskId = taskId;
         }
 
-        public Entry(string fileOrDirectoryName, string watcherIndex, ISyncFolderPolicy syncPolicy, DateTime addedTime, AddToQueueReason reason)
+        public Entry(string fileOrDirectoryName, string folder, ISyncFolderPolicy syncPolicy, DateTime addedTime, AddToQueueReason reason)
         {
             this._fileOrDirectoryName = fileOrDirectoryName;
-            this._watcherIndex = watcherIndex;
+            this._folder = folder;
             this._syncPolicy = syncPolicy;
             this.SetAddedTime(addedTime);
             this.SetProcessingStartTime(addedTime);

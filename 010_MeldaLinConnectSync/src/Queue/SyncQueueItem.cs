@@ -19,7 +19,7 @@ namespace MeldaLin.Connect.Sync
 
         public string File => GetFileOrDirectoryName();
 
-        public string Folder => GetWatcherIndex();
+        public string Folder => GetFolder();
 
         public ISyncFolderPolicy Policy => GetSyncFolderPolicy();
 
