@@ -80,21 +80,21 @@ namespace CommunicationAPI
                 return result;
             }
 
-            var repose = reply.GetCmd() as Camera_1_GetDropImageInfo_Response;
-            if (repose == null)
+            var response = reply.GetCmd() as Camera_1_GetDropImageInfo_Response;
+            if (response == null)
             {
                 result.CommandState = CmdState.Failed;
             }
             else
             {
-                x1 = repose.X1;
-                x2 = repose.X2;
-                avgMean = repose.AvgMean;
-                maxMean = repose.MaxMean;
-                minMean = repose.MinMean;
-                width = repose.Width;
-                height = repose.Height;
-                thumbnailData = repose.ThumbnailData;
+                x1 = response.X1;
+                x2 = response.X2;
+                avgMean = response.AvgMean;
+                maxMean = response.MaxMean;
+                minMean = response.MinMean;
+                width = response.Width;
+                height = response.Height;
+                thumbnailData = response.ThumbnailData;
             }
 
             return result;
@@ -163,15 +163,15 @@ namespace CommunicationAPI
                 return result;
             }
 
-            var repose = reply.GetCmd() as Camera_1_GetTopDropCenterPos_Response;
-            if (repose == null)
+            var response = reply.GetCmd() as Camera_1_GetTopDropCenterPos_Response;
+            if (response == null)
             {
                 result.CommandState = CmdState.Failed;
                 return result;
             }
 
-            topDropX = repose.topDropX;
-            topDropY = repose.topDropY;
+            topDropX = response.topDropX;
+            topDropY = response.topDropY;
             return result;
         }
 
@@ -209,7 +209,7 @@ namespace CommunicationAPI
             var x = 0;
             var y = 0;
             int height = _buffer4OriginImage.GetLength(1);
-            var fameId = 0;
+            var frameId = 0;
             CmdResult result = new CmdResult();
 
                 while (true)
@@ -223,7 +223,7 @@ namespace CommunicationAPI
                         return result;
                     }
 
-                    request2SortCmd.FrameId = Convert.ToByte(fameId);
+                    request2SortCmd.FrameId = Convert.ToByte(frameId);
                     result = SendCameraCmd(request, out var reply);
                     if (result.CommandState != CmdState.Success)
                     {
@@ -232,11 +232,11 @@ namespace CommunicationAPI
                     System.Diagnostics.Debug.Assert(reply != null);
 
                     var parseReply = reply.GetCmd();
-                    if (parseReply is Camera_1_SnapShotForOriginImage_Response repose)
+                    if (parseReply is Camera_1_SnapShotForOriginImage_Response response)
                     {
-                        var originImageData = repose.ImageData;
+                        var originImageData = response.ImageData;
                         ExtractOriginImageDataFromBytes(ref x, ref y, originImageData);
-                        fameId++;
+                        frameId++;
                         if (y == height)
                         {
                             break;

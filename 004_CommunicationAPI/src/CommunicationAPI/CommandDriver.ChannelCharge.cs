@@ -83,8 +83,8 @@ namespace CommunicationAPI
         public CmdResult GetActualDelay(Dictionary<int, int> getResult)
         {
             var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(ParameterProtocol.CMDParameter_1_GetActualDelay);
-            var getResult2 = _commandSender.SyncSendCmd(cmdWrapper, out var cmdWrapperFeedback);
-            if (getResult2.CommandState != CmdState.Success) return getResult2;
+            var result = _commandSender.SyncSendCmd(cmdWrapper, out var cmdWrapperFeedback);
+            if (result.CommandState != CmdState.Success) return result;
             var feedbackCmd = cmdWrapperFeedback.GetCmd() as Parameter_1_GetActualDelay_Response;
             Debug.Assert(feedbackCmd != null);
 
@@ -93,7 +93,7 @@ namespace CommunicationAPI
                 getResult.Add(item.Key, item.Value);
             }
 
-            return getResult2;
+            return result;
         }
 
 
@@ -146,13 +146,13 @@ namespace CommunicationAPI
         {
             temperature = null;
             var cmdWrapper = _sortCmdFactory.BuildCmdWrapper(ParameterProtocol.CMDParameter_1_GetTmpValue);
-            var getTmpValueResult2 = _commandSender.SyncSendCmd(cmdWrapper, out var cmdWrapperFeedback);
-            if (getTmpValueResult2.CommandState != CmdState.Success) return getTmpValueResult2;
+            var result = _commandSender.SyncSendCmd(cmdWrapper, out var cmdWrapperFeedback);
+            if (result.CommandState != CmdState.Success) return result;
             var feedbackCmd = cmdWrapperFeedback.GetCmd() as Parameter_1_GetTmpValue_Response;
             Debug.Assert(feedbackCmd != null);
             temperature = feedbackCmd.Temperature;
 
-            return getTmpValueResult2;
+            return result;
         }
 
         public CmdResult GetChargePhase(out uint? uChargePhase)

@@ -47,7 +47,7 @@ namespace CommunicationAPI
 			_commandSender.AsyncSendCmd(cmdWrapper, callback);
 		}
 
-		public CmdResult CycloneSetWellPlateConfiguration(byte row, byte colum, short p0_X, short p0_Y, short p1_X, short p1_Y, short p2_X,
+		public CmdResult CycloneSetWellPlateConfiguration(byte row, byte column, short p0_X, short p0_Y, short p1_X, short p1_Y, short p2_X,
 			short p2_Y, short p3_X, short p3_Y)
 		{
 			CmdResult cmdResult = new CmdResult();
@@ -56,7 +56,7 @@ namespace CommunicationAPI
 			var requestCmd = cmdWrapper.GetCmd() as SortProtocol.Sort_1_SetWellPlateConfiguration_Requset;
 			Debug.Assert(requestCmd != null);
 			requestCmd.RowNum = row;
-			requestCmd.ColumnNum = colum;
+			requestCmd.ColumnNum = column;
 
 			requestCmd.X_0_0 = p0_X;
 			requestCmd.Y_0_0 = p0_Y;

@@ -153,9 +153,9 @@ namespace CommunicationAPI
         }
 
         //0x02-获取压力传感器压力值
-        public CmdResult GetPressureSensor(out float? fressure)
+        public CmdResult GetPressureSensor(out float? fPressure)
         {
-            fressure = null;
+            fPressure = null;
             var getCmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetPressureSensor);
             var result = _commandSender.SyncSendCmd(getCmdWrapper, out var resCmdWrapper);
             if (result.CommandState != CmdState.Success)
@@ -165,14 +165,14 @@ namespace CommunicationAPI
 
             var response = resCmdWrapper.GetCmd() as Fluid_1_GetPressureSensor_Response;
             Debug.Assert(response != null);
-            fressure = response.Pressure;
+            fPressure = response.Pressure;
             return result;
         }
 
         //0x03-获取负压传感器压力值
-        public CmdResult GetVacuumSensor(out float? fressure)
+        public CmdResult GetVacuumSensor(out float? fPressure)
         {
-            fressure = null;
+            fPressure = null;
             var getCmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetVacuumSensor);
             var result = _commandSender.SyncSendCmd(getCmdWrapper, out var resCmdWrapper);
             if (result.CommandState != CmdState.Success)
@@ -182,14 +182,14 @@ namespace CommunicationAPI
 
             var response = resCmdWrapper.GetCmd() as Fluid_1_GetVacuumSensor_Response;
             Debug.Assert(response != null);
-            fressure = response.Pressure;
+            fPressure = response.Pressure;
             return result;
         }
 
         //0x04-获取采样针压力值
-        public CmdResult GetSamplerSensor(out float? fressure)
+        public CmdResult GetSamplerSensor(out float? fPressure)
         {
-            fressure = null;
+            fPressure = null;
             var getCmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetSamplerSensor);
             var result = _commandSender.SyncSendCmd(getCmdWrapper, out var resCmdWrapper);
             if (result.CommandState != CmdState.Success)
@@ -199,7 +199,7 @@ namespace CommunicationAPI
 
             var response = resCmdWrapper.GetCmd() as Fluid_1_GetSamplerSensor_Response;
             Debug.Assert(response != null);
-            fressure = response.Pressure;
+            fPressure = response.Pressure;
             return result;
         }
 

@@ -391,10 +391,10 @@ namespace CommunicationAPI
             ICmdWrapper request
                 = _sortCmdFactory.BuildCmdWrapper(
                     LaserProtocol.CMDLaser_1_Calibrate561QDPower);
-            Laser_1_Calibrate561QDPower_Request wasterRequest =
+            Laser_1_Calibrate561QDPower_Request calibrateRequest =
                 request.GetCmd() as Laser_1_Calibrate561QDPower_Request;
-            Debug.Assert(wasterRequest != null);
-            wasterRequest.Start = btState;
+            Debug.Assert(calibrateRequest != null);
+            calibrateRequest.Start = btState;
             return _commandSender.SyncSendCmd(request, out response);
         }
 
@@ -404,13 +404,13 @@ namespace CommunicationAPI
             ICmdWrapper request
                 = _sortCmdFactory.BuildCmdWrapper(
                     LaserProtocol.CMDLaser_1_Set561QDCalibrationParameters);
-            Laser_1_Set561QDCalibrationParameters_Request wasterRequest =
+            Laser_1_Set561QDCalibrationParameters_Request parametersRequest =
                 request.GetCmd() as Laser_1_Set561QDCalibrationParameters_Request;
-            Debug.Assert(wasterRequest != null);
-            wasterRequest.CalibrationPower = calibrationPower;
-            wasterRequest.UpperlimitofCalibrationPower = upperlimitofCalibrationPower;
-            wasterRequest.LowerlimitofCalibrationPower = lowerlimitofCalibrationPower;
-            wasterRequest.ErrorlimitofCalibrationPower = errorlimitofCalibrationPower;
+            Debug.Assert(parametersRequest != null);
+            parametersRequest.CalibrationPower = calibrationPower;
+            parametersRequest.UpperlimitofCalibrationPower = upperlimitofCalibrationPower;
+            parametersRequest.LowerlimitofCalibrationPower = lowerlimitofCalibrationPower;
+            parametersRequest.ErrorlimitofCalibrationPower = errorlimitofCalibrationPower;
             return _commandSender.SyncSendCmd(request, out response);
         }
 

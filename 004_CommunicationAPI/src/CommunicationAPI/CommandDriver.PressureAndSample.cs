@@ -198,8 +198,7 @@ namespace CommunicationAPI
         {
             ICmdWrapper cmdWrapper =
                 _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_0_FluidicStartUpProcess, Direct.REQUEST);
-            var await = _commandSender.SyncSendCmd(cmdWrapper);
-            return await;
+            return _commandSender.SyncSendCmd(cmdWrapper);
         }
 
         public CmdResult GetSheathPressure(out float? resultValue)
@@ -436,8 +435,7 @@ namespace CommunicationAPI
             Fluid_0_LoadSample_Request cmd = cmdWrapper.GetCmd() as Fluid_0_LoadSample_Request;
             Debug.Assert(cmd != null);
             cmd.WorkflowFlag = workflowFlag;
-            var await = _commandSender.SyncSendCmd(cmdWrapper);
-            return await;
+            return _commandSender.SyncSendCmd(cmdWrapper);
         }
 
         public void UnLoadSample(Action<CmdResult> callback)

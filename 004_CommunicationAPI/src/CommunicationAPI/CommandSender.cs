@@ -596,7 +596,7 @@ namespace CommunicationAPI
             foreach (var idsType in Enum.GetValues(typeof(Protocol_ClassID)))
             {
                 
-                var fakes = new InstrumentDevice(drive,(byte) idsType, _messageCenter); 
+                new InstrumentDevice(drive,(byte) idsType, _messageCenter); 
             }
         }
         #endregion

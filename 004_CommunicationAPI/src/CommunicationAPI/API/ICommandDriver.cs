@@ -678,9 +678,9 @@ namespace CommunicationAPI
         CmdResult StopSampleMixingForControl();
         CmdResult TurnOnOffLED(byte iID, byte iONOFF);
         CmdResult SetFluidicsConfiguration(List<float> fValues);
-        CmdResult GetPressureSensor(out float? fressure);
-        CmdResult GetVacuumSensor(out float? fressure);
-        CmdResult GetSamplerSensor(out float? fressure);
+        CmdResult GetPressureSensor(out float? fPressure);
+        CmdResult GetVacuumSensor(out float? fPressure);
+        CmdResult GetSamplerSensor(out float? fPressure);
         void TurnOnOffValve(byte uValveId, byte uOnOff, Action<CmdResult> callback);
         CmdResult GetFluidicsInfo(out FluidicsInfo fluidicsInfo);
         CmdResult GetSoakingRemainingTime(out ushort? remainingTime);
@@ -1110,7 +1110,7 @@ namespace CommunicationAPI
 
         void SetMotorMoveTo(byte iMotorId, byte iDirection, short iSteps, Action<CmdResult> callback);
 
-        CmdResult CycloneSetWellPlateConfiguration(byte row, byte colum, short p0_X, short p0_Y, short p1_X, short p1_Y, short p2_X, short p2_Y, short p3_X, short p3_Y);
+        CmdResult CycloneSetWellPlateConfiguration(byte row, byte column, short p0_X, short p0_Y, short p1_X, short p1_Y, short p2_X, short p2_Y, short p3_X, short p3_Y);
 
         CmdResult ResetCycloneToOriginPos();
 
