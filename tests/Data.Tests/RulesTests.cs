@@ -11,7 +11,7 @@ namespace Data.Tests;
 /// <summary>The rules the jobs rest on: which rows are new, the interval rule and the spool cap from the twin.</summary>
 public class RulesTests : IDisposable
 {
-    private const string Path0 = "OblerelConnect:DataCollectors:0";
+    private const string FirstCollectorPath = "OblerelConnect:DataCollectors:0";
     private readonly string root = Directory.CreateTempSubdirectory("data-rules").FullName;
     private readonly string name = "rules-" + Guid.NewGuid().ToString("N")[..8];
 
@@ -135,15 +135,15 @@ public class RulesTests : IDisposable
     {
         var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
         {
-            [$"{Path0}:Type"] = "Biomek",
-            [$"{Path0}:Name"] = name,
-            [$"{Path0}:Source"] = db,
-            [$"{Path0}:Instance"] = "SELECT [value] FROM [settings] WHERE [name] = 'InstanceId'",
-            [$"{Path0}:Limit"] = limit.ToString(),
-            [$"{Path0}:Folder"] = Folder,
-            [$"{Path0}:Exclude:0"] = "settings",
+            [$"{FirstCollectorPath}:Type"] = "Biomek",
+            [$"{FirstCollectorPath}:Name"] = name,
+            [$"{FirstCollectorPath}:Source"] = db,
+            [$"{FirstCollectorPath}:Instance"] = "SELECT [value] FROM [settings] WHERE [name] = 'InstanceId'",
+            [$"{FirstCollectorPath}:Limit"] = limit.ToString(),
+            [$"{FirstCollectorPath}:Folder"] = Folder,
+            [$"{FirstCollectorPath}:Exclude:0"] = "settings",
         }).Build();
-        return Factory(configuration).Create("OC-1", "Biomek", Path0);
+        return Factory(configuration).Create("OC-1", "Biomek", FirstCollectorPath);
     }
 
     private static void WriteTwin(string device, string desired)

@@ -18,10 +18,10 @@ namespace MeldaLin.Connect.Collectors.Common
             // Create the concrete type at runtime.
             var type = typeof(ConfigurationAccessor<>).MakeGenericType(this.GetType());
 
-            var properies = serviceProvider.GetService(type) as IConfigurationAccessor;
-            if (properies is not null)
+            var configurationAccessor = serviceProvider.GetService(type) as IConfigurationAccessor;
+            if (configurationAccessor is not null)
             {
-                var section = properies.Configuration?.GetSection("Configuration");
+                var section = configurationAccessor.Configuration?.GetSection("Configuration");
 
                 if (null != section)
                     ConfigurationBinder.Bind(section, Configuration);

@@ -96,11 +96,11 @@ namespace MeldaLin.Connect.Collectors.Common
                     throw new ArgumentException($"Get loading configurations, Assembly:{option.Assamble} Collector:{option.Name}");
                 }
 
-                var cenfiguration = configs?.ElementAt(index);
+                var configuration = configs?.ElementAt(index);
 
-                if (null != cenfiguration)
+                if (null != configuration)
                 {
-                    var obj = Activator.CreateInstance(genericType, cenfiguration);
+                    var obj = Activator.CreateInstance(genericType, configuration);
                     if (null != obj)
                     {
                         services.Insert(0, ServiceDescriptor.Singleton(genericType, obj));

@@ -91,7 +91,7 @@ namespace miravex
                 };
 
             // specify language assemblies that satellite assemblies to be scanned.
-            var assemblyName1 = "miravex.";
+            var satelliteAssemblyPrefix = "miravex.";
 
             // get the assembly location directory
             // using the entry assembly of the managed code loaded into the process.
@@ -129,7 +129,7 @@ namespace miravex
                 {
                     foreach (var file in subDir.GetFiles())
                     {                        
-                        if (file.Name.StartsWith(assemblyName1, System.StringComparison.OrdinalIgnoreCase) &&
+                        if (file.Name.StartsWith(satelliteAssemblyPrefix, System.StringComparison.OrdinalIgnoreCase) &&
                             file.Name.EndsWith(".resources.dll", System.StringComparison.OrdinalIgnoreCase))
                         {
                             availableLanguages.Add(culture);

@@ -277,10 +277,10 @@ namespace Kernel.Driver
 
         private uint GetErrorCode(DriverError error)
         {
-            uint ulTmp = _moduleId;
-            ulTmp <<= 16;
-            ulTmp |= (ushort) error;
-            return ulTmp;
+            uint errorCode = _moduleId;
+            errorCode <<= 16;
+            errorCode |= (ushort) error;
+            return errorCode;
         }
 
         #endregion

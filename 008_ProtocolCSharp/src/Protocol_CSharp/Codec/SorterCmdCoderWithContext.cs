@@ -47,8 +47,8 @@ namespace Protocol_CSharp
             if (recv.PkgLength.Len == 0)
             {
                 var by = input.Skip(5).ToArray();
-                var recv2 = ProtocolUtility.ByteToStructure<ExtendMsgHeader>(by);
-                if (recv2.Len != input.Count)
+                var extendedHeader = ProtocolUtility.ByteToStructure<ExtendMsgHeader>(by);
+                if (extendedHeader.Len != input.Count)
                 {
                     return false;
                 }

@@ -86,13 +86,13 @@ namespace Protocol_CSharp
         public ICmdWrapper BuildCmdWrapper(List<byte> buffer, uint name, Direct dDir = Direct.RESPONSE)
         {
             MsgHeader header = ProtocolUtility.ByteToStructure<MsgHeader>(buffer);
-            uint name_ = header.Name.CmdID;
-            if (name_ == Protocol_CSharp.ProtocolStruct.ExceptionCommand.CMDException_1_OK ||
-                name_ == Protocol_CSharp.ProtocolStruct.ExceptionCommand.CMDException_2_OK)
+            uint cmdId = header.Name.CmdID;
+            if (cmdId == Protocol_CSharp.ProtocolStruct.ExceptionCommand.CMDException_1_OK ||
+                cmdId == Protocol_CSharp.ProtocolStruct.ExceptionCommand.CMDException_2_OK)
             {
-                name_ = name;
+                cmdId = name;
             }
-            ICmdWrapper cmdWrapper = this.BuildCmdWrapper(name_, dDir);
+            ICmdWrapper cmdWrapper = this.BuildCmdWrapper(cmdId, dDir);
             if (cmdWrapper != null)
             {
                 if (!cmdWrapper.Deserialization(buffer))

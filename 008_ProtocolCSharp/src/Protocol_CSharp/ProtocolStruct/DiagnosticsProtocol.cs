@@ -785,12 +785,12 @@ namespace Protocol_CSharp.ProtocolStruct
                 }
 
                 int idx = 5;
-                var arry = input.ToArray();
-                var length = BitConverter.ToUInt32(arry, idx);
+                var bytes = input.ToArray();
+                var length = BitConverter.ToUInt32(bytes, idx);
                 idx += 4;
                 for (int i = 0; i < length; i++)
                 {
-                    var block = ReadFromBytes(arry, ref idx);
+                    var block = ReadFromBytes(bytes, ref idx);
                     if (block == null)
                     {
                         return false;
