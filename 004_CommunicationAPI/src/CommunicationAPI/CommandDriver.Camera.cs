@@ -341,7 +341,7 @@ namespace CommunicationAPI
                 throw new ArgumentException("Communication command input parameter is incorrect.");
             }
 
-            var request = BuildCommand((byte)classId, (byte)instanceId, (byte)methodId, inParamList);
+            var request = BuildCommand(classId, instanceId, methodId, inParamList);
             var result = this._commandSender.SyncSendCmd(request, out var reply);
             if (result.CommandState != CmdState.Success)
             {
@@ -360,7 +360,7 @@ namespace CommunicationAPI
                 throw new ArgumentException("Communication command input parameter is incorrect.");
             }
 
-            var request = BuildCommand((byte)classId, (byte)instanceId, (byte)methodId, inParamList);
+            var request = BuildCommand(classId, instanceId, methodId, inParamList);
             this._commandSender.AsyncSendCmd(request, callback);
         }
 

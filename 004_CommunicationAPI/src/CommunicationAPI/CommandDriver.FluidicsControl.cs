@@ -224,7 +224,7 @@ namespace CommunicationAPI
         {
             fluidicsInfo = null;
             var getCmdWrapper = _sortCmdFactory.BuildCmdWrapper(FluidicProtocol.CMDFluid_1_GetFluidicsCtrl);
-            var result = _commandSender.SyncSendCmd(getCmdWrapper, out var resCmdWrapper, (uint)10000);
+            var result = _commandSender.SyncSendCmd(getCmdWrapper, out var resCmdWrapper, 10000);
             if (result.CommandState != CmdState.Success)
             {
                 return result;

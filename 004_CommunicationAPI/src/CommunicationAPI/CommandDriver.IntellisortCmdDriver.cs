@@ -411,7 +411,7 @@ namespace CommunicationAPI
                 return ret;
             var result = pResult.GetCmd() as IntelliSort_1_GetStrobeLEDWidth_Response;
             Debug.Assert(result != null);
-            resultValue = Convert.ToUInt32(result.LEDWidth);
+            resultValue = result.LEDWidth;
             return ret;
         }
 

@@ -359,7 +359,7 @@ namespace CommunicationAPI
             Laser_1_MoveSortRescueMotor_Request requestActual =
                 request.GetCmd() as Laser_1_MoveSortRescueMotor_Request;
             Debug.Assert(requestActual != null);
-            requestActual.Direction = Convert.ToByte(uRescue);
+            requestActual.Direction = uRescue;
             var cmdBack = _commandSender.SyncSendCmd(request);
 
             return cmdBack;

@@ -126,7 +126,7 @@ namespace CommunicationAPI
             };
 
             _tcpClient = new TCPClient(serverAddress, serverPort, true);
-            _tcpClient.SetTimeout(Convert.ToInt32(commandTimeOutMs));
+            _tcpClient.SetTimeout(commandTimeOutMs);
             _tcpClient.ClientConnected += ServerConnected;
             _tcpClient.ClientDisconnected += ServerDisconnected;
             var drv = new ProtocolDriver(_sortCmdFactory, cmdCoder, _tcpClient.TcpConn, true);
@@ -561,7 +561,7 @@ namespace CommunicationAPI
 
         public void SetImageTransServerPort(ushort port)
         {
-            _cameraImageTransServerPort = (int)port;
+            _cameraImageTransServerPort = port;
         }
         /// <summary>
         /// create Additioal udp connection for image trans

@@ -95,7 +95,7 @@ namespace miravex
                                     version += ".0";
                                 }
 
-                                return version.ToString();
+                                return version;
                             }
                         }
                     }
@@ -118,10 +118,9 @@ namespace miravex
         public static async Task<CheckVersionReply> CheckForUpdate(ComponentConfigInformation componentConfigInformation, string clientVersion)
         {
             var updateUrl = ApiUris.GetUpdateServerUri();
-            var v2 = "v2";
             using (var client = new WebClient())
             {
-                return await CheckVersion(client, updateUrl, v2, componentConfigInformation, clientVersion);
+                return await CheckVersion(client, updateUrl, "v2", componentConfigInformation, clientVersion);
             }
         }
 

@@ -181,7 +181,7 @@ namespace CommunicationAPI
                             {
                                 foreach (var error in responseCmd.ResponseResult.Errors)
                                 {
-                                    result.ErrorCodeList.Add(new ProtocolErrorCode(Convert.ToUInt32(error.FullCode)));
+                                    result.ErrorCodeList.Add(new ProtocolErrorCode(error.FullCode));
                                 }
                             }
 
@@ -195,7 +195,7 @@ namespace CommunicationAPI
 
                             foreach (var error in responseCmd.ResponseResult.Errors)
                             {
-                                result.ErrorCodeList.Add(new ProtocolErrorCode(Convert.ToUInt32(error.FullCode)));
+                                result.ErrorCodeList.Add(new ProtocolErrorCode(error.FullCode));
                             }
                             ProcessPollingResult(responseCmd, result);
 

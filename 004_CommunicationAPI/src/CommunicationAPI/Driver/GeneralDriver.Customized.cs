@@ -19,7 +19,7 @@ namespace CommunicationAPI
             Datas = new Dictionary<int, TimesAndValues>();
             foreach (var item in historicalData)
             {
-                Datas.Add((int) item.FieldId, new TimesAndValues
+                Datas.Add(item.FieldId, new TimesAndValues
                     {
                         Values = item.Value,
                         Times = item.Times

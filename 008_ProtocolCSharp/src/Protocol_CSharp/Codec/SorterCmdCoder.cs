@@ -69,7 +69,7 @@ namespace Protocol_CSharp
                 return false;
             }
 
-            int pkgLen = Convert.ToInt32(input.Count + 2 + 1);
+            int pkgLen = input.Count + 2 + 1;
             List<byte> dout = new List<byte>();
             if (pkgLen > 65535)
             {
@@ -104,7 +104,7 @@ namespace Protocol_CSharp
             byte by = 0;
             for (int i = 0; i < length; i++) //校验
             {
-                by = (byte)((byte)(by ^ input[i]));
+                by = (byte)(by ^ input[i]);
             }
             return by;
         }
@@ -123,8 +123,7 @@ namespace Protocol_CSharp
             byte[] by = currentInput.Skip(2).Take(9).ToArray();
             ExtendMsgHeader recv = ProtocolUtility.ByteToStructure<ExtendMsgHeader>(by);
             uint exLen = recv.Len;
-            int tLen = Convert.ToInt32(exLen - currentInput.Count);
-            return tLen;
+            return Convert.ToInt32(exLen - currentInput.Count);
         }
     }
 }

@@ -72,7 +72,7 @@ namespace Protocol_CSharp
                 output = null;
                 return false;
             }
-            int pkgLen = Convert.ToInt32(input.Count + 5 + 1);
+            int pkgLen = input.Count + 5 + 1;
             List<byte> dout = new List<byte>();
             if (pkgLen > 65535)
             {
@@ -113,7 +113,7 @@ namespace Protocol_CSharp
             byte by = 0;
             for (int i = 0; i < length; i++) //校验
             {
-                by = (byte)((byte)(by ^ input[i]));
+                by = (byte)(by ^ input[i]);
             }
             return by;
         }
@@ -132,8 +132,7 @@ namespace Protocol_CSharp
             byte[] by = currentInput.Skip(5).Take(9).ToArray();
             ExtendMsgHeader recv = ProtocolUtility.ByteToStructure<ExtendMsgHeader>(by);
             uint exLen = recv.Len;
-            int tLen = Convert.ToInt32(exLen - currentInput.Count);
-            return tLen;
+            return Convert.ToInt32(exLen - currentInput.Count);
         }
     }
 }

@@ -20,9 +20,9 @@ namespace Protocol_CSharp.ProtocolStruct
 
         private enum Method_1_InstrumentData : byte
         {
-            StartOfData = (byte)1,
-            DataFrame = (byte)2,
-            EndOfData = (byte)3,
+            StartOfData = 1,
+            DataFrame = 2,
+            EndOfData = 3,
         }
 
         #endregion

@@ -11,9 +11,9 @@ namespace Protocol_CSharp.ProtocolStruct
 
         public static uint CMDStatus_1_ReportDeviceInfo = (uint) ProtocolUtility.GetCommandId((uint) COMMANDCLASS, 0x01, (uint) Method_1_Status.ReportDeviceInfo);
         public static uint CMDStatus_1_ReportMaintainStates = (uint) ProtocolUtility.GetCommandId((uint) COMMANDCLASS, 0x01, (uint) Method_1_Status.ReportMaintianStates);
-        public static uint CMDStatus_1_ReportSideStreamMonitor = (uint)ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0x01, (uint)Method_1_Status.ReportSideStreamMonitor);
-        public static uint CMDStatus_1_SyncStatusData = (uint)ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0x01, (uint)Method_1_Status.SyncStatusData);
-        public static uint CMDStatus_1_KeepAlive = (uint)ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0x01, (uint)Method_1_Status.KeepAlive);
+        public static uint CMDStatus_1_ReportSideStreamMonitor = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0x01, (uint)Method_1_Status.ReportSideStreamMonitor);
+        public static uint CMDStatus_1_SyncStatusData = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0x01, (uint)Method_1_Status.SyncStatusData);
+        public static uint CMDStatus_1_KeepAlive = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0x01, (uint)Method_1_Status.KeepAlive);
 
         public class Status_1_ReportDeviceInfo_Requset
         {
