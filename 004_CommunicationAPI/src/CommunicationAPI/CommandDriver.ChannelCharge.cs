@@ -282,7 +282,7 @@ namespace CommunicationAPI
                 return false;
             }
 
-            if (defanningRegList.Count != 5)
+            if (defanningRegList.Count != DEFANNING_DROP_NUMBER)
             {
                 fDefanning = 0.0f;
                 return false;
@@ -290,10 +290,10 @@ namespace CommunicationAPI
 
             var fSumDefanning = 0.0;
             var iCounter = 0;
-            for (var i = 1; i <= 5; ++i)
+            for (var i = 1; i <= DEFANNING_DROP_NUMBER; ++i)
             {
                 var fExponent = DEFANNING_RATIO_FACTOR * Math.Log(fReduction);
-                var fCalValue = (defanningRegList[i - 1] * Math.Pow(i, fExponent)) / ((1 << 14) - 1);
+                var fCalValue = (defanningRegList[i - 1] * Math.Pow(i, fExponent)) / DEFANNING_REG_MAX;
                 if (0 <= fCalValue && fCalValue <= 1)
                 {
                     fSumDefanning += fCalValue;

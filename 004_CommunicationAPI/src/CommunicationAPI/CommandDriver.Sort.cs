@@ -270,7 +270,7 @@ namespace CommunicationAPI
         {
             List<int> listRegVals = new List<int>();
 
-            for (int i = 1; i <= 5; i++)
+            for (int i = 1; i <= DEFANNING_DROP_NUMBER; i++)
             {
                 double fTemp = DEFANNING_RATIO_FACTOR * Math.Log(fDecay);
                 var dValue = fDefanning / Math.Pow(i, fTemp);

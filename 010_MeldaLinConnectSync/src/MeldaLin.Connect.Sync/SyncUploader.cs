@@ -167,7 +167,7 @@ namespace MeldaLin.Connect.Sync
                         if (response is null) throw new HttpRequestException(resultString);
                         else
                         {
-                            if (response.ErrorCode == 10001)
+                            if (response.ErrorCode == SyncJobConstants.KnownErrorCode)
                             {
                                 StatusFileUtils.AddIoTHubConnectionStringInvalidErrorAsync();
                                 logger.LogError("The primary IoT Hub connection string from config file is invalid.");

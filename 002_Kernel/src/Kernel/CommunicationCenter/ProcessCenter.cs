@@ -174,7 +174,7 @@ namespace Kernel.CommunicationCenter
                             ProcessHandler tmp;
                             if (_pendingProcessHandlers.TryRemove(item.PkgContextID, out tmp))
                             {
-                                EndProcessHandler(tmp, 5);
+                                EndProcessHandler(tmp, (uint)DriverError.Driver_TimeOut);
                             }
                         }
                     }

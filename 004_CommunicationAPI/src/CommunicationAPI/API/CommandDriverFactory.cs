@@ -19,7 +19,7 @@ namespace CommunicationAPI
 
         public static CultureInfo Culture { get; set; }
 
-        public static ICommandDriver CreateCommandDriver(IPAddress serverAddress, int serverPort, int commandTimeOutMs, Guid clientGuid, string clientName, CultureInfo culture, bool isPollingFlag = true, byte moduleID = 1)
+        public static ICommandDriver CreateCommandDriver(IPAddress serverAddress, int serverPort, int commandTimeOutMs, Guid clientGuid, string clientName, CultureInfo culture, bool isPollingFlag = true, byte moduleID = CytExpertID)
         {
             Culture = culture;
 
