@@ -7,10 +7,10 @@ namespace Protocol_CSharp.ProtocolStruct
     {
         const Protocol_ClassID COMMANDCLASS = Protocol_ClassID.CAcquisition;
 
-        public static uint CMDAcquisition_1_ReStartAcquisition = ProtocolUtility.GetCommandId(9, 1, 1);
-        public static uint CMDAcquisition_1_StartAcquisition = ProtocolUtility.GetCommandId(9, 1, 3);
-        public static uint CMDAcquisition_1_StopAcquisition = ProtocolUtility.GetCommandId(9, 1, 2);
-        public static uint CMDAcquisition_1_RecordAcquisition = ProtocolUtility.GetCommandId(9, 1, 4);
+        public static uint CMDAcquisition_1_ReStartAcquisition = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Acquisition.ReStartAcquisition);
+        public static uint CMDAcquisition_1_StartAcquisition = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Acquisition.StartAcquisition);
+        public static uint CMDAcquisition_1_StopAcquisition = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Acquisition.StopAcquisition);
+        public static uint CMDAcquisition_1_RecordAcquisition = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Acquisition.RecordAcquisition);
 
         enum Method_1_Acquisition : int
         {

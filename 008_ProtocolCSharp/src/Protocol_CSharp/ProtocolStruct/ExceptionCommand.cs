@@ -19,7 +19,7 @@ namespace Protocol_CSharp.ProtocolStruct
             InvalidCRC = 7
         }
 
-        public static uint CMDException_1_OK = ProtocolUtility.GetCommandId(128, 1, 0);
+        public static uint CMDException_1_OK = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, 0);
 
         public class Exception_1_OK
         {
@@ -33,7 +33,7 @@ namespace Protocol_CSharp.ProtocolStruct
             }
         }
 
-        public static uint CMDException_2_OK = ProtocolUtility.GetCommandId(128, 2, 0);
+        public static uint CMDException_2_OK = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 2, 0);
 
         public class Exception_2_OK
         {
@@ -47,7 +47,7 @@ namespace Protocol_CSharp.ProtocolStruct
             }
         }
 
-        public static uint CMDException_1_InternalError = ProtocolUtility.GetCommandId(128, 1, 2);
+        public static uint CMDException_1_InternalError = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Exception.InternalError);
 
         public class Exception_1_InternalError
         {
@@ -65,7 +65,7 @@ namespace Protocol_CSharp.ProtocolStruct
             }
         }
 
-        public static uint CMDException_2_InternalError = ProtocolUtility.GetCommandId(128, 2, 2);
+        public static uint CMDException_2_InternalError = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 2, 2);
 
         public class Exception_2_InternalError
         {
@@ -83,7 +83,7 @@ namespace Protocol_CSharp.ProtocolStruct
             }
         }
 
-        public static uint CMDException_1_InvalidClass = ProtocolUtility.GetCommandId(128, 1, 3);
+        public static uint CMDException_1_InvalidClass = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Exception.InvalidClass);
 
         public class Exception_1_InvalidClass
         {
@@ -96,7 +96,7 @@ namespace Protocol_CSharp.ProtocolStruct
             }
         }
 
-        public static uint CMDException_1_InvalidInstance = ProtocolUtility.GetCommandId(128, 1, 4);
+        public static uint CMDException_1_InvalidInstance = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Exception.InvalidInstance);
 
         /**
          * @brief The instance id is invalid for the current class.
@@ -115,7 +115,7 @@ namespace Protocol_CSharp.ProtocolStruct
             }
         }
 
-        public static uint CMDException_1_InvalidParameters = ProtocolUtility.GetCommandId(128, 1, 6);
+        public static uint CMDException_1_InvalidParameters = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Exception.InvalidParameters);
         public class Exception_1_InvalidParameters
         {
             [ProtocolField(Order = 0)]
@@ -128,7 +128,7 @@ namespace Protocol_CSharp.ProtocolStruct
             }
         }
 
-        public static uint CMDException_1_InvalidMethod = ProtocolUtility.GetCommandId(128, 1, 5);
+        public static uint CMDException_1_InvalidMethod = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Exception.InvalidMethod);
 
         public class Exception_1_InvalidMethod
         {
@@ -142,7 +142,7 @@ namespace Protocol_CSharp.ProtocolStruct
             }
         }
 
-        public static uint CMDException_1_InvalidCRC = ProtocolUtility.GetCommandId(128, 1, 7);
+        public static uint CMDException_1_InvalidCRC = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Exception.InvalidCRC);
 
         public class Exception_1_InvalidCRC
         {
@@ -156,7 +156,7 @@ namespace Protocol_CSharp.ProtocolStruct
             }
         }
 
-        public static uint CMDException_1_CytometerDown = ProtocolUtility.GetCommandId(128, 1, 1);
+        public static uint CMDException_1_CytometerDown = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Exception.CytometerDown);
 
         public class Exception_1_CytometerDown
         {

@@ -42,29 +42,29 @@ namespace Protocol_CSharp.ProtocolStruct
         }
 
         //--------------------------------------
-        public static uint CMDParameter_1_SetGain = ProtocolUtility.GetCommandId(7, 1, 1);
-        public static uint CMDParameter_1_GetGain = ProtocolUtility.GetCommandId(7, 1, 2);
-        public static uint CMDParameter_1_SetDelay = ProtocolUtility.GetCommandId(7, 1, 3);
-        public static uint CMDParameter_1_SetThreshold = ProtocolUtility.GetCommandId(7, 1, 4);        //-Major/minor threshold
-        public static uint CMDParameter_1_GetActualDelay = ProtocolUtility.GetCommandId(7, 1, 5);
+        public static uint CMDParameter_1_SetGain = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.SetGain);
+        public static uint CMDParameter_1_GetGain = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.GetGain);
+        public static uint CMDParameter_1_SetDelay = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.SetDelay);
+        public static uint CMDParameter_1_SetThreshold = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.SetThreshold);        //-Major/minor threshold
+        public static uint CMDParameter_1_GetActualDelay = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.GetActualDelay);
 
-        public static uint CMDParameter_1_SetDeltaList = ProtocolUtility.GetCommandId(7, 1, 8);        //arg:ad,value
-        public static uint CMDParameter_1_SetChannelMap = ProtocolUtility.GetCommandId(7, 1, 9);          //-Req:channelmap(index,adid,daid)
-        public static uint CMDParameter_1_SetGainList = ProtocolUtility.GetCommandId(7, 1, 6);
+        public static uint CMDParameter_1_SetDeltaList = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.SetDeltaList);        //arg:ad,value
+        public static uint CMDParameter_1_SetChannelMap = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.SetChannelMap);          //-Req:channelmap(index,adid,daid)
+        public static uint CMDParameter_1_SetGainList = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.SetGainList);
 
-        public static uint CMDParameter_1_SetDelayList = ProtocolUtility.GetCommandId(7, 1, 7);
+        public static uint CMDParameter_1_SetDelayList = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.SetDelayList);
 
-        public static uint CMDParameter_1_SetParticleSizeLUT = ProtocolUtility.GetCommandId(7, 1, 10);          //-Request: [64]
+        public static uint CMDParameter_1_SetParticleSizeLUT = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.SetParticleSizeLUT);          //-Request: [64]
 
         /// <summary>
         /// 开关命令，用来关闭由上位机触发的温度采集和保存功能
         /// </summary>
-        public static uint CMDParameter_1_SetTmpSwitch = ProtocolUtility.GetCommandId(7, 1, 14);          //< cmd, para:0:on/1:off
+        public static uint CMDParameter_1_SetTmpSwitch = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.SetTmpSwitch);          //< cmd, para:0:on/1:off
         /// <summary>
         /// 如果开启了温度采集，这个命令会返回实时温度值；
         /// 如果没有开启温度采集，则返回0
         /// </summary>
-        public static uint CMDParameter_1_GetTmpValue = ProtocolUtility.GetCommandId(7, 1, 15);         //< cmd, ret:int
+        public static uint CMDParameter_1_GetTmpValue = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Parameter.GetTmpValue);         //< cmd, ret:int
 
         public class Channel_AD_DA
         {

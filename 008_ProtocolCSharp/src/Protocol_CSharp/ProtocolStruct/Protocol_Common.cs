@@ -74,32 +74,32 @@ namespace Protocol_CSharp.ProtocolStruct
         #endregion
 
         const Protocol_ClassID COMMANDCLASS = Protocol_ClassID.CLaser;
-        public static UInt32 CMDLaser_0_SetLaserSwitch = ProtocolUtility.GetCommandId(6, 0, 0);
-        public static UInt32 CMDLaser_0_GetState = ProtocolUtility.GetCommandId(6, 0, 1);
-        public static UInt32 CMDLaser_0_SetLaserCurrent = ProtocolUtility.GetCommandId(6, 0, 2);
-        public static UInt32 CMDLaser_1_GetLaserCurrent = ProtocolUtility.GetCommandId(6, 1, 7);
-        public static UInt32 CMDLaser_0_GetLaserTemperature = ProtocolUtility.GetCommandId(6, 0, 4);
-        public static UInt32 CMDLaser_0_GetSystemState = ProtocolUtility.GetCommandId(6, 0, 5);
-        public static UInt32 CMDLaser_0_GetLaserPower = ProtocolUtility.GetCommandId(6, 0, 9);
-        public static UInt32 CMDLaser_0_GetRealLaserPower = ProtocolUtility.GetCommandId(6, 0, 129);
-        public static UInt32 CMDLaser_0_ReportLaserSwitchResult = ProtocolUtility.GetCommandId(6, 0, 7);
-        public static UInt32 CMDLaser_0_GetLaserLifeTime = ProtocolUtility.GetCommandId(6, 0, 6);
-        public static UInt32 CMDLaser_1_GetLaserFirmwareVersion = ProtocolUtility.GetCommandId(6, 1, 0);
-        public static UInt32 CMDLaser_1_GetLaserSystemState = ProtocolUtility.GetCommandId(6, 1, 1);
-        public static UInt32 CMDLaser_1_GetWasteCatcherState = ProtocolUtility.GetCommandId(6, 1, 18);
-        public static UInt32 CMDLaser_1_Calibrate561QDPower = ProtocolUtility.GetCommandId(6, 1, 20);
-        public static UInt32 CMDLaser_1_Set561QDCalibrationParameters = ProtocolUtility.GetCommandId(6, 1, 27);
-        public static UInt32 CMDLaser_1_Get561QDCalibrationParameters = ProtocolUtility.GetCommandId(6, 1, 28);
-        public static UInt32 CMDLaser_1_Get561QDCalibrationState = ProtocolUtility.GetCommandId(6, 1, 29);
-        public static UInt32 CMDLaser_1_GetLaserBoardInfo = ProtocolUtility.GetCommandId(6, 1, 21);
-        public static UInt32 CMDLaser_1_SetLaserLifeTime = ProtocolUtility.GetCommandId(6, 1, (int)Method_1_Laser.SetLaserLifeTime);
-        public static UInt32 CMDLaser_1_GetLaserLifeTime = ProtocolUtility.GetCommandId(6, 1, (int)Method_1_Laser.GetLaserLifeTime);
-        public static UInt32 CMDLaser_1_MoveSortRescueMotor = ProtocolUtility.GetCommandId(6, 1, 17);
+        public static UInt32 CMDLaser_0_SetLaserSwitch = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0, (uint)Method_0_Laser.SetLaserSwitch);
+        public static UInt32 CMDLaser_0_GetState = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0, (uint)Method_0_Laser.GetState);
+        public static UInt32 CMDLaser_0_SetLaserCurrent = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0, (uint)Method_0_Laser.SetLaserCurrent);
+        public static UInt32 CMDLaser_1_GetLaserCurrent = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.GetLaserCurrent);
+        public static UInt32 CMDLaser_0_GetLaserTemperature = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0, (uint)Method_0_Laser.GetLaserTemperature);
+        public static UInt32 CMDLaser_0_GetSystemState = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0, (uint)Method_0_Laser.GetSystemState);
+        public static UInt32 CMDLaser_0_GetLaserPower = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0, (uint)Method_0_Laser.GetLaserPower);
+        public static UInt32 CMDLaser_0_GetRealLaserPower = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0, (uint)Method_0_Laser.GetRealLaserPower);
+        public static UInt32 CMDLaser_0_ReportLaserSwitchResult = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0, (uint)Method_0_Laser.ReportLaserSwitchResult);
+        public static UInt32 CMDLaser_0_GetLaserLifeTime = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0, (uint)Method_0_Laser.GetLaserLifeTime);
+        public static UInt32 CMDLaser_1_GetLaserFirmwareVersion = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.GetLaserFirmwareVersion);
+        public static UInt32 CMDLaser_1_GetLaserSystemState = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.GetLaserSystemState);
+        public static UInt32 CMDLaser_1_GetWasteCatcherState = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.GetWasteCatcherState);
+        public static UInt32 CMDLaser_1_Calibrate561QDPower = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.Calibrate561QDPower);
+        public static UInt32 CMDLaser_1_Set561QDCalibrationParameters = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.Set561QDCalibrationParameters);
+        public static UInt32 CMDLaser_1_Get561QDCalibrationParameters = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.Get561QDCalibrationParameters);
+        public static UInt32 CMDLaser_1_Get561QDCalibrationState = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.Get561QDCalibrationState);
+        public static UInt32 CMDLaser_1_GetLaserBoardInfo = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.GetLaserBoardInfo);
+        public static UInt32 CMDLaser_1_SetLaserLifeTime = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (int)Method_1_Laser.SetLaserLifeTime);
+        public static UInt32 CMDLaser_1_GetLaserLifeTime = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (int)Method_1_Laser.GetLaserLifeTime);
+        public static UInt32 CMDLaser_1_MoveSortRescueMotor = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.MoveSortRescueMotor);
 
-        public static UInt32 CMDLaser_1_SetLEDState = ProtocolUtility.GetCommandId(6, 1, 16);
-        public static UInt32 CMDLaser_0_SetLaserEnable = ProtocolUtility.GetCommandId(6, 0, 10);
-        public static UInt32 CMDLaser_1_SetUpperLimitationCurrent= ProtocolUtility.GetCommandId(6, 1, 24);
-        public static UInt32 CMDLaser_1_GetUpperLimitationCurrent= ProtocolUtility.GetCommandId(6, 1, 26);
+        public static UInt32 CMDLaser_1_SetLEDState = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.SetLEDState);
+        public static UInt32 CMDLaser_0_SetLaserEnable = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 0, (uint)Method_0_Laser.SetLaserEnable);
+        public static UInt32 CMDLaser_1_SetUpperLimitationCurrent = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.SetUpperLimitationCurrent);
+        public static UInt32 CMDLaser_1_GetUpperLimitationCurrent = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_Laser.GetUpperLimitationCurrent);
 
         #region protocol field
 

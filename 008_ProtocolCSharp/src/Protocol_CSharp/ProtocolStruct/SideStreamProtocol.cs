@@ -67,39 +67,39 @@ public class SideStreamProtocol
         #endregion
 
         #region protocol CommandId
-        public static uint CMDSideStream_1_GetDropsNIOSVersion = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetDropsNIOSVersion);
-        public static uint CMDSideStream_1_StartSideStreamCalibration = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.StartSideStreamCalibration);
-        public static uint CMDSideStream_1_StopSideStreamCalibration = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.StopSideStreamCalibration);
-        public static uint CMDSideStream_1_GetChargePhase = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetChargePhase);
-        public static uint CMDSideStream_1_SetChargePhase = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.SetChargePhase);
-        public static uint CMDSideStream_1_GetChargePhaseWidth = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetChargePhaseWidth);
-        public static uint CMDSideStream_1_SetChargePhaseWidth = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.SetChargePhaseWidth);
-        public static uint CMDSideStream_1_GetDefanning = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetDefanning);
-        public static uint CMDSideStream_1_GetCachedDefanning = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetCachedDefanning);
-        public static uint CMDSideStream_1_SetDefanning = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.SetDefanning);
-        public static uint CMDSideStream_1_GetDefanningReduction = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetDefanningReduction);
-        public static uint CMDSideStream_1_SetDefanningReduction = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.SetDefanningReduction);
-        public static uint CMDSideStream_1_GetChargeVoltage = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetChargeVoltage);
-        public static uint CMDSideStream_1_ReadSeekChargeVoltsResults = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.ReadSeekChargeVoltsResults);
-        public static uint CMDSideStream_1_SetChargeVoltage = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.SetChargeVoltage);
-        public static uint CMDSideStream_1_SetSimulatorTestCase = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.SetSimulatorTestCase);
-        public static uint CMDSideStream_1_ReportDropsNIOSStatus = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.ReportDropsNIOSStatus);
-        public static uint CMDSideStream_1_SetDefaultChargePhase = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.SetDefaultChargePhase);
-        public static uint CMDSideStream_1_GetPDValue = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetPDValue);
-        public static uint CMDSideStream_1_StartSortMonitor = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.StartSortMonitor);
-        public static uint CMDSideStream_1_StartCountDetectorDelay = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.StartCountDetectorDelay);
-        public static uint CMDSideStream_1_StopSortMonitor = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.StopSortMonitor);
+        public static uint CMDSideStream_1_GetDropsNIOSVersion = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetDropsNIOSVersion);
+        public static uint CMDSideStream_1_StartSideStreamCalibration = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.StartSideStreamCalibration);
+        public static uint CMDSideStream_1_StopSideStreamCalibration = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.StopSideStreamCalibration);
+        public static uint CMDSideStream_1_GetChargePhase = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetChargePhase);
+        public static uint CMDSideStream_1_SetChargePhase = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.SetChargePhase);
+        public static uint CMDSideStream_1_GetChargePhaseWidth = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetChargePhaseWidth);
+        public static uint CMDSideStream_1_SetChargePhaseWidth = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.SetChargePhaseWidth);
+        public static uint CMDSideStream_1_GetDefanning = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetDefanning);
+        public static uint CMDSideStream_1_GetCachedDefanning = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetCachedDefanning);
+        public static uint CMDSideStream_1_SetDefanning = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.SetDefanning);
+        public static uint CMDSideStream_1_GetDefanningReduction = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetDefanningReduction);
+        public static uint CMDSideStream_1_SetDefanningReduction = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.SetDefanningReduction);
+        public static uint CMDSideStream_1_GetChargeVoltage = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetChargeVoltage);
+        public static uint CMDSideStream_1_ReadSeekChargeVoltsResults = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.ReadSeekChargeVoltsResults);
+        public static uint CMDSideStream_1_SetChargeVoltage = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.SetChargeVoltage);
+        public static uint CMDSideStream_1_SetSimulatorTestCase = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.SetSimulatorTestCase);
+        public static uint CMDSideStream_1_ReportDropsNIOSStatus = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.ReportDropsNIOSStatus);
+        public static uint CMDSideStream_1_SetDefaultChargePhase = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.SetDefaultChargePhase);
+        public static uint CMDSideStream_1_GetPDValue = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetPDValue);
+        public static uint CMDSideStream_1_StartSortMonitor = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.StartSortMonitor);
+        public static uint CMDSideStream_1_StartCountDetectorDelay = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.StartCountDetectorDelay);
+        public static uint CMDSideStream_1_StopSortMonitor = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.StopSortMonitor);
 
-        public static uint CMDSideStream_1_GetPDHeight = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetPDHeight);
-        public static uint CMDSideStream_1_SetPDThreshold = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.SetPDThreshold);
-        public static uint CMDSideStream_1_DownloadParameters = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.DownloadParameters);
-        public static uint CMDSideStream_1_DownloadInitParameters = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.DownloadInitParameters);
-        public static uint CMDSideStream_1_GetCachedChargeVoltage = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetCachedChargeVoltage);
-        public static uint CMDSideStream_1_GetCalibrationingChargePhase = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetCalibrationingChargePhase);
-        public static uint CMDSideStream_1_GetCalibrationingChargeVoltage = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetCalibrationingChargeVoltage);
-        public static uint CMDSideStream_1_GetCalibrationingDefanning = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetCalibrationingDefanning);
-        public static uint CMDSideStream_1_GetAllChargeVoltage = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.GetAllChargeVoltage);
-        public static uint CMDSideStream_1_SetChargeVoltage2Mode = ProtocolUtility.GetCommandId(13, 1, (uint)Method_1_SideStream.SetChargeVoltage2Mode);
+        public static uint CMDSideStream_1_GetPDHeight = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetPDHeight);
+        public static uint CMDSideStream_1_SetPDThreshold = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.SetPDThreshold);
+        public static uint CMDSideStream_1_DownloadParameters = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.DownloadParameters);
+        public static uint CMDSideStream_1_DownloadInitParameters = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.DownloadInitParameters);
+        public static uint CMDSideStream_1_GetCachedChargeVoltage = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetCachedChargeVoltage);
+        public static uint CMDSideStream_1_GetCalibrationingChargePhase = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetCalibrationingChargePhase);
+        public static uint CMDSideStream_1_GetCalibrationingChargeVoltage = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetCalibrationingChargeVoltage);
+        public static uint CMDSideStream_1_GetCalibrationingDefanning = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetCalibrationingDefanning);
+        public static uint CMDSideStream_1_GetAllChargeVoltage = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.GetAllChargeVoltage);
+        public static uint CMDSideStream_1_SetChargeVoltage2Mode = ProtocolUtility.GetCommandId((uint)COMMANDCLASS, 1, (uint)Method_1_SideStream.SetChargeVoltage2Mode);
 
         public class SideStream_1_GetAllChargeVoltage_Request
         {
