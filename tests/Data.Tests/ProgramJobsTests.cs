@@ -2,7 +2,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Data.Tests;
 
-/// <summary>The jobs of issue 4, each run from Program.Main with the shipped settings and the stand-ins.</summary>
+/// <summary>The Data program's jobs, each run from Program.Main with the shipped settings and the stand-ins.</summary>
 public class ProgramJobsTests
 {
     private const string Scheduled = "Next collection event scheduled for ";

@@ -5,7 +5,7 @@ using NotificationClient.Skia.Wpf.NetworkChecker.Service;
 namespace NotificationClient.Tests;
 
 /// <summary>
-/// Job 2: the tray menu's network diagnostics, over HTTPS listeners on 127.0.0.x:443 (binding port 443 needs root, as CI runs).
+/// The tray menu's network diagnostics, over HTTPS listeners on 127.0.0.x:443 (binding port 443 needs root, as CI runs).
 /// </summary>
 public class NetworkDiagnosticsTests
 {

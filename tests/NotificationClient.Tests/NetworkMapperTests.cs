@@ -3,7 +3,7 @@ using NotificationClient.Shared.Services;
 namespace NotificationClient.Tests;
 
 /// <summary>
-/// Job 3: the network mapper fetches enrollments/iothubUrl from the notification server and falls back to its cache.
+/// The network mapper fetches enrollments/iothubUrl from the notification server and falls back to its cache.
 /// </summary>
 public class NetworkMapperTests
 {

@@ -6,7 +6,7 @@ using NotificationClient.Services;
 namespace NotificationClient.Tests;
 
 /// <summary>
-/// Job 4: the periodic proxy check asks for a proxy when the connectivity test fails, records the answer in
+/// The periodic proxy check asks for a proxy when the connectivity test fails, records the answer in
 /// proxycheckconfig.json and asks again only after 24 hours; the saved proxy settings are written to proxy_config.json.
 /// </summary>
 public class ProxyCheckTests

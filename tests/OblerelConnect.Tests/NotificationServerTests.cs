@@ -17,7 +17,7 @@ public class NotificationServerTests(ServerFixture server) : IClassFixture<Serve
     private const string TeamViewerNotice = "Remote support software (TeamViewer) is no longer present on your system";
 
     [Fact]
-    public async Task Job1_CloudMessagesAreStreamedToAnAuthorisedClientOnly()
+    public async Task CloudMessagesAreStreamedToAnAuthorisedClientOnly()
     {
         server.DrainQueues();
         await server.DeliverAsync("Maintenance is planned tonight", RsuPatch);
@@ -30,7 +30,7 @@ public class NotificationServerTests(ServerFixture server) : IClassFixture<Serve
     }
 
     [Fact]
-    public async Task Job2_ClientMessagesReachTheHubAsEvents()
+    public async Task ClientMessagesReachTheHubAsEvents()
     {
         var headers = Bearer(ClientKey);
         Assert.Equal("Ok", (await server.Client.SendMessageToIoTHubAsync(new IoTHubRequest { Message = "client message" }, headers)).Message);
@@ -43,7 +43,7 @@ public class NotificationServerTests(ServerFixture server) : IClassFixture<Serve
     }
 
     [Fact]
-    public async Task Job3_HelloOsInformationAndDownloadTrigger()
+    public async Task HelloOsInformationAndDownloadTrigger()
     {
         server.DrainQueues();
         Assert.Equal("Hello lab", (await server.Client.SayHelloAsync(new HelloRequest { Name = "lab" })).Message);
@@ -58,7 +58,7 @@ public class NotificationServerTests(ServerFixture server) : IClassFixture<Serve
     }
 
     [Fact]
-    public async Task Job4_ProxyCheckFlagReappliesTheProxyThenIsCleared()
+    public async Task ProxyCheckFlagReappliesTheProxyThenIsCleared()
     {
         var file = Path.Combine(CommonUtils.ApplicationData, "config", "proxycheckconfig.json");
         var before = File.Exists(file) ? File.ReadAllText(file) : null;
@@ -89,7 +89,7 @@ public class NotificationServerTests(ServerFixture server) : IClassFixture<Serve
     }
 
     [Fact]
-    public void Job5_WithoutInstrumentConfigTheServerRefusesToStartAndLogsWhy()
+    public void WithoutInstrumentConfigTheServerRefusesToStartAndLogsWhy()
     {
         var root = Directory.CreateTempSubdirectory("oblerelconnect-noconfig").FullName;
         var config = CopyShippedConfig(root, withInstrument: false);

@@ -5,13 +5,13 @@ using Newtonsoft.Json.Linq;
 namespace SrtCollectors.Tests;
 
 /// <summary>
-/// The jobs of issue 8, then the rules they rest on. Only the collector under test runs often (the other keeps the
+/// The SRT collectors' jobs, then the rules they rest on. Only the collector under test runs often (the other keeps the
 /// shipped hour), and each test ends between its runs: a command in flight when the driver stops is never answered.
 /// </summary>
 public class CollectorTests
 {
     [Fact]
-    public async Task Job1_DeviceLog_EachRunWritesTheEntriesSinceTheLastOneAsCsv_AndSavesTheCollectionTime()
+    public async Task DeviceLog_EachRunWritesTheEntriesSinceTheLastOneAsCsv_AndSavesTheCollectionTime()
     {
         using var server = new StandIn();
         using var srt = new Collectors(server.Port, logInterval: 1000);
@@ -33,7 +33,7 @@ public class CollectorTests
     }
 
     [Fact]
-    public async Task Job2_DeviceParameters_EachRunWritesTheHistorySinceTheLastOneAsCsv_AndSavesTheCollectionTime()
+    public async Task DeviceParameters_EachRunWritesTheHistorySinceTheLastOneAsCsv_AndSavesTheCollectionTime()
     {
         using var server = new StandIn();
         using var srt = new Collectors(server.Port, parameterInterval: 1000);
@@ -60,7 +60,7 @@ public class CollectorTests
     }
 
     [Fact]
-    public async Task Job3_TheTwinsDesiredIntervalsChangeHowOftenTheCollectorsRun()
+    public async Task TheTwinsDesiredIntervalsChangeHowOftenTheCollectorsRun()
     {
         using var server = new StandIn();
         using var srt = new Collectors(server.Port); // the shipped interval: an hour
@@ -78,7 +78,7 @@ public class CollectorTests
     }
 
     [Fact]
-    public async Task Job4_WithTheInstrumentUnreachable_EachRunLogsTheFailure_AndTheNextRunCollectsOnceItIsBack()
+    public async Task WithTheInstrumentUnreachable_EachRunLogsTheFailure_AndTheNextRunCollectsOnceItIsBack()
     {
         var port = TestPorts.FreePort();
         using var srt = new Collectors(port, logInterval: 500, waitConnectionMs: 200);

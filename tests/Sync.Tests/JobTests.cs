@@ -10,12 +10,12 @@ using Newtonsoft.Json.Linq;
 
 namespace Sync.Tests;
 
-/// <summary>The jobs of issue 3, each through the Sync program started from its Program.Main.</summary>
+/// <summary>The Sync program's jobs, each through the program started from its Program.Main.</summary>
 [Collection("program")]
 public class JobTests(Azurite azurite)
 {
     [Fact]
-    public async Task Job1_UploadsWatchedFilesZippedWithMetadataAndTier_ThenDeletesOrPreserves()
+    public async Task UploadsWatchedFilesZippedWithMetadataAndTier_ThenDeletesOrPreserves()
     {
         using var program = new SyncProgram(azurite, args: "--OblerelConnect:Folders:Info:Policy:PreserveFilesAfterUpload=true");
         var file = program.Drop("data/sub/a.txt", "hello sync");
@@ -50,7 +50,7 @@ public class JobTests(Azurite azurite)
     }
 
     [Fact]
-    public async Task Job2_UnknownDeviceWritesError1001AndStopsUploading_MissingInstrumentConfigWrites1005()
+    public async Task UnknownDeviceWritesError1001AndStopsUploading_MissingInstrumentConfigWrites1005()
     {
         using (var program = new SyncProgram(azurite, knownDevice: false))
         {
@@ -69,7 +69,7 @@ public class JobTests(Azurite azurite)
     }
 
     [Fact]
-    public async Task Job3_PullAppLogsUploadsTheLogFolder()
+    public async Task PullAppLogsUploadsTheLogFolder()
     {
         using var program = new SyncProgram(azurite);
         Assert.True(await program.StartedAsync(), program.Output);
@@ -84,7 +84,7 @@ public class JobTests(Azurite azurite)
     }
 
     [Fact]
-    public async Task Job4_TwinStopsAndRestartsSyncing_SetsTheQueueTimeout_AndGetsTheRequestedFiles()
+    public async Task TwinStopsAndRestartsSyncing_SetsTheQueueTimeout_AndGetsTheRequestedFiles()
     {
         var network = Path.Combine(Env.Root, "network.json");
         File.WriteAllText(network, "{\"dhcp\":true}");
@@ -111,7 +111,7 @@ public class JobTests(Azurite azurite)
     }
 
     [Fact]
-    public async Task Job5_StatusFileIsWrittenWithTheLastActivityTime_AndAProxysPasswordIsNotShown()
+    public async Task StatusFileIsWrittenWithTheLastActivityTime_AndAProxysPasswordIsNotShown()
     {
         var started = DateTime.Now.AddSeconds(-1);
         using var program = new SyncProgram(azurite, httpsProxy: "operator:s3cret@127.0.0.1:3128");
@@ -124,7 +124,7 @@ public class JobTests(Azurite azurite)
     }
 
     [Fact]
-    public async Task Job6_CollectorsNamedInTheSettingsAreLoaded_StartedAndStopped_AndReportToTheIoTHubService()
+    public async Task CollectorsNamedInTheSettingsAreLoaded_StartedAndStopped_AndReportToTheIoTHubService()
     {
         // Registered as Program.Main does; the Sync host starts the collector service on Windows only, so it is started here.
         // There is no instrument here: the SRT collectors wait for it half a second instead of a minute, and their first

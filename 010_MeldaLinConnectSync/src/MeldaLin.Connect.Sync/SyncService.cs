@@ -124,7 +124,7 @@ namespace MeldaLin.Connect.Sync
                 var reloadToken = _configuration.GetReloadToken();
                 _changeCallback = reloadToken.RegisterChangeCallback(ConfigChangeCallbackAsync, reloadToken);
                 _infoReporterProvider.SetInfoReporter(_iotHubService);
-                // The order of starting IoT Hub and collectors has been decided based on US136686.
+                // The collectors start before the IoT Hub connects (LoadConfigAsync): keep this order.
                 if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
                     await _collectorService.StartAsync(cancellationToken).ConfigureAwait(false);
                 await LoadConfigAsync().ConfigureAwait(false);
