@@ -122,6 +122,8 @@ public static class StatusFileWritter
 
     private static async Task WriteLogFileAsync()
     {
+        // The status is read and written under the semaphore, so that an older status is never written over a newer one.
+        await s_semaphore.WaitAsync().ConfigureAwait(continueOnCapturedContext: false);
         try
         {
             string fileContent;
@@ -136,12 +138,16 @@ public static class StatusFileWritter
                 return;
             }
 
-            await SafeWriteFileAsync(fileContent).ConfigureAwait(continueOnCapturedContext: false);
+            await WriteFileAsync(fileContent).ConfigureAwait(continueOnCapturedContext: false);
             s_lastFileContent = fileContent;
         }
         catch (Exception ex)
         {
             s_appLogger?.LogError(ex, $"Failed to write to status file {LogFileWithFullPath}.");
+        }
+        finally
+        {
+            s_semaphore.Release();
         }
     }
 
@@ -149,6 +155,18 @@ public static class StatusFileWritter
     {
         s_appLogger?.LogDebug("Enter into SafeWriteFileAsync.");
         await s_semaphore.WaitAsync().ConfigureAwait(continueOnCapturedContext: false);
+        try
+        {
+            await WriteFileAsync(fileContent).ConfigureAwait(continueOnCapturedContext: false);
+        }
+        finally
+        {
+            s_semaphore.Release();
+        }
+    }
+
+    private static async Task WriteFileAsync(string fileContent)
+    {
         try
         {
             await File.WriteAllTextAsync(LogFileWithFullPath, fileContent).ConfigureAwait(continueOnCapturedContext: false);
@@ -159,10 +177,6 @@ public static class StatusFileWritter
 
             await Task.Delay(millisecondsDelay: 5000).ConfigureAwait(continueOnCapturedContext: false);
             await File.WriteAllTextAsync(LogFileWithFullPath, fileContent).ConfigureAwait(continueOnCapturedContext: false);
-        }
-        finally
-        {
-            s_semaphore.Release();
         }
     }
 }
