@@ -240,33 +240,10 @@ namespace ProxyFramework.UI
             try
             {
                 // 1. Check modern HKCU ProxyServer (Manual Proxy)
-                using (var key = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings"))
+                if (Helpers.ProxyHelper.GetWindowsSystemProxy(out var proxyHost, out var proxyPort))
                 {
-                    if (key != null)
-                    {
-                        var enable = key.GetValue("ProxyEnable");
-                        if (enable != null && (int)enable == 1)
-                        {
-                            var server = key.GetValue("ProxyServer") as string;
-                            if (!string.IsNullOrEmpty(server))
-                            {
-                                var entries = server.Split(';');
-                                var entry = Array.Find(entries, s => s.Trim().StartsWith("https=", StringComparison.OrdinalIgnoreCase))
-                                            ?? Array.Find(entries, s => s.Trim().StartsWith("http=", StringComparison.OrdinalIgnoreCase))
-                                            ?? entries[0];
-                                var eq = entry.IndexOf('=');
-                                if (eq >= 0) entry = entry.Substring(eq + 1);
-                                var parts = entry.Trim().Split(':');
-                                if (parts.Length >= 1)
-                                {
-                                    var host = parts[0].Trim();
-                                    int port = (parts.Length > 1 && int.TryParse(parts[1], out var p)) ? p : 8080;
-                                    Helpers.ProxyHelper.Logger?.Verbose($"Detected manual proxy from ProxyServer registry: {host}:{port}");
-                                    return Tuple.Create(host, port);
-                                }
-                            }
-                        }
-                    }
+                    Helpers.ProxyHelper.Logger?.Verbose($"Detected manual proxy from ProxyServer registry: {proxyHost}:{proxyPort}");
+                    return Tuple.Create(proxyHost, proxyPort);
                 }
 
                 // 2. Check WinHttpSettings (Auto-detect PAC or Manual)
