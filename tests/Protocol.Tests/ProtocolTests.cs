@@ -65,6 +65,21 @@ public class ProtocolTests
         var handWritten = new List<byte>();
         log.Serialize(ref handWritten);
         Assert.Equal(handWritten, new ProtocolBuffers().SerializedProtocol(log));
+
+        // strings held in a list or a dictionary get the field's length prefix too
+        var names = new NamesMessage { Names = { "ab" }, Labels = { ["k"] = "v" } };
+        var wire = new ProtocolBuffers().SerializedProtocol(names);
+        Assert.Equal(new byte[] { 1, 2, (byte)'a', (byte)'b', 1, 1, (byte)'k', 1, (byte)'v' }, wire);
+        var parsedNames = new NamesMessage();
+        new ProtocolBuffers().DeserializeProtocol(wire, ref parsedNames);
+        Assert.Equal(["ab"], parsedNames.Names);
+        Assert.Equal("v", parsedNames.Labels["k"]);
+    }
+
+    sealed class NamesMessage
+    {
+        [ProtocolField(Order = 0, EnumeratorLengthType = typeof(byte))] public List<string> Names = new();
+        [ProtocolField(Order = 1, EnumeratorLengthType = typeof(byte))] public Dictionary<string, string> Labels = new();
     }
 
     [Fact]

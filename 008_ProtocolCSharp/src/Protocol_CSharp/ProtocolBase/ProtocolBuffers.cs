@@ -10,7 +10,8 @@ namespace Protocol_CSharp
     /// <summary>
     /// Serializes a protocol message by its [ProtocolField] fields, in Order (ties keep declaration order):
     /// numbers little-endian, enums as their underlying type, DateTime as ToBinary(), strings as ASCII;
-    /// strings, lists, dictionaries and arrays with an EnumeratorLengthType get a count prefix of that type;
+    /// strings, lists, dictionaries and arrays with an EnumeratorLengthType get a count prefix of that type,
+    /// and so do the strings they hold;
     /// arrays without one are fixed-size (the length the message's constructor gives them); classes nest.
     /// Too few bytes throw.
     /// </summary>
@@ -70,8 +71,8 @@ namespace Protocol_CSharp
                 Write(output, Convert.ChangeType(dictionary.Count, lengthType), lengthType, null);
                 foreach (DictionaryEntry entry in dictionary)
                 {
-                    Write(output, entry.Key, args[0], null);
-                    Write(output, entry.Value, args[1], null);
+                    Write(output, entry.Key, args[0], lengthType);
+                    Write(output, entry.Value, args[1], lengthType);
                 }
             }
             else if (typeof(IList).IsAssignableFrom(type))
@@ -84,7 +85,7 @@ namespace Protocol_CSharp
                 }
                 foreach (var item in list)
                 {
-                    Write(output, item ?? Activator.CreateInstance(elementType), elementType, null);
+                    Write(output, item ?? Activator.CreateInstance(elementType), elementType, lengthType);
                 }
             }
             else
@@ -124,8 +125,8 @@ namespace Protocol_CSharp
                 var count = ReadCount(input, ref index, lengthType);
                 for (var i = 0; i < count; i++)
                 {
-                    var key = Read(input, ref index, args[0], null, null);
-                    dictionary[key] = Read(input, ref index, args[1], null, null);
+                    var key = Read(input, ref index, args[0], lengthType, null);
+                    dictionary[key] = Read(input, ref index, args[1], lengthType, null);
                 }
                 return dictionary;
             }
@@ -136,7 +137,7 @@ namespace Protocol_CSharp
                 var array = Array.CreateInstance(elementType, count);
                 for (var i = 0; i < count; i++)
                 {
-                    array.SetValue(Read(input, ref index, elementType, null, null), i);
+                    array.SetValue(Read(input, ref index, elementType, lengthType, null), i);
                 }
                 return array;
             }
@@ -147,7 +148,7 @@ namespace Protocol_CSharp
                 var count = ReadCount(input, ref index, lengthType);
                 for (var i = 0; i < count; i++)
                 {
-                    list.Add(Read(input, ref index, elementType, null, null));
+                    list.Add(Read(input, ref index, elementType, lengthType, null));
                 }
                 return list;
             }
